@@ -1,0 +1,16 @@
+using System.Windows.Forms;
+
+namespace SelvoNor.Controls
+{
+    public class DoubleBufferedPanel : Panel
+    {
+        public DoubleBufferedPanel()
+        {
+            DoubleBuffered                      = true; // this is all that should be needed, the others are for futureproofing
+            SetStyle(ControlStyles.AllPaintingInWmPaint, true);
+            SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
+            // UpdateStyles pushes the changed style bits to the window if one exists.
+            UpdateStyles();
+        }
+    }  
+}
