@@ -1,0 +1,8 @@
+namespace SelvoNor.Utilities.Outlook
+{
+    // 004 Category.cs and Item.cs import this namespace but use no type from it; this type only
+    // makes the namespace exist.
+    internal static class OutlookNamespace
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace SelvoNor.Utilities.Validation
+{
+    // 007 MyTimePlanExportView.cs imports this namespace but uses no type from it; this type only
+    // makes the namespace exist.
+    internal static class ValidationNamespace
+    {
+    }
+}
