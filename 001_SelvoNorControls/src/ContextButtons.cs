@@ -9,11 +9,6 @@ using SelvoNor.Controls.Properties;
 namespace SelvoNor.Controls
 {
     /// <summary>
-    /// Each value lists the buttons shown, in left-to-right order.
-    /// </summary>
-    public enum ButtonTypes {EditAddRemove, AddRemove, EditAdd, EditRemove};
-
-    /// <summary>
     /// Strip of up to three 24x24 buttons. Context chooses which buttons appear, where they sit and
     /// how wide the control is.
     /// </summary>

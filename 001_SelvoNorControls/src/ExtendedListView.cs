@@ -10,7 +10,7 @@ namespace SelvoNor.Controls
     /// ListView that paints its own selection and alternating row colours, can suppress painting,
     /// auto-fits columns and shows sub-item images through Win32 messages.
     /// </summary>
-    public class ExtendedListView : ListView
+    public class ExtendedListView : System.Windows.Forms.ListView
     {
         private int sortColumn;
         private bool sortedBackwards;

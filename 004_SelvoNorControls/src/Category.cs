@@ -161,7 +161,7 @@ namespace SelvoNor.Controls
             return false;
         }
 
-        public Category(string text, string key, Image image)
+        public Category(string text, string key, Image image = null)
         {
             Text = text;
             Items = new List<Item>();

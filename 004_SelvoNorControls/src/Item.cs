@@ -20,7 +20,7 @@ namespace SelvoNor.Controls
         private SearchItemButton searchButton;
         private bool posTheme;
 
-        public Item(string text, string key, Image smallImage):this(text, key, smallImage, null)
+        public Item(string text, string key, Image smallImage = null):this(text, key, smallImage, null)
         {
 
         }

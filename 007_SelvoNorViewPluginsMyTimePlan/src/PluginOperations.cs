@@ -73,7 +73,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan
                 args.Add(new CategoryItem(Resources.MyTimePlan,
                          Resources.MyTimePlan,
                          Resources.MyTimePlanDescription,
-                         CategoryItem.CategoryItemFlags.CategoryButton,
+                         CategoryItem.CategoryItemFlags.Button,
                          null,
                          Resources.mytimeplan1.ToBitmap(),
                          ShowMyTimePlanExportView,

@@ -610,7 +610,7 @@ namespace SelvoNor.ViewCore.Controls
                 {
                     // The view built here is not stored in tab.View, not placed on the panel, and
                     // isInitialized is not set. The tab still counts as not created afterwards.
-                    c = tab.FactoryHandler(this, tab);
+                    c = (Control)tab.FactoryHandler(this, tab);
 
                     if (c is IDialogTabViewWithRequiredFields)
                     {
@@ -895,7 +895,7 @@ namespace SelvoNor.ViewCore.Controls
                     // lazy tab construction
                     if (tab.FactoryHandler != null)
                     {
-                        c = tab.FactoryHandler(this, tab);
+                        c = (Control)tab.FactoryHandler(this, tab);
 
                         // Indicates that this panel tab has input that must be present for the whole record to becomre valid
                         if (c is IDialogTabViewWithRequiredFields)
@@ -983,7 +983,7 @@ namespace SelvoNor.ViewCore.Controls
                         Control c = null;
                         if (value.FactoryHandler != null)
                         {
-                            c = value.FactoryHandler(this, value);
+                            c = (Control)value.FactoryHandler(this, value);
                             // Indicates that this panel tab has input that must be present for the whole record to becomre valid
                             if (c is IDialogTabViewWithRequiredFields)
                             {

@@ -29,7 +29,9 @@ namespace SelvoNor.ViewCore.Enums
         PageSetup = 4096,
         RecordCursor = 8192,
         MultiEdit = 16384,
-        Undelete = 32768
+        Undelete = 32768,
+        Buttons = 65536,
+        FixedSize = 131072
     }
 
     #endregion

@@ -1,5 +1,5 @@
 using SelvoNor.Utilities.DataTypes;
-using SelvoNor.ViewCore.Controls.TabControl;
+using Tab = SelvoNor.ViewCore.Controls.TabControl.Tab;
 
 namespace SelvoNor.ViewCore.EventArguments
 {

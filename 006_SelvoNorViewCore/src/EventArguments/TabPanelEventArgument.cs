@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using SelvoNor.ViewCore.Controls.TabControl;
+using Tab = SelvoNor.ViewCore.Controls.TabControl.Tab;
 
 namespace SelvoNor.ViewCore.EventArguments
 {

@@ -417,12 +417,11 @@ namespace SelvoNor.ViewCore.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized string similar to Information.
         /// </summary>
-        internal static System.Drawing.Bitmap Information {
+        internal static string Information {
             get {
-                object obj = ResourceManager.GetObject("Information", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("Information", resourceCulture);
             }
         }
         
@@ -486,6 +485,15 @@ namespace SelvoNor.ViewCore.Properties {
         internal static string NoOverrideSelected {
             get {
                 return ResourceManager.GetString("NoOverrideSelected", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No tabs in panel.
+        /// </summary>
+        internal static string NoTabsInPanel {
+            get {
+                return ResourceManager.GetString("NoTabsInPanel", resourceCulture);
             }
         }
         
@@ -856,6 +864,33 @@ namespace SelvoNor.ViewCore.Properties {
             get {
                 object obj = ResourceManager.GetObject("TabArrow16", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Tab has an illegal caption.
+        /// </summary>
+        internal static string TabHasIlegalCaption {
+            get {
+                return ResourceManager.GetString("TabHasIlegalCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to #CCE0F5.
+        /// </summary>
+        internal static string TabSelectedColor {
+            get {
+                return ResourceManager.GetString("TabSelectedColor", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to A tab with required input must implement IDialogTabViewWithRequiredFields.
+        /// </summary>
+        internal static string TabWithRequiredInputNotDerivedFromIDialogTabViewWithRequiredFields {
+            get {
+                return ResourceManager.GetString("TabWithRequiredInputNotDerivedFromIDialogTabViewWithRequiredFields", resourceCulture);
             }
         }
         

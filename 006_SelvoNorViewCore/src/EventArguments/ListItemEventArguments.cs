@@ -1,0 +1,11 @@
+using System;
+
+namespace SelvoNor.ViewCore.EventArguments
+{
+    /// <summary>
+    /// Event arguments for an event about a list item
+    /// </summary>
+    public class ListItemEventArguments : EventArgs
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace SelvoNor.ViewCore.EventArguments
+{
+    /// <summary>
+    /// Event arguments for constructing the menus
+    /// </summary>
+    public class MenuConstructionArguments : EventArgs
+    {
+    }
+}

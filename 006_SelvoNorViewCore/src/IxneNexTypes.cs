@@ -1,0 +1,10 @@
+namespace SelvoNor.ViewCore
+{
+    /// <summary>
+    /// Names of the data types and permissions that views check with the connection.
+    /// </summary>
+    public static class IxneNexTypes
+    {
+        public const string MyTimePlan_Settings_Permission = "MyTimePlan_Settings_Permission";
+    }
+}
