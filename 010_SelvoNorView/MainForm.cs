@@ -70,7 +70,7 @@ namespace SelvoNor.View
             settings.Load(settingsFile);
 
             viewPanel = new Panel { Dock = DockStyle.Fill };
-            OperationControl = new OperationControl { Dock = DockStyle.Left, Width = 640, DisplayCategoryControl = true };
+            OperationControl = new OperationControl { Dock = DockStyle.Left, Width = 640, DisplayCategoryControl = true, DashboardEnabled = true };
             toolStrip = new ToolStrip();
             btnBack = new ToolStripButton("Back", null, (s, e) => viewController.Back());
             btnForward = new ToolStripButton("Forward", null, (s, e) => viewController.Forward());

@@ -528,7 +528,7 @@ namespace SelvoNor.Controls
                 if (this.allowDecimal)
                 {
                     this.assignedValue = value;
-                    this.Text = value.ToString("#,##0.".ToString() + decimalLetters.ToString());
+                    this.Text = value.ToString("#,##0.".ToString() + new string('0', decimalLetters));
                 }
                 else
                 {
@@ -590,7 +590,7 @@ namespace SelvoNor.Controls
                 // then runs once against the new count.
                 if (decimalLetters > value)
                 {
-                    base.Text = this.Value.ToString("#,##0.".ToString() + value.ToString());
+                    base.Text = this.Value.ToString("#,##0.".ToString() + new string('0', value));
                 }
 
                 this.decimalLetters = value;

@@ -46,8 +46,7 @@ namespace SelvoNor.Controls
             // 
             this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject(Strings.StringLookup.m(541984370))));
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
-            // The image stream is read under a hidden key, so the list may hold no image to name.
-            if (this.imageList1.Images.Count > 0) this.imageList1.Images.SetKeyName(0, Strings.StringLookup.m(541984343));
+            this.imageList1.Images.SetKeyName(0, Strings.StringLookup.m(541984343));
             // 
             // btnSelectAll
             // 

@@ -202,8 +202,7 @@ namespace SelvoNor.ViewCore
         /// <summary>
         /// Swaps oldView for newView in place, wherever it sits in the history or a floating
         /// window. It fails when nothing is current, when oldView is neither current nor floated,
-        /// or when its save fails. Every path ends by returning false, so the result cannot show
-        /// success.
+        /// or when its save fails.
         /// </summary>
         public bool ReplaceView(ViewBase oldView, ViewBase newView)
         {
@@ -285,7 +284,7 @@ namespace SelvoNor.ViewCore
                 }
             }
 
-            return false;
+            return true;
         }
 
         public void RefreshState()
@@ -1039,6 +1038,10 @@ namespace SelvoNor.ViewCore
                     // Add sets currentView itself and also calls ChangeCurrentView, so the call
                     // below runs a second swap with old already removed.
                     currentView = Add(requestNewHomeView());
+                }
+                else
+                {
+                    currentView = null;
                 }
 
                 if (StateChanged != null)
