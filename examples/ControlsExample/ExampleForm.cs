@@ -32,6 +32,7 @@ namespace SelvoNor.ControlsExample
     public class ExampleForm : Form
     {
         private readonly Label lblStatus;
+        private readonly IxneNexSelectionList cities = new IxneNexSelectionList(Cities());
 
         public ExampleForm()
         {
@@ -174,15 +175,15 @@ namespace SelvoNor.ControlsExample
             contextButtons.EditButtonClicked += (s, e) => Say("ContextButtons: edit");
             contextButtons.RemoveButtonClicked += (s, e) => Say("ContextButtons: remove");
 
-            var scrollButtons = new TouchScrollButtonPanel { Size = new Size(280, 130), ColumnCount = 2 };
-            foreach (string drink in new[] { "Coffee", "Tea", "Cocoa", "Juice" })
+            var scrollButtons = new TouchScrollButtonPanel { Size = new Size(280, 200), ColumnCount = 2 };
+            foreach (string drink in new[] { "Coffee", "Tea", "Cocoa", "Juice", "Water", "Milk", "Soda", "Cider", "Lemonade", "Smoothie" })
             {
                 scrollButtons.AddButton(drink, drink);
             }
             scrollButtons.Click += (s, e) => Say("TouchScrollButtonPanel: " + e.Text);
 
             var tagging = new TaggingControl { Size = new Size(280, 57) };
-            foreach (string tag in new[] { "red", "large", "cotton" })
+            foreach (string tag in new[] { "red", "large", "cotton", "washed", "summer", "sale", "slim fit", "organic", "new" })
             {
                 tagging.AddTag(new TaggingControl.TagItem(tag, null));
             }
@@ -196,12 +197,17 @@ namespace SelvoNor.ControlsExample
                 Group("TitlePanel", 300, 140, title),
                 Group("ContainerControl with ContextBar", 240, 280, container),
                 Group("TouchDialogBanner, TouchDialogHeader", 300, 160, banner, dialogHeader),
-                Group("ContextButtonButton, ContextButton, ContextButtons", 300, 70, plainButton,
+                Group("ContextButtonButton, ContextButton, ContextButtons", 300, 100, plainButton,
+                    new ContextButton { Context = ButtonType.Add },
+                    new ContextButton { Context = ButtonType.Edit },
+                    new ContextButton { Context = ButtonType.Remove },
                     new ContextButton { Context = ButtonType.MoveUp },
                     new ContextButton { Context = ButtonType.MoveDown },
                     contextButtons),
-                Group("TouchScrollButtonPanel", 300, 160, scrollButtons),
+                Group("TouchScrollButtonPanel", 300, 230, scrollButtons),
                 Group("TaggingControl", 300, 90, tagging),
+                Group("LinkFields, TouchErrorProvider", 300, 110, new LinkFields { Mode = LinkFields.ModeEnum.Tripple },
+                    new TouchErrorProvider { Size = new Size(240, 28), ErrorText = "The name is required." }),
                 Group("OperationControlMinimal (no members)", 300, 90, new OperationControlMinimal { BackColor = Color.White, Size = new Size(270, 50) })
             };
         }
@@ -221,7 +227,7 @@ namespace SelvoNor.ControlsExample
             {
                 milestones.Milestones.Add(new Milestone { Text = text });
             }
-            milestones.StatusValue = 1;
+            milestones.StatusValue = 3;
 
             var taskBar = new TaskBar { Size = new Size(560, 24), BackColor = Color.DarkSlateGray };
             taskBar.Add(new TaskBarItem(150, TaskBar.AlignmentEnum.Left) { Text = "User: demo" });
@@ -233,7 +239,8 @@ namespace SelvoNor.ControlsExample
                 Group("ColorProgressBar", 280, 110, bar, marquee, step),
                 Group("SpinningProgress", 120, 110, new SpinningProgress { Size = new Size(60, 60) }),
                 Group("LoadingIndicator", 280, 120, host),
-                Group("TaskIndicator (not started)", 200, 60, new TaskIndicator()),
+                Group("TaskIndicator (not started, in progress, done)", 300, 60, new TaskIndicator(),
+                    new TaskIndicator { Status = TaskIndicator.StatusEnum.InProgress }, new TaskIndicator { Status = TaskIndicator.StatusEnum.Done }),
                 Group("MilestoneProgressBar", 580, 110, milestones),
                 Group("TaskBar", 580, 60, taskBar)
             };
@@ -253,8 +260,7 @@ namespace SelvoNor.ControlsExample
                 row.AddText(items[i]);
                 row.AddCell(new NumericCell((i * 7 + 3).ToString(), i * 7 + 3));
                 row.AddCell(new CheckBoxCell(i % 2 == 0));
-                // Disabled so it stays unchecked: a checked one draws a missing tick image.
-                row.AddCell(new LargeCheckBoxCell(false, false));
+                row.AddCell(new LargeCheckBoxCell(i % 2 == 1));
                 grid.AddRow(row);
             }
             grid.AutoSizeColumns();
@@ -322,6 +328,7 @@ namespace SelvoNor.ControlsExample
                     DialogButton("ProgressSpinnerDialog", ShowProgressSpinnerDialog),
                     DialogButton("DialogOverlayForm", ShowOverlay),
                     DialogButton("DropDownForm", ShowDropDown),
+                    DialogButton("CheckBoxSelectionListPanel", ShowSelectionList),
                     DialogButton("ImageViewerForm", () => { using (var viewer = new ImageViewerForm("Samples", SampleImage(Color.SeaGreen, "First"), SampleImage(Color.IndianRed, "Second"))) viewer.ShowDialog(this); }),
                     DialogButton("ScreenWindow (3 s)", () => new ScreenIdentifier().Identify()))
             };
@@ -391,6 +398,18 @@ namespace SelvoNor.ControlsExample
                 overlay.ShowDialog(this);
             }
             dialog.Dispose();
+        }
+
+        /// <summary>
+        /// Opens the selection panel in a drop-down over the same list each time, so the ticks stay.
+        /// </summary>
+        private void ShowSelectionList()
+        {
+            using (var dropDown = new DropDownForm { Size = new Size(260, 300), StartPosition = FormStartPosition.CenterParent })
+            {
+                dropDown.Controls.Add(new CheckBoxSelectionListPanel(cities) { Dock = DockStyle.Fill });
+                dropDown.ShowDialog(this);
+            }
         }
 
         private void ShowDropDown()

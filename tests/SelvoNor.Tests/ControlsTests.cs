@@ -105,7 +105,7 @@ namespace SelvoNor.Tests
         {
             public void Down(int x, int y) { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); }
 
-            /// <summary>The layout step of OnPaint alone, since painting the scroll arrows needs hidden images.</summary>
+            /// <summary>The layout step of OnPaint alone, without painting.</summary>
             public void Layout()
             {
                 using (Bitmap bitmap = new Bitmap(Width, Height))
@@ -536,7 +536,6 @@ namespace SelvoNor.Tests
         [Fact]
         public void TaggingControl_LaysTagsOutInRowsThatWrap()
         {
-            // Only tags that all fit: the "and N more" label needs the hidden AndXMoreItems text.
             TaggingControl tags = new TaggingControl { Size = new Size(150, 57), BackColor = Color.White };
             tags.AddTag(new TaggingControl.TagItem("A", null));
             tags.AddTag(new TaggingControl.TagItem("B", null));
@@ -594,7 +593,6 @@ namespace SelvoNor.Tests
         [Fact]
         public void MilestoneProgressBar_MarksTheCurrentStep()
         {
-            // The current step only: a finished step draws the hidden Tick24 image.
             MilestoneProgressBar bar = new MilestoneProgressBar { Size = new Size(400, 100) };
             bar.Milestones.Add(new Milestone { Text = "Order" });
             bar.Milestones.Add(new Milestone { Text = "Pay" });
@@ -772,6 +770,66 @@ namespace SelvoNor.Tests
 
             Assert.True(told);
             Assert.Equal("Error:Save failed\n" + new TimeoutException("Server timed out"), log.Messages.Single());
+        }
+
+        // ---- art under hidden keys ----
+
+        [Fact]
+        public void ControlsPaintTheStatesThatDrawArtUnderHiddenKeys()
+        {
+            TaggingControl tags = new TaggingControl { Size = new Size(100, 57) };
+            foreach (string tag in new[] { "red", "large", "cotton", "washed", "blue" })
+            {
+                tags.AddTag(new TaggingControl.TagItem(tag, null));
+            }
+            TouchScrollButtonPanel scroller = new TouchScrollButtonPanel { Size = new Size(150, 200) };
+            for (int i = 0; i < 10; i++)
+            {
+                scroller.AddButton("Button " + i, i);
+            }
+            MilestoneProgressBar milestones = new MilestoneProgressBar { Size = new Size(400, 100) };
+            milestones.Milestones.Add(new Milestone { Text = "Order" });
+            milestones.Milestones.Add(new Milestone { Text = "Pay" });
+            milestones.StatusValue = 2;
+            SelvoNor.Controls.ListView grid = new SelvoNor.Controls.ListView { Size = new Size(200, 100) };
+            grid.Columns.Add(new SelvoNor.Controls.Columns.Column { Width = 100 });
+            SelvoNor.Controls.Rows.Row row = new SelvoNor.Controls.Rows.Row();
+            row.AddCell(new SelvoNor.Controls.Cells.LargeCheckBoxCell(true));
+            row.AddCell(new SelvoNor.Controls.Cells.LargeCheckBoxCell(true, false));
+            grid.AddRow(row);
+            Dictionary<string, Control> controls = new Dictionary<string, Control>
+            {
+                { "TaggingControl and N more", tags },
+                { "TouchScrollButtonPanel arrows", scroller },
+                { "TaskIndicator in progress", new TaskIndicator { Status = TaskIndicator.StatusEnum.InProgress } },
+                { "TaskIndicator done", new TaskIndicator { Status = TaskIndicator.StatusEnum.Done } },
+                { "MilestoneProgressBar done step", milestones },
+                { "LargeCheckBoxCell checked", grid },
+                { "LinkFields", new LinkFields { Mode = LinkFields.ModeEnum.Tripple } },
+                { "TouchErrorProvider", new TouchErrorProvider { Size = new Size(200, 28), ErrorText = "Required" } }
+            };
+            foreach (ButtonType type in new[] { ButtonType.Add, ButtonType.Edit, ButtonType.Remove, ButtonType.AddDouble })
+            {
+                controls.Add("ContextButton " + type, new ContextButton { Context = type });
+            }
+
+            List<string> failed = new List<string>();
+            foreach (KeyValuePair<string, Control> pair in controls)
+            {
+                try
+                {
+                    using (Host(pair.Value, 400, 200))
+                    using (Snap(pair.Value))
+                    {
+                    }
+                }
+                catch (Exception e)
+                {
+                    failed.Add(pair.Key + ": " + e.Message);
+                }
+            }
+
+            Assert.Empty(failed);
         }
     }
 }

@@ -336,7 +336,6 @@ namespace SelvoNor.Tests
         [Fact]
         public void LargeCheckBoxCellIsToggledByAClick()
         {
-            // Not painted once checked: its tick image (Resources.Tickmark16) has a hidden key.
             var lv = new GridTestListView { HeaderHeight = 20, Width = 300, Height = 200 };
             lv.Columns.Add(new Column { Width = 100 });
             var large = new LargeCheckBoxCell(false);
@@ -372,6 +371,35 @@ namespace SelvoNor.Tests
 
     public class GridSelectionListTests
     {
+        [Fact]
+        public void CheckBoxSelectionListPanelTicksItemsAndSelectNoneClearsThem()
+        {
+            var items = new IxneNexSelectionList(Enumerable.Range(0, 4).Select(i => new IxneNex { Text = "item " + i }).ToList());
+            var panel = new CheckBoxSelectionListPanel(items);
+            using (var form = new DropDownForm())
+            {
+                GridHelp.Host(panel, form);
+                var list = panel.Controls.OfType<ListView>().Single();
+                foreach (int row in new[] { 0, 2 })
+                {
+                    // A check box 9 in from the column's left edge; no header, rows 22 high.
+                    var args = new MouseEventArgs(MouseButtons.Left, 1, 10, 1 + row * 22 + 11, 0);
+                    foreach (string handler in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+                        typeof(ListView).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { args });
+                }
+                Assert.Equal(new[] { "item 0", "item 2" }, items.GetSelectedItems().Select(i => i.Text));
+                Assert.Same(items, form.SelectedData);
+                Assert.True(form.SelectionDirty);
+
+                form.SelectionDirty = false;
+                var buttons = panel.Controls.OfType<Panel>().Single().Controls.OfType<FlowLayoutPanel>().Single().Controls;
+                ((Button)buttons[1]).PerformClick();
+                Assert.False(items.HasSelection);
+                Assert.All(list.Rows, r => Assert.False(((CheckBoxCell)r[0]).Checked));
+                Assert.True(form.SelectionDirty);
+            }
+        }
+
         [Theory]
         [InlineData(new int[0], "")]
         [InlineData(new[] { 2 }, "item 2")]
