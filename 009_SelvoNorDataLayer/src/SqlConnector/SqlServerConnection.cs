@@ -72,60 +72,49 @@ namespace SelvoNor.DataLayer.SqlConnector
 
         internal int ExecuteNonQuery(SqlCommand command)
         {
-            using (SqlConnection connection = Open())
-            {
-                command.Connection = connection;
-                try
-                {
-                    return command.ExecuteNonQuery();
-                }
-                finally
-                {
-                    command.Connection = null;
-                }
-            }
+            return Run(command, c => c.ExecuteNonQuery());
         }
 
         internal object ExecuteScalar(SqlCommand command)
         {
-            using (SqlConnection connection = Open())
-            {
-                command.Connection = connection;
-                try
-                {
-                    return command.ExecuteScalar();
-                }
-                finally
-                {
-                    command.Connection = null;
-                }
-            }
+            return Run(command, c => c.ExecuteScalar());
         }
 
         internal List<T> Execute<T>(SqlCommand command, Action<IDataReader, T> populate) where T : new()
         {
-            List<T> result = new List<T>();
+            return Run(command, c =>
+            {
+                List<T> result = new List<T>();
+                using (SqlDataReader reader = c.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        T item = new T();
+                        populate(reader, item);
+                        result.Add(item);
+                    }
+                }
+                return result;
+            });
+        }
+
+        /// <summary>
+        /// Runs <paramref name="command"/> on a connection opened for it alone.
+        /// </summary>
+        private TResult Run<TResult>(SqlCommand command, Func<SqlCommand, TResult> run)
+        {
             using (SqlConnection connection = Open())
             {
                 command.Connection = connection;
                 try
                 {
-                    using (SqlDataReader reader = command.ExecuteReader())
-                    {
-                        while (reader.Read())
-                        {
-                            T item = new T();
-                            populate(reader, item);
-                            result.Add(item);
-                        }
-                    }
+                    return run(command);
                 }
                 finally
                 {
                     command.Connection = null;
                 }
             }
-            return result;
         }
     }
 }
