@@ -71,9 +71,10 @@ namespace SelvoNor.Controls
             get { return headers; }
             set
             {
-                // Replacing the list only repaints; Complete must still be called to place and add
-                // the items.
+                // Replacing the list drops the old title rows' click areas and repaints; Complete
+                // must still be called to place and add the items.
                 headers = value;
+                headerBounds.Clear();
 
                 Invalidate();
             }
@@ -445,10 +446,11 @@ namespace SelvoNor.Controls
         /// <param name="e"><see cref="MouseEventArgs"/>.</param>
         protected override void OnMouseMove(MouseEventArgs e)
         {
-            // Hover is only tracked for an enabled arrow whose hit area has been painted.
-            if (recordBrowserRight != Rectangle.Empty && rightRecordEnabled)
+            // Hover is only gained by an enabled arrow whose hit area has been painted; an arrow
+            // that the last paint disabled loses it.
+            if (recordBrowserRight != Rectangle.Empty)
             {
-                if (recordBrowserRight.Contains(e.Location))
+                if (rightRecordEnabled && recordBrowserRight.Contains(e.Location))
                 {
                     if (!rightRecordBrowserHover)
                     {
@@ -463,9 +465,9 @@ namespace SelvoNor.Controls
                 }
             }
 
-            if (recordBrowserLeft != Rectangle.Empty && leftRecordEnabled)
+            if (recordBrowserLeft != Rectangle.Empty)
             {
-                if (recordBrowserLeft.Contains(e.Location))
+                if (leftRecordEnabled && recordBrowserLeft.Contains(e.Location))
                 {
                     if (!leftRecordBrowserHover)
                     {
@@ -519,13 +521,13 @@ namespace SelvoNor.Controls
         /// <param name="e">MouseEventArgs</param>
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            // Pressing an arrow only marks it as down; the browse event fires on release.
-            if (leftRecordBrowserHover)
+            // Pressing an enabled arrow only marks it as down; the browse event fires on release.
+            if (leftRecordBrowserHover && leftRecordEnabled)
             {
                 leftRecordBrowserDown = true;
                 Invalidate(recordBrowserLeft);
             }
-            else if (rightRecordBrowserHover)
+            else if (rightRecordBrowserHover && rightRecordEnabled)
             {
                 rightRecordBrowserDown = true;
                 Invalidate(rightRecordBrowserHover);

@@ -28,7 +28,7 @@ namespace SelvoNor.Controls
         private Bitmap originalPicture;
         /// <summary>
         /// The bitmap Paint draws; it can be the same object as originalPicture, which is why every
-        /// dispose first compares references.
+        /// dispose of it first compares references.
         /// </summary>
         private Bitmap scaledPicture;
 
@@ -39,9 +39,12 @@ namespace SelvoNor.Controls
         public ImageBox(byte[] imageArray)
             : this()
         {
-            // The array is decoded twice: once for the working bitmap and once for the Image the
-            // property returns.
-            originalPicture = new Bitmap(ImageUtils.ByteArrayToImage(imageArray));
+            // The array is decoded twice: once for the working bitmap, whose decoded source is
+            // disposed after the copy, and once for the Image the property returns.
+            using (Image decoded = ImageUtils.ByteArrayToImage(imageArray))
+            {
+                originalPicture = new Bitmap(decoded);
+            }
             image = ImageUtils.ByteArrayToImage(imageArray);
         }
 
@@ -97,19 +100,20 @@ namespace SelvoNor.Controls
         }
 
         /// <summary>
-        /// Called before closing the panel. Disposes the Bitmap of the scaled picture that was created to fit in the drop-down dimensions.
+        /// Called before closing the panel. Disposes the Bitmap of the scaled picture that was created to fit in the drop-down dimensions, and the original picture.
         /// </summary>
         public void OnClose()
         {
             closing = true;
-            // When the picture needed no scaling, scaledPicture is the original and is not
-            // disposed here.
+            // When the picture needed no scaling, scaledPicture is the original and is disposed
+            // with it.
             if (scaledPicture != null && scaledPicture != originalPicture)
             {
                 scaledPicture.Dispose();
             }
             if (originalPicture != null)
             {
+                originalPicture.Dispose();
                 originalPicture = null;
             }
         }
@@ -132,16 +136,30 @@ namespace SelvoNor.Controls
         /// <param name="imageArray">The byte array containing the image</param>
         public void SetPicture(byte[] imageArray)
         {
-            originalPicture = new Bitmap(ImageUtils.ByteArrayToImage(imageArray));
+            // The replaced original is disposed once ScalePicture no longer draws from it.
+            Bitmap previous = originalPicture;
+            using (Image decoded = ImageUtils.ByteArrayToImage(imageArray))
+            {
+                originalPicture = new Bitmap(decoded);
+            }
             image = ImageUtils.ByteArrayToImage(imageArray);
             ScalePicture();
+            if (previous != null)
+            {
+                previous.Dispose();
+            }
         }
 
         public void SetPicture(Image image)
         {
+            Bitmap previous = originalPicture;
             originalPicture = new Bitmap(image);
             this.image = image;
             ScalePicture();
+            if (previous != null)
+            {
+                previous.Dispose();
+            }
         }
 
         private void ScalePicture()

@@ -162,6 +162,14 @@ namespace SelvoNor.Tests
                 Assert.True(actions.Collapsed);
                 Assert.False(edit.Visible);
                 Assert.Equal(18 + 25 + 28 + 3, orders.Top);
+
+                // A new list of headers takes the clicks on its title rows; the old rows are gone.
+                bar.Headers = new List<ContextBarHeader> { related };
+                bar.Complete(new RecordIdentifier(1));
+                bar.Refresh();
+                bar.Mouse(50, 10);
+                Assert.True(related.Collapsed);
+                Assert.True(actions.Collapsed);
             }
         }
 
@@ -251,6 +259,33 @@ namespace SelvoNor.Tests
 
             Assert.Equal(1, right);
             Assert.Equal(1, left);
+        }
+
+        [Fact]
+        public void ContextBar_RecordBrowserArrowsStopAtTheFirstAndLastRecord()
+        {
+            Bar bar = new Bar { Size = new Size(200, 100), HasRecordCursor = true };
+            int position = 3;
+            bar.WantsCursorInfo += (s, a) => { a.Count = 5; a.Position = position; };
+            bar.RightRecordBrowserClicked += (s, e) => position++;
+            bar.LeftRecordBrowserClicked += (s, e) => position--;
+
+            using (Host(bar, 200, 100))
+            {
+                // Each arrow browses to its end and greys out; a later click in the bar browses no further.
+                bar.Refresh();
+                bar.Mouse(178, 10);
+                bar.Refresh();
+                bar.Mouse(100, 10);
+                Assert.Equal(4, position);
+
+                position = 1;
+                bar.Refresh();
+                bar.Mouse(20, 10);
+                bar.Refresh();
+                bar.Mouse(100, 10);
+                Assert.Equal(0, position);
+            }
         }
 
         private static List<Point> DarkPixels(Bitmap bitmap, Rectangle area)
@@ -748,6 +783,28 @@ namespace SelvoNor.Tests
                     }
                 }
                 Assert.Same(picture, box.Image);
+            }
+        }
+
+        [Fact]
+        public void ImageBox_SetPictureReleasesThePictureItReplaces()
+        {
+            FieldInfo original = typeof(ImageBox).GetField("originalPicture", BindingFlags.NonPublic | BindingFlags.Instance);
+            ImageBox box = new ImageBox(new Bitmap(800, 400)) { Size = new Size(300, 300) };
+
+            using (Host(box, 300, 300))
+            using (Bitmap small = new Bitmap(10, 10))
+            using (System.IO.MemoryStream png = new System.IO.MemoryStream())
+            {
+                Bitmap first = (Bitmap)original.GetValue(box);
+                box.SetPicture(new Bitmap(600, 600));
+                Bitmap second = (Bitmap)original.GetValue(box);
+                small.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                box.SetPicture(png.ToArray());
+
+                Assert.Equal(new Size(10, 10), ((Bitmap)original.GetValue(box)).Size);
+                Assert.Throws<ArgumentException>(() => first.Width);
+                Assert.Throws<ArgumentException>(() => second.Width);
             }
         }
 
