@@ -222,6 +222,7 @@ namespace SelvoNor.Controls
                     }
                 }
             }
+            sf.Dispose();
         }
 
         /// <summary>

@@ -303,6 +303,7 @@ namespace SelvoNor.Controls
 			{
 				g.DrawPath(backPen, p);
 			}
+			p.Dispose();
 		}
 
 		private void PaintHeader(Graphics g, RectangleF bounds)
@@ -323,6 +324,7 @@ namespace SelvoNor.Controls
 			{
 				g.DrawPath(headerPen, headerPath);
 			}
+			headerPath.Dispose();
 
 			textRight = TextLeft;
 			// draw the image if there is any

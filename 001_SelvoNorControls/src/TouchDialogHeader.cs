@@ -109,6 +109,7 @@ namespace SelvoNor.Controls
                                     new Rectangle(4, 1, Width - 8, 57),
                                     Color.White,
                                     TextFormatFlags.WordBreak | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.TextBoxControl);           
+            topFont.Dispose();
         }
 
         protected override void OnResize(EventArgs eventargs)

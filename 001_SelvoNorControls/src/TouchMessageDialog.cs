@@ -36,10 +36,10 @@ namespace SelvoNor.Controls
             lblMessage.Text = text;
             SetBannerIcon(icon);
             RearrangeButtons(buttons);
-            // Centring runs after the buttons are arranged and before RecalculateSize sets the
-            // final height.
-            CenterToPOSScreen(parent);
+            // Centring runs after the buttons are arranged and RecalculateSize has set the final
+            // height.
             RecalculateSize();
+            CenterToPOSScreen(parent);
         }
 
         public TouchMessageDialog(Point parentCenter, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
@@ -57,8 +57,8 @@ namespace SelvoNor.Controls
             lblMessage.Text = text;
             SetBannerIcon(icon);
             RearrangeButtons(buttons);
-            CenterToPOSScreen(parentCenter);
             RecalculateSize();
+            CenterToPOSScreen(parentCenter);
         }
 
         public Color BannerColor

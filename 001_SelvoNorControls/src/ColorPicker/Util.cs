@@ -78,7 +78,9 @@ namespace SelvoNor.Controls.ColorPicker
                 path.CloseAllFigures();
 
                 dc.DrawPath(pen, path);
+                path.Dispose();
             }
+            pen.Dispose();
         }
 
         public static void Draw2ColorBar(Graphics dc, RectangleF r, Orientation orientation, Color c1, Color c2)

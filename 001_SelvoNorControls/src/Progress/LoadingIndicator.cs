@@ -95,7 +95,9 @@ namespace SelvoNor.Controls.Progress
         public static LoadingIndicator ShowOnParent(Control parent, EventHandler startHeavyTaskHandler)
         {
             var indicator = ShowOnParent(parent);
-            indicator.progressStartTimer = new Timer();
+            // The timer belongs to the indicator's components, so disposing the indicator stops it.
+            indicator.components = new Container();
+            indicator.progressStartTimer = new Timer(indicator.components);
             indicator.progressStartTimer.Interval = 10;
             indicator.progressStartTimer.Tag = startHeavyTaskHandler;
             indicator.progressStartTimer.Tick += indicator.progressStartTimer_Tick;

@@ -28,7 +28,12 @@ namespace SelvoNor.Controls.ScreenIdentity
             }
 
             // Created after all windows are shown, so the 3000 ms countdown starts once every
-            // screen is marked.
+            // screen is marked. A countdown still running from an earlier call is disposed, so
+            // all windows close 3000 ms after the last call.
+            if (timer != null)
+            {
+                timer.Dispose();
+            }
             timer = new Timer
                 {
                     Interval = 3000,

@@ -93,7 +93,7 @@ namespace SelvoNor.Controls.SupportControls
         {
             // The caller receives the new bitmap and owns it.
             Bitmap bitmap = new Bitmap(width, height);
-            Graphics graphics = Graphics.FromImage(bitmap);
+            using (Graphics graphics = Graphics.FromImage(bitmap))
             using (var brush = new SolidBrush(backgroundColor))
             {
                 graphics.FillRectangle(brush, 0, 0, bitmap.Width, bitmap.Height);

@@ -103,15 +103,14 @@ namespace SelvoNor.Controls.TaskBarItems
         /// </summary>
         public void Tick()
         {
-            // Toggle fires when tick exceeds ticksPerToggle. With the default of 1, the first
-            // toggle comes on the third call and then every second call, so toggles are
-            // ticksPerToggle + 1 calls apart.
-            if (tick > ticksPerToggle)
+            // Toggle fires when tick reaches ticksPerToggle. With the default of 1, every call
+            // toggles, so toggles are ticksPerToggle calls apart.
+            tick++;
+            if (tick >= ticksPerToggle)
             {
                 Toggle();
                 tick = 0;
             }
-            tick++;
         }
     }
 }
