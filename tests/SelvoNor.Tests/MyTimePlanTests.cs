@@ -121,6 +121,23 @@ namespace SelvoNor.Tests
         }
 
         [Fact]
+        public void MyTimePlanConnectorRetriesWhenServerDropsConnection()
+        {
+            // Every connection is closed unanswered, so each request fails with an HttpRequestException.
+            TcpListener dropper = new TcpListener(IPAddress.Loopback, 0);
+            dropper.Start();
+            int attempts = 0;
+            new Thread(() => { try { while (true) using (dropper.AcceptTcpClient()) Interlocked.Increment(ref attempts); } catch (SocketException) { } }) { IsBackground = true }.Start();
+            using (MyTimePlanConnector connector = new MyTimePlanConnector("http://127.0.0.1:" + ((IPEndPoint)dropper.LocalEndpoint).Port, Token, 3))
+            {
+                Assert.False(connector.ExportAsync(new List<MyTimePlanTransaction> { Tx("7", 0, 4) }, CancellationToken.None).Result);
+                Assert.False(connector.DeleteAsync(new MyTimePlanRecord { UnitId = "7", IntervalFrom = T0, IntervalTo = T0.AddHours(1) }, CancellationToken.None).Result);
+            }
+            dropper.Stop();
+            Assert.Equal(6, attempts);
+        }
+
+        [Fact]
         public void MyTimePlanConnectorDeleteRemovesUnitSpan()
         {
             using (MyTimePlanConnector connector = new MyTimePlanConnector(host.Url, Token, 1))

@@ -87,8 +87,9 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Api
 
             HttpResponseMessage response = null;
 
-            // Only a WebException leads to another attempt. Any other exception, or any response
-            // at all, including an error status, ends the loop. If retryCounter is zero or less,
+            // Only a WebException or an HttpRequestException (the server could not be reached)
+            // leads to another attempt. Any other exception, or any response at all, including an
+            // error status, ends the loop. If retryCounter is zero or less,
             // no request is sent and the method returns false.
             for (int i = 0; i < retryCounter; i++)
             {
@@ -100,7 +101,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Api
                     
                     break;
                 }
-                catch (WebException ex)
+                catch (Exception ex) when (ex is WebException || ex is HttpRequestException)
                 {
                     PluginEntry.Framework?.LogMessage(LogMessageType.Error, "Webex", ex);
                 }
@@ -132,7 +133,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Api
                     response = await client.DeleteAsync(client.BaseAddress + deleteRecord, cancellationToken).ConfigureAwait(false); 
                     break;
                 }
-                catch (WebException ex)
+                catch (Exception ex) when (ex is WebException || ex is HttpRequestException)
                 {
                     PluginEntry.Framework?.LogMessage(LogMessageType.Error, "Webex", ex);
 
@@ -184,6 +185,11 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Api
             if (disposed)
             {
                 return;
+            }
+
+            if (disposing)
+            {
+                client.Dispose();
             }
 
             disposed = true;

@@ -195,15 +195,18 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Api
                                 {
                                     MyTimePlanTransaction last = shallowCopy.Last();
                                     // Batches finish in any order, so only larger values are kept.
-                                    // These captured variables are written from several threads
-                                    // without a lock.
-                                    if (lastReplicationCounter < last.LastReplicationCounter)
+                                    // These captured variables are shared by several threads, so
+                                    // each check and write is made under a lock.
+                                    lock (exportResults)
                                     {
-                                        lastReplicationCounter = last.LastReplicationCounter;
-                                    }
-                                    if (lastExportTime < last.IntervalTo)
-                                    {
-                                        lastExportTime = last.IntervalTo;
+                                        if (lastReplicationCounter < last.LastReplicationCounter)
+                                        {
+                                            lastReplicationCounter = last.LastReplicationCounter;
+                                        }
+                                        if (lastExportTime < last.IntervalTo)
+                                        {
+                                            lastExportTime = last.IntervalTo;
+                                        }
                                     }
                                 }
                                 return batchResult;
