@@ -569,6 +569,7 @@ namespace SelvoNor.ViewCore
                 }
             }
 
+            customSQLStream?.Dispose();
             return result;
         }
 

@@ -778,6 +778,9 @@ namespace SelvoNor.ViewCore.Controls
                         return true;
                     }
                 }
+
+                // Ran out of focus items
+                focusedItem = null;
             }
             else
             {

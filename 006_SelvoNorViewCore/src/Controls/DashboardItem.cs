@@ -469,7 +469,10 @@ namespace SelvoNor.ViewCore.Controls
 					icon = Resources.info_32;
 				}
 
-				g.FillRectangle(new SolidBrush(ColorTranslator.FromHtml("#F9F9F9")), 70, 75, width - 70, height - 75);
+				using (Brush footerBrush = new SolidBrush(ColorTranslator.FromHtml("#F9F9F9")))
+				{
+					g.FillRectangle(footerBrush, 70, 75, width - 70, height - 75);
+				}
 				using (Pen borderPen = new Pen(ColorTranslator.FromHtml("#C3C0C0")))
 				{
 					g.DrawLine(borderPen, new Point(70, 75), new Point(width, 75));
@@ -505,7 +508,7 @@ namespace SelvoNor.ViewCore.Controls
 			{
                 using (Font buttonFont = new Font(baseFont.FontFamily, 9.25f, FontStyle.Bold))
                 {
-                    buttonLeft = width - 43;
+                    buttonLeft = width - 43 - 80;
                     totalWidth = 80;
                     // The extra 6 is the gap to the next button. MouseMove and the draw offsets
                     // both rely on the stored widths including this gap.
@@ -517,8 +520,8 @@ namespace SelvoNor.ViewCore.Controls
                         ? (short) (GetButtonRequestedWidth(g, buttonText[2], buttonFont, format) + 6)
                         : (short) 0;
 
-                    // The buttons may use the tile width minus 43, which leaves room for the close
-                    // button and the right margin.
+                    // The buttons start at x 80 and may reach 43 short of the tile's right edge,
+                    // which leaves room for the close button and the right margin.
                     if (buttonWidth1 + buttonWidth2 + buttonWidth3 > buttonLeft)
                     {
                         sortedArray = new ButtonStruct[3];

@@ -14,11 +14,10 @@ namespace SelvoNor.ViewCore.Dialogs
     public class MessageDialog : Form
     {
         /// <summary>
-        /// This image is shared by every instance. DisplayIcon of the most recently constructed
-        /// dialog decides what all open dialogs paint, including a parent dialog behind a details
-        /// dialog.
+        /// Each dialog holds its own image, set by DisplayIcon, so a details dialog does not change
+        /// what its parent dialog paints.
         /// </summary>
-        private static System.Drawing.Image image = System.Drawing.SystemIcons.Asterisk.ToBitmap();
+        private System.Drawing.Image image = System.Drawing.SystemIcons.Asterisk.ToBitmap();
 
         /// <summary>
         /// Displays a message dialog with an OK button and an Info Icon.
@@ -315,9 +314,11 @@ namespace SelvoNor.ViewCore.Dialogs
         {
             // The modal result of ShowDialog is ignored. The answer is the result field, which
             // only OnButtonClicked sets.
-            MessageDialog messageDialog = new MessageDialog(text, caption, details, icon, setup);
-            messageDialog.ShowDialog();
-            return messageDialog.result;
+            using (MessageDialog messageDialog = new MessageDialog(text, caption, details, icon, setup))
+            {
+                messageDialog.ShowDialog();
+                return messageDialog.result;
+            }
         }
 
         private MessageButtonValue result;
@@ -377,7 +378,7 @@ namespace SelvoNor.ViewCore.Dialogs
         }
 
         // Picks appropriate dialog icon
-        private static void DisplayIcon(MessageBoxIcon icon)
+        private void DisplayIcon(MessageBoxIcon icon)
         {
             // Find the appropriate icon
             try
@@ -385,7 +386,7 @@ namespace SelvoNor.ViewCore.Dialogs
                 // MessageBoxIcon names share values (Hand and Stop equal Error, Exclamation equals
                 // Warning, Asterisk equals Information), so each case also covers its aliases.
                 // None and any other value fall to the info image. If loading a resource throws,
-                // image keeps whatever an earlier dialog set.
+                // image keeps the Asterisk icon.
                 switch (icon)
                 {
                     case MessageBoxIcon.Information: // 64
@@ -490,7 +491,7 @@ namespace SelvoNor.ViewCore.Dialogs
         // Paint Events
         private void ImagePanelPaint(object sender, PaintEventArgs e)
         {
-            // Draws the shared image scaled to 48 by 48 at the panel origin.
+            // Draws the dialog's image scaled to 48 by 48 at the panel origin.
             e.Graphics.DrawImage(image, 0, 0, 48, 48);
         }
 
@@ -653,8 +654,7 @@ namespace SelvoNor.ViewCore.Dialogs
         private void OnDetailsClick(object sender, EventArgs e)
         {
             // This resolves to the static Show(string) overload. The details open in a second
-            // modal dialog with an OK button and the info icon, which also swaps the shared image
-            // this dialog paints.
+            // modal dialog with an OK button and its own info icon.
             Show(details);
         }
 

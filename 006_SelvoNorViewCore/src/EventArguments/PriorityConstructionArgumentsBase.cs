@@ -14,7 +14,7 @@ namespace SelvoNor.ViewCore.EventArguments
         /// </summary>
         public PriorityConstructionArgumentsBase() : base()
         {
-            items = new SortedList<int, T>();
+            items = new SortedList<long, T>();
         }
 
         /// <summary>
@@ -31,12 +31,12 @@ namespace SelvoNor.ViewCore.EventArguments
         {
             int subPriority = 0;
 
-            while (items.ContainsKey((priority * 10) + subPriority))
+            while (items.ContainsKey(((long)priority << 32) + subPriority))
             {
                 subPriority++;
             }
 
-            items.Add((priority * 10) + subPriority, item);
+            items.Add(((long)priority << 32) + subPriority, item);
         }
 
         /// <summary>
@@ -68,6 +68,6 @@ namespace SelvoNor.ViewCore.EventArguments
             return items.Values.GetEnumerator();
         }
 
-        private SortedList<int, T> items;
+        private SortedList<long, T> items;
     }
 }

@@ -230,18 +230,18 @@ namespace SelvoNor.ViewCore.Ribbon
             {
                 // Once the target has been collected, the getter reports false and the setter does
                 // nothing.
-                if (item.IsAlive)
+                object element = item.Target;
+                if (element != null)
                 {
-                    object element = item.Target;
                     return (bool)element.GetType().GetProperty("Enabled").GetValue(element, null);
                 }
                 return false;
             }
             set
             {
-                if (item.IsAlive)
+                object element = item.Target;
+                if (element != null)
                 {
-                    object element = item.Target;
                     element.GetType().GetProperty("Enabled").SetValue(element, value, null);
                 }
             }
