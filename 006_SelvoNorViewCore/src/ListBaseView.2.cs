@@ -303,8 +303,10 @@ namespace SelvoNor.ViewCore
 
         private void OnSearchBarSearchClicked(object sender, EventArgs e)
         {
-            // Runs a new query with the current search parameters. The current page is not reset
-            // here, unlike a header click.
+            // Runs a new query with the current search parameters, from the first page as after a
+            // header click.
+            pageDataScroll.Reset();
+
             ShowProgress(delegate { LoadData(); }, GetLocalizedSearchingText());
         }
 

@@ -346,6 +346,50 @@ namespace SelvoNor.Tests
         }
 
         [Fact]
+        public void Broadcast_ReplacesADisabledFirstTabWithTheFirstEnabledTab()
+        {
+            List<ViewCoreTabView> built = new List<ViewCoreTabView>();
+            TabPanelConstructionEventHandler saved = TabControl.TabPanelConstructionHandler;
+            TabControl.TabPanelConstructionHandler = (sender, args) =>
+            {
+                args.Add(new TabControl.Tab("Off", false, (s, tab) => Build(built, tab)), 1);
+                args.Add(new TabControl.Tab("Second", (s, tab) => Build(built, tab)), 2);
+                args.Add(new TabControl.Tab("Third", (s, tab) => Build(built, tab)), 3);
+            };
+            try
+            {
+                using (TabControl tabs = new TabControl { Size = new Size(400, 300) })
+                {
+                    tabs.Broadcast(new ViewCoreTestView("Host"), "R1");
+
+                    Assert.Same(tabs[1], tabs.SelectedTab);
+                    Assert.Equal(new[] { "Off", "Second" }, built.Select(v => v.Name));
+                }
+            }
+            finally
+            {
+                TabControl.TabPanelConstructionHandler = saved;
+            }
+        }
+
+        [Fact]
+        public void LoadAllTabs_SkipsATabThatGetsNoPanel()
+        {
+            using (TabControl tabs = new TabControl { Size = new Size(400, 300) })
+            {
+                tabs.WantsPanel += (s, args) => args.Panel = args.Tab is TabControl.TabSeperator ? null : new Panel();
+                tabs.AddTab(new TabControl.Tab("First"));
+                tabs.AddTab(new TabControl.TabSeperator());
+                tabs.AddTab(new TabControl.Tab("Last"));
+
+                tabs.LoadAllTabs();
+
+                Assert.Null(tabs[1].View);
+                Assert.NotNull(tabs[2].View);
+            }
+        }
+
+        [Fact]
         public void RequiredInput_IsRefusedFromATabViewWithoutRequiredFields()
         {
             using (TabControl tabs = new TabControl { Size = new Size(400, 300) })
@@ -456,13 +500,17 @@ namespace SelvoNor.Tests
             Assert.Equal(DialogResult.Cancel, MessageDialog.Show("Done", MessageBoxButtons.OKCancel));
         }
 
-        [Fact]
-        public void ProgressDialog_ShowsProgressAndClosesItselfAfterTheTask()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ProgressDialog_ShowsProgressAndClosesItselfAfterTheTask(bool faulted)
         {
+            Timer progressTimer;
             using (ProgressDialog dialog = new ProgressDialog("Export", "Item {0} of {1}", 4))
             {
+                progressTimer = (Timer)typeof(ProgressDialog).GetField("updateProgressTimer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
                 string shown = null;
-                dialog.ProgressTask = Task.Delay(100);
+                dialog.ProgressTask = faulted ? Task.Delay(100).ContinueWith(t => { throw new InvalidOperationException(); }) : Task.Delay(100);
                 dialog.Report(3, 4);
                 dialog.FormClosing += (s, e) => shown = ViewCoreUi.Find<Label>(dialog).Single(l => l.Name == "lblMessage").Text;
                 Stopwatch watch = Stopwatch.StartNew();
@@ -478,6 +526,23 @@ namespace SelvoNor.Tests
                 Assert.True(watch.ElapsedMilliseconds >= 1900);
                 Assert.Equal("Item 3 of 4", shown);
                 Assert.Equal("Export", dialog.Header);
+            }
+            // Disposing the dialog stops its progress timer.
+            Assert.False(progressTimer.Enabled);
+        }
+
+        [Fact]
+        public void ProgressSpinnerDialog_CancelButtonCallsTheCancelHandler()
+        {
+            int cancels = 0;
+            using (ProgressSpinnerDialog dialog = new ProgressSpinnerDialog((s, e) => cancels++))
+            {
+                dialog.Show();
+                Button cancel = ViewCoreUi.Find<Button>(dialog).Single(b => b.Name == "btnCancel");
+                Assert.True(cancel.Enabled);
+
+                cancel.PerformClick();
+                Assert.Equal(1, cancels);
             }
         }
     }
@@ -516,6 +581,11 @@ namespace SelvoNor.Tests
                 list.WaitForLoad();
 
                 Assert.Equal(new[] { "3", "4" }, list.RowIds());
+
+                // A new search starts again at the first page.
+                ViewCoreUi.Call(ViewCoreUi.Find<Button>(ViewCoreUi.Find<SearchBar>(list).Single()).Single(), "OnClick", EventArgs.Empty);
+                list.WaitForLoad();
+                Assert.Equal(new[] { "1", "2" }, list.RowIds());
             }
         }
 

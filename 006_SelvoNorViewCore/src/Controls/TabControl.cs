@@ -580,6 +580,7 @@ namespace SelvoNor.ViewCore.Controls
                     if (tabs[i].enabled)
                     {
                         SelectedTab = tabs[i];
+                        break;
                     }
                 }
             }
@@ -916,7 +917,10 @@ namespace SelvoNor.ViewCore.Controls
                         TabPanelEventArgument args = new TabPanelEventArgument(tabs.IndexOf(tab), tab);
                         WantsPanel(this, args);
                         c = args.Panel;
-                        c.Visible = false;
+                        if (c != null)
+                        {
+                            c.Visible = false;
+                        }
                     }
 
                     if (c != null)

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
@@ -30,6 +31,7 @@ namespace SelvoNor.ViewCore.Dialogs
         {
             InitializeComponent();
 
+            components = new Container();
             updateProgressTimer = new System.Windows.Forms.Timer();
             // The label and bar refresh once a second from currentProgress and totalProgress.
             // Report only stores the numbers.
@@ -74,18 +76,18 @@ namespace SelvoNor.ViewCore.Dialogs
 
             UpdateProgressTimerOnTick(this, EventArgs.Empty);
 
-            double totalTimeSpan = DateTime.Now.TimeOfDay.TotalMilliseconds;
+            Stopwatch timeOnScreen = Stopwatch.StartNew();
 
             // Start the timer and wait for the task to finish
             updateProgressTimer.Start();
 
-            // ProgressTask must be set before the dialog is shown. A faulted task rethrows here,
-            // and the dialog does not close.
-            await progressTask;
+            // ProgressTask must be set before the dialog is shown. A faulted task does not throw
+            // here: the dialog closes all the same, and the caller reads the fault from its task.
+            await Task.WhenAny(progressTask);
 
             // make sure that the progressDialog is visible for at least 2 seconds
             double timeSpent;
-            if ((timeSpent = (DateTime.Now.TimeOfDay.TotalMilliseconds - totalTimeSpan)) < minimumTimeOnScreen)
+            if ((timeSpent = timeOnScreen.Elapsed.TotalMilliseconds) < minimumTimeOnScreen)
             {
                 // Example: a task done after 500 ms waits 1500 ms more. The sleep runs on a pool
                 // thread, so the UI keeps painting and the timer keeps ticking.

@@ -39,7 +39,7 @@ namespace SelvoNor.ViewCore.Dialogs
         {
             // The Cancel button appears only when a handler is given.
             btnCancel.Visible = cancel != null;
-            btnCancel.Enabled = false;
+            btnCancel.Enabled = cancel != null;
             cancelHandler = cancel;
         }
 
