@@ -46,8 +46,8 @@ namespace SelvoNor.ViewCore
         private Setting SortSetting { get; set; }
 
         /// <summary>
-        /// Stays null until the search bar raises LoadDefault; saving as default depends on that
-        /// load having happened first.
+        /// Stays null until the search bar raises LoadDefault or SaveAsDefault; saving as default
+        /// reads the stored setting first when no load has happened.
         /// </summary>
         private Setting SearchBarSetting { get; set; }
 
@@ -313,6 +313,7 @@ namespace SelvoNor.ViewCore
         private void OnSearchBarSaveAsDefault(object sender, EventArgs e)
         {
             string searchSetting = searchBar.LayoutStringWithData;
+            SearchBarSetting = SearchBarSetting ?? Connection.Settings.GetLongSetting(Connection, SearchBarSettingID, SelvoNor.DataLayer.GenericConnector.DataEntities.SettingType.UISetting, string.Empty);
 
             // Writes to the database only when the layout has changed, but the saving notice is
             // shown either way.

@@ -590,6 +590,22 @@ namespace SelvoNor.Tests
         }
 
         [Fact]
+        public void SearchBar_SavesTheSearchAsDefaultBeforeAnyLoad()
+        {
+            using (ViewCoreHost host = new ViewCoreHost())
+            {
+                ViewCoreTestList list = ViewCoreTestList.Show(host, 2);
+                SearchBar searchBar = ViewCoreUi.Find<SearchBar>(list).Single();
+                searchBar.LoadFromSetupString("b");
+
+                searchBar.ContextMenuStrip.Items[0].PerformClick();
+                list.WaitForLoad();
+
+                Assert.Equal(new[] { "b" }, list.Store.Saved.Select(setting => setting.LongUserSetting));
+            }
+        }
+
+        [Fact]
         public void Sorting_HeaderClicksFlipOrChangeTheSortAndGoBackToPageOne()
         {
             using (ViewCoreHost host = new ViewCoreHost())
@@ -984,6 +1000,8 @@ namespace SelvoNor.Tests
         public readonly List<string> Sorts = new List<string>();
         public readonly List<RecordIdentifier> Deleted = new List<RecordIdentifier>();
 
+        public ViewCoreConnection Store { get { return connection; } }
+
         public static ViewCoreTestList Show(ViewCoreHost host, int pageSize)
         {
             ViewCoreTestList list = new ViewCoreTestList();
@@ -1076,7 +1094,9 @@ namespace SelvoNor.Tests
             return new Setting { LongUserSetting = defaultValue };
         }
 
-        public void SaveSetting(IConnectionManager entry, Guid settingID, SettingsLevel level, Setting setting) { }
+        public readonly List<Setting> Saved = new List<Setting>();
+
+        public void SaveSetting(IConnectionManager entry, Guid settingID, SettingsLevel level, Setting setting) { Saved.Add(setting); }
         public LoginResult Login(string serverName, bool windowsAuthentication, string databaseUser, SecureString databasePassword, string databaseName, string userName, SecureString password, ConnectionType connectionType, ConnectionUsageType usageType, string dataAreaID) { return LoginResult.ConnectionFailed; }
         public void RunDatabaseUpdateScriptFromResource(Assembly assembly, string resourceName) { }
         public bool HasPermission(string permission) { return true; }
