@@ -145,6 +145,7 @@ namespace SelvoNor.Controls
 			#endregion
 
 			g.Clip = oldClip;
+			oldClip.Dispose();
 			return numberOfColumnsOnScreen;
 		}
 
@@ -236,6 +237,7 @@ namespace SelvoNor.Controls
 			g.IntersectClip(r);
 			column.Header.Draw(g, column, ((ListView)owner.Target).DefaultHeaderStyle, r, Color.Black, hasVisualStyles, false);
 			g.Clip = oldClip;
+			oldClip.Dispose();
 		}
 
         /// <summary>

@@ -418,7 +418,8 @@ namespace SelvoNor.Controls
 
             int nextY = (int) bounds.Top + Category.HeaderHeight + 10;
 
-            nextY += (ItemButton.Height + 10) * buttons.Count;
+            // The search button takes one more slot below the buttons.
+            nextY += (ItemButton.Height + 10) * (buttons.Count + (searchButton != null ? 1 : 0));
 
             if (nextY > bounds.Bottom)
             {
@@ -439,7 +440,11 @@ namespace SelvoNor.Controls
                 {
                     if (nextY + y + ItemButton.Height + 10 > bounds.Bottom)
                     {
-                        backupY = nextY;
+                        // Only column 1's end is kept: that is where the search button goes.
+                        if (column == 1)
+                        {
+                            backupY = nextY;
+                        }
                         column++;
                         y = 0;
                         nextY = (int)bounds.Top + Category.HeaderHeight + 10;

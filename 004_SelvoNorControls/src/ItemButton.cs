@@ -96,6 +96,7 @@ namespace SelvoNor.Controls
                             g.DrawString(secondaryText, smallerFont, b,
                                          new Rectangle((int) bounds.Left + 48 + indent, (int) bounds.Top + 36 + startY, buttonWidth - 29,
                                                        Height - 28), format);
+                            format.Dispose();
                         }
                     }
                 }

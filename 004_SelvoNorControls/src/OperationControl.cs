@@ -197,6 +197,8 @@ namespace SelvoNor.Controls
         {
             categories.Clear();
             SelectedItem = null;
+            // With no item left there is nothing to search, so the search controls go too.
+            btnSearch.Visible = tbSearch.Visible = false;
             highlightedCategory = null;
             highlightedItem = null;
             highligthedButton = null;
@@ -276,7 +278,7 @@ namespace SelvoNor.Controls
             }
             btnSearch.Visible = tbSearch.Visible = e.Item.HasSearchButton;
             tbSearch.Text = string.Empty;
-            if(btnSearch.Visible)
+            if(e.Item.HasSearchButton)
             {
                 // Places the search box below the item's buttons. With a header height of 30, a
                 // button height of 40 and 3 buttons: 30 + 10 + 50 × 3 = 190. The box top is then
@@ -653,7 +655,7 @@ namespace SelvoNor.Controls
                 Invalidate();
             }            
 
-            base.OnMouseHover(e);
+            base.OnMouseMove(e);
         }
 
         protected override void OnMouseLeave(EventArgs e)

@@ -343,6 +343,11 @@ namespace SelvoNor.Tests
                 searchBox.Text = "Smith";
                 searchButton.PerformClick();
                 Assert.Equal("Smith", searched);
+
+                // With the categories cleared no item is left, so no search can be started.
+                ops.ClearCategories(null);
+                Assert.Null(ops.SelectedItem);
+                Assert.False(searchBox.Visible || searchButton.Visible);
             }
         }
 

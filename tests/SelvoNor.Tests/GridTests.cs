@@ -169,6 +169,21 @@ namespace SelvoNor.Tests
             lv.AutoSizeColumns(true);
             Assert.True(name.Width < want && name.Width >= TextRenderer.MeasureText("apple", lv.DefaultStyle.Font).Width + 15);
         }
+
+        [Fact]
+        public void ColumnCollectionDisposesItsColumnsOnlyWhenDisposedExplicitly()
+        {
+            var columns = new ColumnCollection();
+            var column = new Column();
+            columns.Add(column);
+            bool disposed = false;
+            column.Disposed += (s, e) => disposed = true;
+
+            columns.Dispose(false);   // what the finalizer does
+            Assert.False(disposed);
+            ((IDisposable)columns).Dispose();
+            Assert.True(disposed);
+        }
     }
 
     public class GridCollapsableTests
@@ -221,6 +236,7 @@ namespace SelvoNor.Tests
                 Assert.False(group.Collapsed);
                 Assert.Equal(6, lv.RowCount);
                 Assert.IsType<HeaderRow>(lv.Rows[2]);
+                Assert.Equal(lv.DefaultRowHeight, lv.Rows[2].Height);   // no HeaderRowHeight given
                 Assert.Equal("pear,apple,Name,sub a,sub b,fig", lv.Texts(0));
                 Assert.Equal(1, actions);
 
@@ -349,6 +365,36 @@ namespace SelvoNor.Tests
             Assert.True(large.Checked);
             Assert.Equal(1, actions);
             lv.Dispose();
+        }
+
+        [Fact]
+        public void ButtonSetCellClicksOnlyTheButtonPressedAndReleasedOn()
+        {
+            var lv = new GridTestListView { HeaderHeight = 20 };
+            lv.Columns.Add(new Column { Width = 200 });
+            var cell = new ButtonSetCell(false);
+            cell.AddButton("a", 50, null);   // x 4..54
+            cell.AddButton("b", 50, null);   // x 56..106
+            var row = new Row();
+            row.AddCell(cell);
+            lv.AddRow(row);
+            // The buttons' widths are known once the cell was painted.
+            using (GridHelp.Host(lv))
+            {
+                var actions = new List<int>();
+                lv.CellAction += (s, e) => actions.Add(e.ActionIndex);
+                int y = lv.RowY(0);
+
+                lv.Click(80, y);
+                Assert.Equal(new[] { 1 }, actions);
+
+                // Pressed on "a", released on "b": neither is clicked.
+                lv.Move(30, y);
+                lv.Down(30, y);
+                lv.Move(80, y);
+                lv.Up(80, y);
+                Assert.Equal(new[] { 1 }, actions);
+            }
         }
 
         [Theory]

@@ -105,6 +105,7 @@ namespace SelvoNor.Controls.Cells
                RectangleF drawRectangle = new RectangleF(buttonBounds.X + 2, buttonBounds.Y + 2, buttonBounds.Width - 4, buttonBounds.Height - 4);
 
                g.DrawString(button.Text, font, button.Enabled ? SystemBrushes.ControlText : SystemBrushes.GrayText, drawRectangle, stringFormat);
+               stringFormat.Dispose();
                buttonIndex++;
             }
          }
@@ -141,6 +142,7 @@ namespace SelvoNor.Controls.Cells
                RectangleF drawRectangle = new RectangleF(buttonBounds.X + 2, buttonBounds.Y + 2, buttonBounds.Width - 4, buttonBounds.Height - 4);
 
                g.DrawString(button.Text, font, button.Enabled ? SystemBrushes.ControlText : SystemBrushes.GrayText, drawRectangle, stringFormat);
+               stringFormat.Dispose();
                buttonIndex++;
             }
          }
@@ -148,6 +150,7 @@ namespace SelvoNor.Controls.Cells
          font.Dispose();
 
          g.Clip = oldclip;
+         oldclip.Dispose();
       }
       
 
@@ -215,9 +218,9 @@ namespace SelvoNor.Controls.Cells
       protected internal override void MouseUp(ListView ownerListView, int rowNumber, Rectangle cellBounds, Point location, ref bool triggerAction, ref int actionIndex)
       {
          int releasedButton = ButtonIndexFromPoint(cellBounds, location);
-         // A release counts as a click on whichever enabled button is under the pointer, even if
-         // that is not the button that was pressed.
-         if (releasedButton != -1 && buttons[releasedButton].Enabled)
+         // A release counts as a click only on the enabled button that was pressed; releasing
+         // over any other button or a gap cancels the click.
+         if (releasedButton != -1 && releasedButton == mouseDownButton && buttons[releasedButton].Enabled)
          {               
             triggerAction = true;
             actionIndex = releasedButton;

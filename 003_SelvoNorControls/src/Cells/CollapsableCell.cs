@@ -71,8 +71,8 @@ namespace SelvoNor.Controls.Cells
 		public CollapsableCell(ColumnCollection columns, List<SubRow> rows)
 		{		
 			// This chain does not go through the parameterless constructor, so HeaderRowHeight
-			// stays 0 here instead of -1, and the header row is drawn at zero height unless the
-			// property is set.
+			// is set to -1 here too, giving the header row the list's default height.
+			this.HeaderRowHeight = -1;
 			PartSize = Size.Empty;
 			Collapsed = true;
 			Rows = rows;
@@ -209,7 +209,7 @@ namespace SelvoNor.Controls.Cells
                     {
                         // The header row inserted on expand carries the same SubsetID, so it is
                         // removed here too, provided HeaderRow is a SubRow; otherwise the loop
-                        // would return at the header and leave the children in place.
+                        // would stop at the header and leave the children in place.
                         ownerListView.RemoveRow(i);
                         // RemoveRow shifts the following rows up by one, so the index is stepped
                         // back to examine the row that now sits at position i.
@@ -217,17 +217,16 @@ namespace SelvoNor.Controls.Cells
                     }
                     else
                     {
-                        return;
+                        break;
                     }
                 }
                 else
                 {
-                    return;
+                    break;
                 }
             }
 
-            // This notification is reached only when the loop runs off the end of the list; both
-            // early returns skip it.
+            // Reached whether the loop stopped at another row or ran off the end of the list.
             ownerListView.OnCollapseRow(rowNumber);
         }
 

@@ -173,10 +173,15 @@ namespace SelvoNor.Controls.Cells
             if(checkValue == CheckState.Checked)
             {
                 // A disabled box still shows its tick, drawn at lower contrast.
-                if(Enabled)
-                    g.DrawImage(Resources.Tickmark16, center.X + 2, center.Y + 2, 16, 16);
-                else
-                    g.DrawImage(ListViewBitmapHelper.AdjustBrightnessContrast(Resources.Tickmark16, 1.0f, 1.0f, 0.3f), center.X + 2, center.Y + 2, 16, 16);
+                // The resource getter returns a new bitmap on every call, so each one is released here.
+                using (Bitmap tickmark = Resources.Tickmark16)
+                {
+                    if(Enabled)
+                        g.DrawImage(tickmark, center.X + 2, center.Y + 2, 16, 16);
+                    else
+                        using (Bitmap dimmed = ListViewBitmapHelper.AdjustBrightnessContrast(tickmark, 1.0f, 1.0f, 0.3f))
+                            g.DrawImage(dimmed, center.X + 2, center.Y + 2, 16, 16);
+                }
             }
 
             // The text is moved right past the box in both alignments, so centred boxes can

@@ -135,9 +135,10 @@ namespace SelvoNor.Controls.Columns
 		/// <param name="disposing">true to release both managed and unmanaged resources; false to release only unmanaged resources.</param>
 		internal virtual void Dispose(bool disposing)
 		{
-			// Free Managed Resources Here.
-			foreach (Column column in List)
-				((IDisposable)column).Dispose();
+			// Free Managed Resources Here, only when called from Dispose and not from the finalizer.
+			if (disposing)
+				foreach (Column column in List)
+					((IDisposable)column).Dispose();
 		}
 
 		/// <summary>
