@@ -166,8 +166,8 @@ namespace SelvoNor.Controls.Columns
 		{
 			lock (this)
 			{
-				// Finalization is suppressed first so the finalizer does not dispose the columns a
-				// second time.
+				// Finalization is suppressed first; the columns are released here, never by the
+				// finalizer.
 				GC.SuppressFinalize(this);
 				Dispose(true);
 			}
