@@ -128,7 +128,7 @@ namespace SelvoNor.Controls
         {
             Keys key = Keys.Return;
 
-            if ((keyData & key) == key || (keyData & key) == key)
+            if ((keyData & Keys.KeyCode) == key)
             {
                 this.SelectColor();
                 return true;

@@ -194,8 +194,7 @@ namespace SelvoNor.Controls
             // try to Clear Active Control
             try
             {
-                // TextBoxBase.Clear empties the whole text, while the combo box branch removes
-                // only the selection.
+                // Text boxes and combo boxes lose only the selection.
                 if (this.ActiveControl != null)
                 {
                     #region IEditable
@@ -209,7 +208,7 @@ namespace SelvoNor.Controls
                     // if Active control is a textbox
                     else if (this.ActiveControl is TextBoxBase)
                     {
-                        ((TextBoxBase)this.ActiveControl).Clear();
+                        ((TextBoxBase)this.ActiveControl).SelectedText = string.Empty;
                     }
                     #endregion
 

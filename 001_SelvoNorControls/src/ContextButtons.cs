@@ -320,6 +320,7 @@ namespace SelvoNor.Controls
             this.btnRemove.Size = new System.Drawing.Size(24, 24);
             this.btnRemove.TabIndex = 2;
             this.btnRemove.Click += new System.EventHandler(this.btnRemove_Click);
+            this.btnRemove.MouseDown += new System.Windows.Forms.MouseEventHandler(this.btnRemove_MouseDown);
             // 
             // btnAdd
             // 
@@ -330,6 +331,7 @@ namespace SelvoNor.Controls
             this.btnAdd.Size = new System.Drawing.Size(24, 24);
             this.btnAdd.TabIndex = 1;
             this.btnAdd.Click += new System.EventHandler(this.btnAdd_Click);
+            this.btnAdd.MouseDown += new System.Windows.Forms.MouseEventHandler(this.btnAdd_MouseDown);
             // 
             // btnEdit
             // 
@@ -340,6 +342,7 @@ namespace SelvoNor.Controls
             this.btnEdit.Size = new System.Drawing.Size(24, 24);
             this.btnEdit.TabIndex = 0;
             this.btnEdit.Click += new System.EventHandler(this.btnEdit_Click);
+            this.btnEdit.MouseDown += new System.Windows.Forms.MouseEventHandler(this.btnEdit_MouseDown);
             // 
             // ContextButtons
             // 

@@ -29,7 +29,7 @@ namespace SelvoNor.Controls
             if (parent is Form)
                 Location = parent.Location;
             else
-                Location = parent.PointToScreen(parent.Location);
+                Location = parent.PointToScreen(Point.Empty);
 
             dialogToDisplayRef = new WeakReference(dialogToDisplay);
         }

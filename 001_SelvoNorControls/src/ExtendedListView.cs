@@ -199,11 +199,11 @@ namespace SelvoNor.Controls
             get { return sortColumn; }
             set
             {
-                // Once the handle exists, the format change is applied both to the previous and to
-                // the new column. Before that, ColumnImageToRight returns at once and
+                // Once the handle exists, the previous column loses the format and the new column
+                // gets it. Before that, ColumnImageToRight returns at once and
                 // OnCreateControl applies the current column later.
                 if (sortColumn != -1)
-                    ColumnImageToRight(sortColumn);
+                    ColumnImageToRight(sortColumn, false);
 
                 sortColumn = value;
                 ColumnImageToRight(sortColumn);
@@ -580,7 +580,7 @@ namespace SelvoNor.Controls
         #endregion Overridden method's of ListView class
 
         #region Sorting
-        private void ColumnImageToRight(int index)
+        private void ColumnImageToRight(int index, bool toRight = true)
         {
             if (!IsHandleCreated)
                 return;
@@ -592,8 +592,9 @@ namespace SelvoNor.Controls
             if (index >= Columns.Count)
                 throw new ArgumentOutOfRangeException("index");
 
-            // The column is read with all mask bits set. Its format gets bit 0x1000, the header
-            // format flag that puts the column image to the right of the text.
+            // The column is read with all mask bits set. Its format gets (or, with toRight false,
+            // loses) bit 0x1000, the header format flag that puts the column image to the right of
+            // the text.
             IntPtr ptrColumn = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(LVCOLUMN)) + 100);
 
             LVCOLUMN column = new LVCOLUMN
@@ -604,7 +605,7 @@ namespace SelvoNor.Controls
             Marshal.StructureToPtr(column, ptrColumn, false);
             SendMessageW(Handle, LVM_GETCOLUMNW, (IntPtr)index, ptrColumn);
             column = (LVCOLUMN)Marshal.PtrToStructure(ptrColumn, typeof(LVCOLUMN));
-            column.fmt |= LVM_FIRST;
+            column.fmt = toRight ? column.fmt | LVM_FIRST : column.fmt & ~LVM_FIRST;
             // The text is supplied from a new Unicode buffer. That buffer and the structure block
             // are freed after the set message.
             column.pszText = Marshal.StringToHGlobalUni(Columns[index].Text);

@@ -96,6 +96,7 @@ namespace SelvoNor.Controls
             if ((StartCharacter != null) &&
                 (EndCharacter != null) &&
                 (Seperator != null) &&
+                (textToInsert != null) &&
                 (textToInsert.StartsWith(StartCharacter)))
             {
                 // Keeps the raw swipe before extraction.
@@ -129,6 +130,7 @@ namespace SelvoNor.Controls
             if (e.KeyChar == '\r')
             {
                 e.Handled = true; 
+                base.OnKeyPress(e);
                 return;
             }
 
@@ -159,6 +161,8 @@ namespace SelvoNor.Controls
                     e.Handled = true;
                 }
             }
+
+            base.OnKeyPress(e);
         }
 
         protected override void Dispose(bool disposing)

@@ -136,7 +136,7 @@ namespace SelvoNor.Controls
 
         /// <summary>
         /// Not serialized by the designer. Setting it raises CheckedChanged, which redoes the
-        /// layout and raises ValueChanged.
+        /// layout in multi-edit and raises ValueChanged.
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public bool MultiEditValueIsSet
@@ -206,7 +206,7 @@ namespace SelvoNor.Controls
             }
             else
             {
-                chkCheckBox.Visible = false;
+                chkCheckBox.Visible = multiEdit;
                 dtpDateControl.Size = new Size(Width, Height);
             }
         }
@@ -225,7 +225,7 @@ namespace SelvoNor.Controls
 
         private void chkCheckBox_CheckedChanged(object sender, EventArgs e)
         {
-            if (MultiEditValueIsSet)
+            if (multiEdit && MultiEditValueIsSet)
             {
                 dtpDateControl.Visible = true;
                 dtpDateControl.Location = new Point(20, 0);
@@ -234,7 +234,7 @@ namespace SelvoNor.Controls
                 // Focus goes to the picker so the date can be typed right after ticking.
                 dtpDateControl.Focus();
             }
-            else
+            else if (multiEdit)
             {
                 dtpDateControl.Visible = false;
                 chkCheckBox.Text = originalCheckBoxCaption;

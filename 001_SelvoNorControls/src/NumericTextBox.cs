@@ -259,7 +259,7 @@ namespace SelvoNor.Controls
                 string newText = BeforeSelection() + clipBoardText + AfterSelection();
 
                 if (IsAllowed(newText))
-                    base.Text = clipBoardText;
+                    base.Text = newText;
 
                 if (this.Value != this.currentValue)
                     OnValueChanged();
@@ -528,11 +528,11 @@ namespace SelvoNor.Controls
                 if (this.allowDecimal)
                 {
                     this.assignedValue = value;
-                    this.Text = value.ToString("#,##0.".ToString() + new string('0', decimalLetters));
+                    this.Text = value.ToString("#,##0.".ToString() + new string('0', decimalLetters), this.cultureInfo);
                 }
                 else
                 {
-                    this.Text = value.ToString("#,##0");
+                    this.Text = value.ToString("#,##0", this.cultureInfo);
                 }
 
                 this.lockEvents = false;
@@ -590,7 +590,7 @@ namespace SelvoNor.Controls
                 // then runs once against the new count.
                 if (decimalLetters > value)
                 {
-                    base.Text = this.Value.ToString("#,##0.".ToString() + new string('0', value));
+                    base.Text = this.Value.ToString("#,##0.".ToString() + new string('0', value), this.cultureInfo);
                 }
 
                 this.decimalLetters = value;

@@ -77,6 +77,23 @@ namespace SelvoNor.Tests
             }
         }
 
+        [Fact]
+        public void BuildJobsMSRTextBoxTellsKeyPressSubscribersAndTakesNull()
+        {
+            using (KeyMSRTextBox box = CardBox(TrackSeperation.Before))
+            {
+                string keys = "";
+                box.KeyPress += (s, e) => keys += e.KeyChar;
+                box.Press('5');
+                box.Press('\r');
+                Assert.Equal("5\r", keys);
+
+                box.Text = "4111";
+                box.Text = null;
+                Assert.Equal(string.Empty, box.Text);
+            }
+        }
+
         static NumericTextBox LimitedBox()
         {
             NumericTextBox box = new NumericTextBox { CultureInfo = CultureInfo.InvariantCulture, AllowDecimal = true, DecimalLetters = 2 };
@@ -126,6 +143,33 @@ namespace SelvoNor.Tests
                 box.MaxValue = 60;
                 Assert.Equal(string.Empty, box.Text);
                 Assert.Equal(0, box.Value);
+            }
+        }
+
+        class PasteNumericTextBox : NumericTextBox
+        {
+            public void Paste(string text)
+            {
+                Clipboard.SetText(text);
+                Message m = Message.Create(Handle, 770, IntPtr.Zero, IntPtr.Zero);
+                WndProc(ref m);
+            }
+        }
+
+        [Fact]
+        public void BuildJobsNumericTextBoxPastesIntoItsTextAndWritesInItsCulture()
+        {
+            using (PasteNumericTextBox box = new PasteNumericTextBox { CultureInfo = CultureInfo.InvariantCulture, AllowDecimal = true })
+            {
+                box.Text = "1256";
+                box.Select(1, 2);
+                box.Paste("34");
+                Assert.Equal("1346", box.Text);
+
+                box.CultureInfo = new CultureInfo("de-DE");
+                box.Value = 1234.5;
+                Assert.Equal(1234.5, box.Value);
+                Assert.Equal("1234,50", box.Text);
             }
         }
 

@@ -119,6 +119,7 @@ namespace SelvoNor.Tests
         private class Well : ColorWell
         {
             public void Down() { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)); }
+            public bool Key(Keys key) { return ProcessDialogKey(key); }
         }
 
         private class Log : IErrorLog
@@ -498,6 +499,17 @@ namespace SelvoNor.Tests
                 date.MultiEdit = false;
                 Assert.False(box.Visible);
                 Assert.Equal(new Rectangle(0, 0, 200, 20), picker.Bounds);
+
+                // Outside multi-edit the tick leaves the picker where it is.
+                date.MultiEditValueIsSet = false;
+                Assert.True(picker.Visible);
+                Assert.Equal(new Rectangle(0, 0, 200, 20), picker.Bounds);
+
+                // A resize in multi-edit before a value is ticked keeps the box to tick.
+                date.MultiEdit = true;
+                date.Width = 190;
+                Assert.True(box.Visible);
+                Assert.False(picker.Visible);
             }
         }
 
@@ -531,6 +543,76 @@ namespace SelvoNor.Tests
 
             Assert.Equal(picked ? 1 : 0, changes);
             Assert.Equal((picked ? Color.Red : Color.White).ToArgb(), well.SelectedColor.ToArgb());
+        }
+
+        [Fact]
+        public void ColorWell_OfTheKeysOnlyEnterOpensTheDialog()
+        {
+            Well well = new Well();
+            bool opened = false;
+            using (Host(well, 100, 100))
+            {
+                WhenOpen(f => f.Controls.OfType<Button>().Any(b => b.Text == "Cancel") && !(f is TouchMessageDialog), f =>
+                {
+                    opened = true;
+                    f.Controls.OfType<Button>().First(b => b.Text == "Cancel").PerformClick();
+                });
+                foreach (Keys key in new[] { Keys.Insert, Keys.M, Keys.O, Keys.Subtract })
+                {
+                    Assert.False(well.Key(key));
+                }
+                Assert.False(opened);
+                Assert.True(well.Key(Keys.Enter));
+            }
+
+            Assert.True(opened);
+        }
+
+        [Fact]
+        public void ContextButtons_PressingAButtonRaisesItsMouseDown()
+        {
+            ContextButtons buttons = new ContextButtons();
+            List<string> pressed = new List<string>();
+            buttons.EditButtonMouseDown += (s, e) => pressed.Add(((Control)s).Name);
+            buttons.AddButtonMouseDown += (s, e) => pressed.Add(((Control)s).Name);
+            buttons.RemoveButtonMouseDown += (s, e) => pressed.Add(((Control)s).Name);
+            MethodInfo down = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            using (Host(buttons, 100, 30))
+            {
+                foreach (string name in new[] { "btnEdit", "btnAdd", "btnRemove" })
+                {
+                    down.Invoke(buttons.Controls[name], new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                }
+            }
+
+            Assert.Equal(new[] { "btnEdit", "btnAdd", "btnRemove" }, pressed);
+        }
+
+        [Fact]
+        public void DialogOverlayForm_CoversAChildControlWhereItSits()
+        {
+            Panel panel = new Panel { Location = new Point(30, 40), Size = new Size(120, 80) };
+            using (Host(panel, 200, 200))
+            using (DialogOverlayForm overlay = new DialogOverlayForm(panel, null))
+            {
+                Assert.Equal(new Rectangle(panel.PointToScreen(Point.Empty), panel.Size), overlay.Bounds);
+            }
+        }
+
+        [Fact]
+        public void ContainerControl_ClearRemovesOnlyTheSelectedText()
+        {
+            SelvoNor.Controls.ContainerControl container = new SelvoNor.Controls.ContainerControl { Size = new Size(200, 40) };
+            TextBox text = new TextBox { Text = "Customer 1024" };
+            container.Controls.Add(text);
+            using (Host(container, 200, 40))
+            {
+                container.ActiveControl = text;
+                text.Select(8, 5);
+                container.Clear();
+                Assert.Equal("Customer", text.Text);
+            }
         }
 
         [Fact]
