@@ -459,7 +459,7 @@ namespace SelvoNor.Controls
             // precision values.
             lockEvents = true;
 
-            this.Text = Math.Round(value, limiter.Max).FormatWithLimits(limiter);
+            this.Text = Math.Round(value, limiter.Max).FormatWithLimits(limiter, this.cultureInfo);
 
             lockEvents = false;
 

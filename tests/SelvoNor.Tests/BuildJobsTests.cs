@@ -170,6 +170,9 @@ namespace SelvoNor.Tests
                 box.Value = 1234.5;
                 Assert.Equal(1234.5, box.Value);
                 Assert.Equal("1234,50", box.Text);
+
+                box.SetValueWithLimit(9876.5m, new SelvoNor.Utilities.DataTypes.DecimalLimit(2, 2));
+                Assert.Equal(9876.5, box.Value);
             }
         }
 

@@ -3,10 +3,11 @@ namespace SelvoNor.Utilities.DataTypes
     public static class DecimalExtensions
     {
         /// <summary>
-        /// Formats the value in the current culture with group separators and between
-        /// limit.Min and limit.Max decimal places, rounding to limit.Max places.
+        /// Formats the value in the given culture (the current culture when none is given) with
+        /// group separators and between limit.Min and limit.Max decimal places, rounding to
+        /// limit.Max places.
         /// </summary>
-        public static string FormatWithLimits(this decimal value, DecimalLimit limit)
+        public static string FormatWithLimits(this decimal value, DecimalLimit limit, System.IFormatProvider provider = null)
         {
             string format = "#,##0";
             if (limit.Max > 0)
@@ -14,7 +15,7 @@ namespace SelvoNor.Utilities.DataTypes
                 int min = limit.Min < 0 ? 0 : (limit.Min > limit.Max ? limit.Max : limit.Min);
                 format += "." + new string('0', min) + new string('#', limit.Max - min);
             }
-            return value.ToString(format);
+            return value.ToString(format, provider);
         }
     }
 }
