@@ -166,12 +166,17 @@ namespace SelvoNor.Controls
         }
 
         /// <summary>
-        /// Stops the animation and discards the frames. The queued repaint rebuilds them from the
+        /// Stops the animation and disposes of the frames. The queued repaint rebuilds them from the
         /// current settings and restarts the timer through On().
         /// </summary>
         private void InvalidateBitmaps()
         {
             Off();
+            if (bitmaps != null)
+            {
+                foreach (Bitmap bitmap in bitmaps)
+                    bitmap.Dispose();
+            }
             bitmaps = null;
             this.Invalidate();
         }

@@ -164,8 +164,10 @@ namespace SelvoNor.Controls
                 float xInner = Convert.ToSingle(Math.Sin(angle) * xInnerRadius + xOffset);
                 float yInner = Convert.ToSingle(Math.Cos(angle) * yInnerRadius + yOffset);
 
-                Pen penLeg = new Pen(colors[colorIndex], spikePenWidth);
-                g.DrawLine(penLeg, xInner, yInner, xOuter, yOuter);
+                using (Pen penLeg = new Pen(colors[colorIndex], spikePenWidth))
+                {
+                    g.DrawLine(penLeg, xInner, yInner, xOuter, yOuter);
+                }
                 angle += (Math.PI * 2) / spikeCount;
                 // Wrapping the index makes frame N start with color N, so each frame shifts the
                 // colors one spike further and the frames cycle seamlessly.

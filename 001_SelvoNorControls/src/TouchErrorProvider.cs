@@ -48,9 +48,10 @@ namespace SelvoNor.Controls
                     Graphics g = CreateGraphics();
                     Font font = new Font(Font.FontFamily, 8.25f);
                     Rectangle rect = new Rectangle(1, 1, Width - 2, Height - 2);
-                    // The measuring width is Width - 4, because rect runs from 1 to Width - 1. A
-                    // 427 pixel wide strip measures at 423. The 50 limits the measured height.
-                    SizeF stringSize = g.MeasureString(ErrorText, font, new SizeF(rect.Right - 7 - rect.Left + 5,50));
+                    // The measuring width is the drawn width, from rect.Left + 25 to rect.Right - 7:
+                    // Width - 34, so a 427 pixel wide strip measures at 393. The 50 limits the
+                    // measured height.
+                    SizeF stringSize = g.MeasureString(ErrorText, font, new SizeF(rect.Right - 7 - (rect.Left + 25),50));
                     // The height adds 15 pixels of padding to the floored text height, so 26.3
                     // becomes 41. OnResize does not pin the height while autosizing is on.
                     Size = new Size(Width, (int)(Math.Floor(stringSize.Height) + 15));
@@ -91,7 +92,7 @@ namespace SelvoNor.Controls
                 graph.DrawString(text, font, stringBrush,
                     new RectangleF(rect.Left + 25,
                     rect.Top + 7,
-                    rect.Right - 7,
+                    rect.Right - 7 - (rect.Left + 25),
                     Height - 8));
                 // This centres the 16 pixel icon vertically. At the default height of 28 it draws
                 // at y 6.

@@ -844,6 +844,8 @@ namespace SelvoNor.Controls
             }
             else
             {
+                // Everything fits, so the offset is reset and the first buttons show again.
+                firstButtonOnScreen = 0;
                 screenX = borderSpacing;
             }
 
@@ -892,6 +894,7 @@ namespace SelvoNor.Controls
                 touchKey = rightDocked.Pop();
 
                 tmpWidth = touchKey.calculatedOptimalWidth + 4 > horizontalMinButtonWidth ? touchKey.calculatedOptimalWidth + 4 : horizontalMinButtonWidth;
+                tmpWidth = Math.Min(horizontalMaxButtonWidth, tmpWidth);
                 touchKey.bounds = new Rectangle(tmpInt - tmpWidth - keySpacing, borderSpacing, tmpWidth, buttonHeight);
                 tmpInt -= (tmpWidth + keySpacing);
             }
@@ -933,8 +936,10 @@ namespace SelvoNor.Controls
                 }
             }
 
-            // When everything fits, the offset is reset and both arrows are hidden.
-            if ((buttons.Count / ColumnCount + (buttons.Count % ColumnCount > 0 ? 1 : 0)) * buttonHeight + (keySpacing * buttons.Count - 1) + borderSpacing * 2 < Height)
+            // When everything fits, the offset is reset and both arrows are hidden. Undocked and
+            // docked buttons fill rows of their own, each row followed by one key spacing.
+            int rows = (vList.Count + ColumnCount - 1) / ColumnCount + (bottomDocked.Count + ColumnCount - 1) / ColumnCount;
+            if (rows * buttonHeight + (keySpacing * rows - 1) + borderSpacing * 2 < Height)
             {
                 firstButtonOnScreen = 0;
                 startArrow.bounds = Rectangle.Empty;

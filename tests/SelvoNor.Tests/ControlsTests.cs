@@ -467,6 +467,59 @@ namespace SelvoNor.Tests
             Assert.Equal(new[] { 0, 0, 1, 2, 0 }, clicked);
         }
 
+        [Fact]
+        public void TouchScrollButtonPanel_HorizontalKeepsDockedButtonsToTheMaximumWidthAndShowsAllFromTheStartOnceTheyFit()
+        {
+            Scroller panel = new Scroller { Size = new Size(400, 63), IsHorizontal = true };
+            panel.AddButton("A docked button with a very long caption", "end", DockEnum.DockEnd);
+            for (int i = 0; i < 5; i++)
+            {
+                panel.AddButton("Button " + i, i);
+            }
+            List<object> clicked = new List<object>();
+            panel.Click += (s, a) => clicked.Add(a.Tag);
+
+            using (Host(panel, 800, 63))
+            {
+                // Docked button 100 wide at 288; end arrow 247..284; one button shown, at 49.
+                panel.Refresh();
+                panel.Down(265, 30);
+                panel.Refresh();
+                panel.Down(100, 30);
+                // Wide enough for all: the first button is back at 8.
+                panel.Width = 800;
+                panel.Refresh();
+                panel.Down(50, 30);
+            }
+
+            Assert.Equal(new object[] { 1, 0 }, clicked);
+        }
+
+        // ---- TouchErrorProvider ----
+
+        [Fact]
+        public void TouchErrorProvider_WrapsItsTextInsideTheStripAndGrowsToShowEveryLine()
+        {
+            TouchErrorProvider error = new TouchErrorProvider { Size = new Size(200, 28), AutoSizeErrorText = true };
+            string text = "The name is required and must not be used by another store.";
+
+            using (Host(error, 400, 200))
+            using (Graphics g = error.CreateGraphics())
+            using (Font font = new Font(error.Font.FontFamily, 8.25f))
+            {
+                error.ErrorText = text;
+                using (Bitmap shot = Snap(error))
+                {
+                    // The text runs from x 26 to 7 pixels short of the right edge: 166 wide here.
+                    Assert.Equal((int)Math.Floor(g.MeasureString(text, font, new SizeF(166, 50)).Height) + 15, error.Height);
+                    for (int y = 2; y < error.Height - 2; y++)
+                    {
+                        Assert.True(Near(shot.GetPixel(195, y), ColorPalette.RedLight), "text at y " + y);
+                    }
+                }
+            }
+        }
+
         // ---- MultiDateControl ----
 
         [Fact]
@@ -567,6 +620,43 @@ namespace SelvoNor.Tests
         }
 
         [Fact]
+        public void ColorProgressBar_StepsStopAtItsBoundsAndFillsFromItsMinimum()
+        {
+            ColorProgressBar bar = new ColorProgressBar { Size = new Size(100, 10), UseGradients = false, BarColor = Color.Red, Minimum = 50 };
+            List<int> values = new List<int>();
+            bar.Value = 95;
+            bar.PerformStep();
+            values.Add(bar.Value);
+            bar.Value = 95;
+            bar.Increment(10);
+            values.Add(bar.Value);
+            bar.Value = 55;
+            bar.PerformStepBack();
+            values.Add(bar.Value);
+            bar.Value = 55;
+            bar.Decrement(10);
+            values.Add(bar.Value);
+            bar.Value = 75;
+            ColorProgressBar continuous = new ColorProgressBar { Size = new Size(100, 10), UseGradients = false, BarColor = Color.Red, Style = ColorProgressBar.MarqueeProgressBarStyle.Continuous, Value = 100 };
+            ColorProgressBar emptyRange = new ColorProgressBar { Size = new Size(100, 10), Style = ColorProgressBar.MarqueeProgressBarStyle.MarqueeBlocks, Maximum = 0 };
+
+            using (Bitmap half = Snap(bar))
+            using (Snap(continuous))
+            using (Bitmap full = Snap(continuous))
+            using (Snap(emptyRange))
+            {
+                Assert.Equal(new[] { 100, 100, 50, 50 }, values);
+                // 75 of 50..100 fills half the bar.
+                Assert.True(Near(half.GetPixel(45, 5), Color.Red));
+                Assert.True(Near(half.GetPixel(55, 5), ControlPaint.Dark(Color.Red)));
+                // A full bar stays full when painted again.
+                Assert.Equal(100, continuous.Value);
+                Assert.True(Near(full.GetPixel(90, 5), Color.Red));
+            }
+            emptyRange.Dispose();
+        }
+
+        [Fact]
         public void LoadingIndicator_SitsCentredOnTopOfItsParentAndStartsTheTaskOnce()
         {
             int started = 0;
@@ -611,6 +701,27 @@ namespace SelvoNor.Tests
         }
 
         [Fact]
+        public void MilestoneProgressBar_StatusStaysOnAStepThatIsLeftWhenStepsAreRemoved()
+        {
+            MilestoneProgressBar bar = new MilestoneProgressBar { Size = new Size(400, 100) };
+            Milestone ship = new Milestone { Text = "Ship" };
+            bar.Milestones.Add(new Milestone { Text = "Order" });
+            bar.Milestones.Add(new Milestone { Text = "Pay" });
+            bar.Milestones.Add(new Milestone { Text = "Pack" });
+            bar.Milestones.Add(ship);
+            bar.StatusValue = 4;
+            bar.Milestones.Remove(ship);
+            Assert.Equal(3, bar.StatusValue);
+            bar.Milestones.RemoveAt(0);
+            Assert.Equal(2, bar.StatusValue);
+
+            using (Host(bar, 400, 100))
+            using (Snap(bar))
+            {
+            }
+        }
+
+        [Fact]
         public void SpinningProgress_DrawsAnotherFrameEachPaint()
         {
             SpinningProgress spinner = new SpinningProgress { ForeColor = Color.Black, BackColor = Color.White };
@@ -627,6 +738,65 @@ namespace SelvoNor.Tests
                 }
                 Assert.Contains(a, c => c.R < 128);
                 Assert.NotEqual(a, b);
+            }
+        }
+
+        [Fact]
+        public void SpinningProgress_DisposesItsOldFramesWhenItsLookChanges()
+        {
+            SpinningProgress spinner = new SpinningProgress();
+
+            using (Host(spinner, 32, 32))
+            using (Snap(spinner))
+            {
+                Bitmap[] frames = (Bitmap[])typeof(SpinningProgress).GetField("bitmaps", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(spinner);
+                spinner.ForeColor = Color.Red;
+                Assert.Throws<ArgumentException>(() => frames[0].Width);
+            }
+        }
+
+        // ---- Splasher ----
+
+        /// <summary>A splash whose window comes a moment after the form itself.</summary>
+        private class SlowSplash : Form, ISplashForm
+        {
+            public static SlowSplash Last;
+
+            public SlowSplash() { Last = this; }
+
+            protected override void CreateHandle()
+            {
+                System.Threading.Thread.Sleep(300);
+                base.CreateHandle();
+            }
+
+            public void Report() { }
+
+            public string Status { get; set; }
+
+            public string Milestone { set { } }
+        }
+
+        [Fact]
+        public void Splasher_CloseRightAfterShowClosesTheSplashOnceItIsUp()
+        {
+            // Closed before the splash thread has made the form, then while the form waits for its window.
+            foreach (bool formMade in new[] { false, true })
+            {
+                SlowSplash.Last = null;
+                SelvoNor.Controls.Splash.Splasher.Show<SlowSplash>();
+                while (formMade && SelvoNor.Controls.Splash.Splasher.ActiveForm() == null)
+                {
+                    System.Threading.Thread.Sleep(5);
+                }
+                SelvoNor.Controls.Splash.Splasher.Close();
+                for (int i = 0; i < 150 && (SlowSplash.Last == null || !SlowSplash.Last.IsDisposed); i++)
+                {
+                    System.Threading.Thread.Sleep(20);
+                }
+
+                Assert.True(SlowSplash.Last != null && SlowSplash.Last.IsDisposed, "closed " + formMade);
+                Assert.Null(SelvoNor.Controls.Splash.Splasher.ActiveForm());
             }
         }
 

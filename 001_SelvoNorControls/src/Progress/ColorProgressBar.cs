@@ -346,7 +346,7 @@ namespace SelvoNor.Controls.Progress
         /// </summary>
         public void PerformStep()
         {
-            if (this.value < this.maximum)
+            if (this.value + this.step < this.maximum)
                 Value += this.step;
             else
                 Value = this.maximum;
@@ -357,7 +357,7 @@ namespace SelvoNor.Controls.Progress
         /// </summary>
         public void PerformStepBack()
         {
-            if (this.value > this.minimum)
+            if (this.value - this.step > this.minimum)
                 Value -= this.step;
             else
                 Value = this.minimum;
@@ -369,7 +369,7 @@ namespace SelvoNor.Controls.Progress
         /// <param name="delta">The amount by which to increment the value of the ColorProgressBar.</param>
         public void Increment(int delta)
         {
-            if (delta < this.maximum)
+            if (this.value + delta < this.maximum)
                 Value += delta;
             else
                 Value = this.maximum;
@@ -381,7 +381,7 @@ namespace SelvoNor.Controls.Progress
         /// <param name="delta">The amount by which the value of the ColorProgressBar is reduced.</param>
         public void Decrement(int delta)
         {
-            if (this.value > this.minimum)
+            if (this.value - delta > this.minimum)
                 Value -= delta;
             else
                 Value = this.minimum;
@@ -400,16 +400,16 @@ namespace SelvoNor.Controls.Progress
                 e.Graphics.FillRectangle(barBackBrush, ClientRectangle);
             }
 
-            // With an empty range or value 0 only the border is drawn. This also stops the
-            // division below from dividing by zero, except in MarqueeBlocks.
-            if ((Style != MarqueeProgressBarStyle.MarqueeBlocks) && ((maximum == minimum) || (value == 0)))
+            // With an empty range, or outside MarqueeBlocks a value at Minimum, only the border is
+            // drawn. This also stops the division below from dividing by zero.
+            if ((maximum == minimum) || ((Style != MarqueeProgressBarStyle.MarqueeBlocks) && (value == minimum)))
             {
                 DrawBorder(e.Graphics);
                 return;
             }
 
-            // Example: Width 150, value 40, range 0..100 gives 60 px.
-            int progressWidth = (Width * value) / (maximum - minimum);
+            // Example: Width 150, value 40, range 0..100 gives 60 px; value 75, range 50..100 gives 75 px.
+            int progressWidth = (Width * (value - minimum)) / (maximum - minimum);
 
             Rectangle progressSolidRect = new Rectangle(0, 0, progressWidth, Height);
             Rectangle progressGradRectTop = new Rectangle(0, 0, progressWidth, Height / 2);
@@ -421,11 +421,6 @@ namespace SelvoNor.Controls.Progress
                     this.PaintBlock(e.Graphics, progressSolidRect, progressGradRectTop, progressGradRectBottom);
                     break;
                 case MarqueeProgressBarStyle.Continuous:
-                    // In Continuous style, reaching Maximum sets the stored value back to Minimum
-                    // during this paint without invalidating, so the bar is still drawn full this
-                    // time.
-                    if (Value == Maximum)
-                        this.value = Minimum;
                     this.PaintBlock(e.Graphics, progressSolidRect, progressGradRectTop, progressGradRectBottom);
                     break;
                 case MarqueeProgressBarStyle.MarqueeBlocks:
@@ -438,7 +433,7 @@ namespace SelvoNor.Controls.Progress
                     // Example: Width 150, value 50 of 100, block 30 gives percentageWidth 75.
                     // MarqueeBlocks draws 75..105 (width 30). The other two styles draw 0..105
                     // (width 105).
-                    int percentageWidth = (int)(((float)Value / ((float)Maximum - (float)Minimum)) * Width);
+                    int percentageWidth = (int)(((float)(Value - Minimum) / ((float)Maximum - (float)Minimum)) * Width);
                     int currentPosition = Style == MarqueeProgressBarStyle.MarqueeBlocks ? percentageWidth : 0;
                     int blockWidth = Math.Min(percentageWidth + marqueeBlockSize, Width) - currentPosition;
                     // Only the rectangles PaintBlock will use are moved, because it picks either

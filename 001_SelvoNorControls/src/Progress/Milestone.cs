@@ -104,6 +104,16 @@ namespace SelvoNor.Controls.Progress
             }
         }
 
+        protected override void OnRemoveComplete(int index, object value)
+        {
+            // Remove and RemoveAt both end here: a status past the milestones left is brought back
+            // to the last one, so painting does not index past the balls.
+            if (progressBar.IsAlive && ((MilestoneProgressBar)progressBar.Target).StatusValue > Count)
+            {
+                ((MilestoneProgressBar)progressBar.Target).StatusValue = Count;
+            }
+        }
+
         public bool Contains(Milestone item)
         {
             return this.List.Contains(item);
@@ -338,6 +348,7 @@ namespace SelvoNor.Controls.Progress
                     g.SetClip(centerBarRect, CombineMode.Exclude);
                     g.DrawEllipse(gradientPen, rect);
                     g.Clip = r;
+                    r.Dispose();
                     
                     offset = (i == 0 || i == Milestones.Count - 1) ? margin : testOffset;
                     // Labels start at y 46, below the balls, which end at y 38.
@@ -408,6 +419,7 @@ namespace SelvoNor.Controls.Progress
                     i++;
                 }
             }
+            strFormat.Dispose();
         }
         #endregion
 

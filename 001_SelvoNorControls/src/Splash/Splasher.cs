@@ -121,6 +121,12 @@ namespace SelvoNor.Controls.Splash
         public static void Close()
         {
             if (thread == null) return;
+            // Just after Show the splash thread may not yet have made the form or its window, and
+            // Invoke needs the window; wait for both while the thread runs.
+            while (thread.IsAlive && (splashForm == null || !((Form)splashForm).IsHandleCreated))
+            {
+                Thread.Sleep(10);
+            }
             if (splashForm == null) return;
 
             // Report runs on the caller's thread, before the close is marshalled.
