@@ -408,7 +408,8 @@ namespace SelvoNor.Controls.Progress
                 return;
             }
 
-            // Example: Width 150, value 40, range 0..100 gives 60 px; value 75, range 50..100 gives 75 px.
+            // Example: Width 150, value 40, range 0..100 gives 60 px; value 75, range 50..100 gives
+            // 75 px.
             int progressWidth = (Width * (value - minimum)) / (maximum - minimum);
 
             Rectangle progressSolidRect = new Rectangle(0, 0, progressWidth, Height);
