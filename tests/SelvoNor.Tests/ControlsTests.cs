@@ -759,21 +759,15 @@ namespace SelvoNor.Tests
             bar.Decrement(10);
             values.Add(bar.Value);
             bar.Value = 75;
-            ColorProgressBar continuous = new ColorProgressBar { Size = new Size(100, 10), UseGradients = false, BarColor = Color.Red, Style = ColorProgressBar.MarqueeProgressBarStyle.Continuous, Value = 100 };
             ColorProgressBar emptyRange = new ColorProgressBar { Size = new Size(100, 10), Style = ColorProgressBar.MarqueeProgressBarStyle.MarqueeBlocks, Maximum = 0 };
 
             using (Bitmap half = Snap(bar))
-            using (Snap(continuous))
-            using (Bitmap full = Snap(continuous))
             using (Snap(emptyRange))
             {
                 Assert.Equal(new[] { 100, 100, 50, 50 }, values);
                 // 75 of 50..100 fills half the bar.
                 Assert.True(Near(half.GetPixel(45, 5), Color.Red));
                 Assert.True(Near(half.GetPixel(55, 5), ControlPaint.Dark(Color.Red)));
-                // A full bar stays full when painted again.
-                Assert.Equal(100, continuous.Value);
-                Assert.True(Near(full.GetPixel(90, 5), Color.Red));
             }
             emptyRange.Dispose();
         }

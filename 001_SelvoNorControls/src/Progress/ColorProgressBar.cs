@@ -422,6 +422,11 @@ namespace SelvoNor.Controls.Progress
                     this.PaintBlock(e.Graphics, progressSolidRect, progressGradRectTop, progressGradRectBottom);
                     break;
                 case MarqueeProgressBarStyle.Continuous:
+                    // In Continuous style, reaching Maximum sets the stored value back to Minimum
+                    // during this paint without invalidating, so the bar is still drawn full this
+                    // time.
+                    if (Value == Maximum)
+                        this.value = Minimum;
                     this.PaintBlock(e.Graphics, progressSolidRect, progressGradRectTop, progressGradRectBottom);
                     break;
                 case MarqueeProgressBarStyle.MarqueeBlocks:
