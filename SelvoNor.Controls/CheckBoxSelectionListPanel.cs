@@ -30,7 +30,7 @@ namespace SelvoNor.Controls
         /// Only one of selection and searchFlags is set, by whichever public constructor ran; every
         /// handler branches on the one that is not null.
         /// </summary>
-        private IxneNexSelectionList selection;
+        private DataEntitySelectionList selection;
         private ItemSearchFlagSelectionList searchFlags;
         /// <summary>
         /// Scratch row reused while the constructors build the list.
@@ -40,15 +40,15 @@ namespace SelvoNor.Controls
         /// <summary>
         /// Initialises the CheckBoxSelectionListPanel with the selection data, containing all the information about the items and whether they've been selected
         /// </summary>
-        /// <param name="selection">A <see cref="IxneNexSelectionList" /> object containing all the entites and selections</param>
-        public CheckBoxSelectionListPanel(IxneNexSelectionList selection)
+        /// <param name="selection">A <see cref="DataEntitySelectionList" /> object containing all the entites and selections</param>
+        public CheckBoxSelectionListPanel(DataEntitySelectionList selection)
             : this()
         {
             // Rows are added in Entities order, so row N always maps to entry N of the selection.
             int index = 0;
             this.selection = selection;
             lockEvents = true;
-            foreach (IxneNex entity in selection.Entities)
+            foreach (DataEntity entity in selection.Entities)
             {
                 lvRow = new Row();
                 lvRow.AddCell(new CheckBoxCell(entity.Text, selection.IsSelected(index)));

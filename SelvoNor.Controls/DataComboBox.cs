@@ -5,9 +5,9 @@ using SelvoNor.Utilities.DataTypes;
 namespace SelvoNor.Controls
 {
     /// <summary>
-    /// A type safe ComboBox that contains data with the <see cref="IIxneNex" /> interface.
+    /// A type safe ComboBox that contains data with the <see cref="IDataEntity" /> interface.
     /// </summary>
-    /// <seealso cref="IIxneNex" />
+    /// <seealso cref="IDataEntity" />
     public class DataComboBox : System.Windows.Forms.ComboBox
     {
         /// <summary>
@@ -19,30 +19,30 @@ namespace SelvoNor.Controls
         }
 
         /// <summary>
-        /// Gets the <see cref="RecordIdentifier"/> of the <see cref="IIxneNex"/> object selected in the combo box
+        /// Gets the <see cref="RecordIdentifier"/> of the <see cref="IDataEntity"/> object selected in the combo box
         /// </summary>
         /// <returns>The ID of the object selected in the combo box</returns>
         public RecordIdentifier SelectedID
         {
             // Returns RecordIdentifier.Empty when nothing is selected; a selected item that is not
-            // an IIxneNex makes the cast throw.
+            // an IDataEntity makes the cast throw.
             get
             {
                 if(SelectedIndex < 0)
                 {
                     return RecordIdentifier.Empty;
                 }
-                return ((IIxneNex)SelectedItem).ID;
+                return ((IDataEntity)SelectedItem).ID;
             }
         }
         
          /// <summary>
-         /// Loads IIxneNex objects into the combo box and selected the one with the specified ID
+         /// Loads IDataEntity objects into the combo box and selected the one with the specified ID
          /// </summary>
          /// <param name="items">The list of items that needs to be loaded into the combo box</param>
-         /// <param name="selectedID">The id of the <see cref="IIxneNex"/> that should be selected in the combo box</param>
+         /// <param name="selectedID">The id of the <see cref="IDataEntity"/> that should be selected in the combo box</param>
          /// <param name="erase">The old contents of the combo box will be erased if this is true</param>
-        public void LoadData(IEnumerable<IIxneNex> items, RecordIdentifier selectedID, bool erase)
+        public void LoadData(IEnumerable<IDataEntity> items, RecordIdentifier selectedID, bool erase)
         {
             // With erase false, the new items are added after the existing ones and the current
             // selection can stay.
@@ -50,7 +50,7 @@ namespace SelvoNor.Controls
             {
                 Items.Clear();
             }
-            foreach (IIxneNex it in items)
+            foreach (IDataEntity it in items)
             {
                 Items.Add(it);
                 // Each match reassigns the selection, so when several items share selectedID the
@@ -63,11 +63,11 @@ namespace SelvoNor.Controls
         }
 
         /// <summary>
-        /// Loads IIxneNex objects into the combo box and selected the one with the specified ID
+        /// Loads IDataEntity objects into the combo box and selected the one with the specified ID
         /// </summary>
         /// <param name="items">The list of items that needs to be loaded into the combo box</param>
-        /// <param name="selectedID">The id of the <see cref="IIxneNex"/> that should be selected in the combo box</param>
-        public void LoadData(IEnumerable<IIxneNex> items, RecordIdentifier selectedID)
+        /// <param name="selectedID">The id of the <see cref="IDataEntity"/> that should be selected in the combo box</param>
+        public void LoadData(IEnumerable<IDataEntity> items, RecordIdentifier selectedID)
         {
             LoadData(items, selectedID, true);
         }
@@ -76,15 +76,15 @@ namespace SelvoNor.Controls
         /// Loads the data into the combo box using the text of the object preceded by the ID of the object
         /// </summary>
         /// <param name="items">The list of items that needs to be loaded into the combo box</param>
-        /// <param name="selectedID">The id of the <see cref="IIxneNex"/> that should be selected in the combo box</param>
+        /// <param name="selectedID">The id of the <see cref="IDataEntity"/> that should be selected in the combo box</param>
         /// <param name="clearBeforePopulating">If true, any items in the control will be removed before loading the new items</param>
-        public void LoadDataWithIDAndText(IEnumerable<IIxneNex> items, RecordIdentifier selectedID, bool clearBeforePopulating)
+        public void LoadDataWithIDAndText(IEnumerable<IDataEntity> items, RecordIdentifier selectedID, bool clearBeforePopulating)
         {
             if(clearBeforePopulating)
             {
                 Items.Clear();
             }
-            foreach (IIxneNex it in items)
+            foreach (IDataEntity it in items)
             {
                 // Changes the Text of the passed entity itself. The part after the dash comes from
                 // the entity's ToString(), so an ID of 42 with ToString() "Bread" gives "42 -
@@ -108,8 +108,8 @@ namespace SelvoNor.Controls
         /// Loads the data into the combo box using the text of the object preceded by the ID of the object
         /// </summary>
         /// <param name="items">The list of items that needs to be loaded into the combo box</param>
-        /// <param name="selectedID">The id of the <see cref="IIxneNex"/> that should be selected in the combo box</param>
-        public void PopulateWithIDAndText(List<IIxneNex> items, RecordIdentifier selectedID)
+        /// <param name="selectedID">The id of the <see cref="IDataEntity"/> that should be selected in the combo box</param>
+        public void PopulateWithIDAndText(List<IDataEntity> items, RecordIdentifier selectedID)
         {
             // Always clears the combo box before loading.
             LoadDataWithIDAndText(items, selectedID, true);

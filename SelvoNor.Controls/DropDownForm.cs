@@ -12,7 +12,7 @@ namespace SelvoNor.Controls
         /// <summary>
         /// The data the hosted panel selected.
         /// </summary>
-        public IIxneNex SelectedData { get; set; }
+        public IDataEntity SelectedData { get; set; }
 
         /// <summary>
         /// Set by the hosted panel when the selection was changed.

@@ -32,14 +32,14 @@ namespace SelvoNor.Controls
         /// </summary>
         /// <param name="listView">The control to use to find the entities</param>
         /// <returns>A List of every selected entity</returns>
-        public static List<IIxneNex> GetSelectedDataEntities(this ExtendedListView listView)
+        public static List<IDataEntity> GetSelectedDataEntities(this ExtendedListView listView)
         {
-            // Every selected item's Tag must hold an IIxneNex; the list follows the order of
+            // Every selected item's Tag must hold an IDataEntity; the list follows the order of
             // SelectedItems.
-            List<IIxneNex> selectedItems = new List<IIxneNex>();
+            List<IDataEntity> selectedItems = new List<IDataEntity>();
             foreach (ListViewItem lvSelectedItem in listView.SelectedItems)
             {
-                selectedItems.Add((IIxneNex)lvSelectedItem.Tag);
+                selectedItems.Add((IDataEntity)lvSelectedItem.Tag);
             }
             return selectedItems;
         }

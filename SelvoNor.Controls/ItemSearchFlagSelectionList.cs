@@ -17,11 +17,11 @@ namespace SelvoNor.Controls
     /// the users can select multiple values (using checkboxes). If more than one values are selected, the control will display the
     /// as a "multiple selected" text.
     /// </summary>
-    /// <remarks>Implements the <see cref="SelvoNor.DataLayer.BusinessObjects.IxneNex" />
-    /// <seealso cref="SelvoNor.DataLayer.BusinessObjects.IxneNex" /></remarks>
-    /// <remarks>Always make these classes of IxneNex type. This is necessary in order for these entities to
+    /// <remarks>Implements the <see cref="SelvoNor.DataLayer.BusinessObjects.DataEntity" />
+    /// <seealso cref="SelvoNor.DataLayer.BusinessObjects.DataEntity" /></remarks>
+    /// <remarks>Always make these classes of DataEntity type. This is necessary in order for these entities to
     /// be displayed using the Property Editors on any form.</remarks>
-    public class ItemSearchFlagSelectionList : IxneNex
+    public class ItemSearchFlagSelectionList : DataEntity
     {
         /// <summary>
         /// Copied once into a List so indexing and repeated enumeration always see the same items;
@@ -103,7 +103,7 @@ namespace SelvoNor.Controls
         }
 
         /// <summary>
-        /// Returns an IEnumerable collection of all the <see cref="IxneNex" /> entities
+        /// Returns an IEnumerable collection of all the <see cref="DataEntity" /> entities
         /// </summary>
         /// <value>The entities.</value>
         public IEnumerable<SearchFlagEntity> Entities
@@ -123,7 +123,7 @@ namespace SelvoNor.Controls
         {
             int counter = 0;
 
-            foreach (IxneNex entity in entities)
+            foreach (DataEntity entity in entities)
             {
                 // Only the first entity with a matching ID is changed; an unknown ID changes
                 // nothing.
@@ -140,14 +140,14 @@ namespace SelvoNor.Controls
         /// Gets the item at the specified index
         /// </summary>
         /// <param name="index">The index of the item in the selection</param>
-        /// <returns>A <see cref="IxneNex"/> object</returns>
+        /// <returns>A <see cref="DataEntity"/> object</returns>
         /// <exception cref="System.IndexOutOfRangeException"></exception>
         public SearchFlagEntity Get(int index)
         {
             // A negative or too large index throws IndexOutOfRangeException.
             int counter = 0;
 
-            foreach (IxneNex entity in entities)
+            foreach (DataEntity entity in entities)
             {
                 if (counter == index)
                 {
@@ -168,7 +168,7 @@ namespace SelvoNor.Controls
                 int index = 0;
                 string retVal = "";
 
-                foreach (IxneNex entity in entities)
+                foreach (DataEntity entity in entities)
                 {
                     // A Checked flag shows its text. An Unchecked flag shows only when
                     // ControlsText is set, as "Text [NotSet]". A second shown flag returns

@@ -63,7 +63,7 @@ namespace SelvoNor.ViewCore
     /// <summary>
     /// The signature of DataChanged. It matches NotifyDataChanged but has no sender.
     /// </summary>
-    public delegate void ChangeInformationHandler(IxneNexChangeType changeType, string objectName, RecordIdentifier changeID, object param);
+    public delegate void ChangeInformationHandler(DataEntityChangeType changeType, string objectName, RecordIdentifier changeID, object param);
     /// <summary>
     /// Must return a window that is not shown yet; FloatCurrentView shows it and then tracks it.
     /// </summary>

@@ -25,7 +25,7 @@ namespace SelvoNor.ViewCore
     /// <c>Add</c>, <c>Edit</c> and <c>Remove</c> menus for free, including a contextbar item for an Add-button.
     /// </summary>
     /// <seealso cref="ListBaseView"/>
-    public abstract partial class ListBaseView<T> : ListBaseView where T : IxneNex 
+    public abstract partial class ListBaseView<T> : ListBaseView where T : DataEntity 
     {
         /// <summary>
         /// Current page of records
@@ -448,7 +448,7 @@ namespace SelvoNor.ViewCore
                 case ListRowTag.ID:
                     Edit((RecordIdentifier) listview.Selection[0].Tag);
                     break;
-                case ListRowTag.IxneNex:
+                case ListRowTag.DataEntity:
                     Edit((T) listview.Selection[0].Tag);
                     break;
             }
@@ -469,7 +469,7 @@ namespace SelvoNor.ViewCore
                     case ListRowTag.ID:
                         dataDeleted = Delete((RecordIdentifier) listview.Selection[0].Tag);
                         break;
-                    case ListRowTag.IxneNex:
+                    case ListRowTag.DataEntity:
                         dataDeleted = Delete((T) listview.Selection[0].Tag);
                         break;
                 }
@@ -486,7 +486,7 @@ namespace SelvoNor.ViewCore
                         case ListRowTag.ID:
                             ids.Add((RecordIdentifier)listview.Selection[i].Tag);
                             break;
-                        case ListRowTag.IxneNex:
+                        case ListRowTag.DataEntity:
                             entities.Add((T)listview.Selection[i].Tag);
                             break;
                     }
@@ -497,7 +497,7 @@ namespace SelvoNor.ViewCore
                     case ListRowTag.ID:
                         dataDeleted = Delete(ids);
                         break;
-                    case ListRowTag.IxneNex:
+                    case ListRowTag.DataEntity:
                         dataDeleted = Delete(entities);
                         break;
                 }
@@ -598,7 +598,7 @@ namespace SelvoNor.ViewCore
                 case ListRowTag.ID:
                     Delete((RecordIdentifier) listview.Row(args.RowNumber).Tag);
                     break;
-                case ListRowTag.IxneNex:
+                case ListRowTag.DataEntity:
                     Delete((T) listview.Row(args.RowNumber).Tag);
                     break;
             }
@@ -647,7 +647,7 @@ namespace SelvoNor.ViewCore
             ShowProgress(delegate { LoadData();}, GetLocalizedSearchingText());
         }
 
-        public override void OnDataChanged(IxneNexChangeType changeAction, string objectName, RecordIdentifier changeIdentifier, object param)
+        public override void OnDataChanged(DataEntityChangeType changeAction, string objectName, RecordIdentifier changeIdentifier, object param)
         {
             // Reloads only for change events whose object name matches ListKey.
             if (objectName.Equals(ListKey))

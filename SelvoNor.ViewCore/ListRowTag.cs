@@ -6,6 +6,6 @@ namespace SelvoNor.ViewCore
     public enum ListRowTag
     {
         ID = 0,
-        IxneNex = 1
+        DataEntity = 1
     }
 }

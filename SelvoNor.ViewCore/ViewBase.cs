@@ -161,7 +161,7 @@ namespace SelvoNor.ViewCore
         /// <summary>
         /// Called when another view reports a change of data.
         /// </summary>
-        public virtual void OnDataChanged(IxneNexChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param)
+        public virtual void OnDataChanged(DataEntityChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param)
         {
         }
 

@@ -909,7 +909,7 @@ namespace SelvoNor.ViewCore
             return false;
         }
 
-        public void NotifyDataChanged(object sender, IxneNexChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param)
+        public void NotifyDataChanged(object sender, DataEntityChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param)
         {
             int count = forwards.Count;
 

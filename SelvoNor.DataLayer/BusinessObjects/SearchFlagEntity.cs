@@ -7,7 +7,7 @@ namespace SelvoNor.DataLayer.BusinessObjects
     /// A search flag that is either set (<see cref="FlagCheckValue.Checked"/> or <see cref="FlagCheckValue.Unchecked"/>)
     /// or not set (<see cref="CheckState.Indeterminate"/>).
     /// </summary>
-    public class SearchFlagEntity : IxneNex
+    public class SearchFlagEntity : DataEntity
     {
         public SearchFlagEntity(RecordIdentifier id, string text, CheckState value, bool enableThreeState, bool controlsText)
         {

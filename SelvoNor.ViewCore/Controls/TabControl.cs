@@ -368,13 +368,13 @@ namespace SelvoNor.ViewCore.Controls
             }
         }
 
-        public void MultiEditCollectData(IIxneNex ixneNex, HashSet<int> changedControlHashes, object param)
+        public void MultiEditCollectData(IDataEntity dataEntity, HashSet<int> changedControlHashes, object param)
         {
             foreach (Tab tab in tabs)
             {
                 if (tab.View != null && tab.View is IMultiEditTabExtension)
                 {
-                    (tab.View as IMultiEditTabExtension).MultiEditCollectData(ixneNex, changedControlHashes, param);
+                    (tab.View as IMultiEditTabExtension).MultiEditCollectData(dataEntity, changedControlHashes, param);
                 }
             }
         }
@@ -395,13 +395,13 @@ namespace SelvoNor.ViewCore.Controls
             return false;
         }
 
-        public void MultiEditSaveSecondaryRecords(SelvoNor.DataLayer.GenericConnector.Interfaces.IConnectionManager threadedConnection, IIxneNex ixneNex, RecordIdentifier primaryRecordID)
+        public void MultiEditSaveSecondaryRecords(SelvoNor.DataLayer.GenericConnector.Interfaces.IConnectionManager threadedConnection, IDataEntity dataEntity, RecordIdentifier primaryRecordID)
         {
             foreach (Tab tab in tabs)
             {
                 if (tab.View != null && tab.View is IMultiEditTabExtension)
                 {
-                    (tab.View as IMultiEditTabExtension).MultiEditSaveSecondaryRecords(threadedConnection, ixneNex, primaryRecordID);
+                    (tab.View as IMultiEditTabExtension).MultiEditSaveSecondaryRecords(threadedConnection, dataEntity, primaryRecordID);
                 }
             }
         }
@@ -847,7 +847,7 @@ namespace SelvoNor.ViewCore.Controls
             }
         }
 
-        public void BroadcastChangeInformation(IxneNexChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param)
+        public void BroadcastChangeInformation(DataEntityChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param)
         {
             Tab tab;
             Control c;
@@ -1390,7 +1390,7 @@ namespace SelvoNor.ViewCore.Controls
 
         }
 
-        public void MultiEditPreSave(SelvoNor.DataLayer.GenericConnector.Interfaces.IConnectionManager threadedConnection, IIxneNex ixneNex, RecordIdentifier primaryRecordID)
+        public void MultiEditPreSave(SelvoNor.DataLayer.GenericConnector.Interfaces.IConnectionManager threadedConnection, IDataEntity dataEntity, RecordIdentifier primaryRecordID)
         {
 
             foreach (Tab tab in tabs)
@@ -1405,13 +1405,13 @@ namespace SelvoNor.ViewCore.Controls
                     // Only logic that implements the multi-edit extension is called.
                     if (tab.tabLogic is IMultiEditTabLogicExtension)
                     {
-                        ((IMultiEditTabLogicExtension)tab.tabLogic).MultiEditPreSave(threadedConnection, ixneNex, primaryRecordID);
+                        ((IMultiEditTabLogicExtension)tab.tabLogic).MultiEditPreSave(threadedConnection, dataEntity, primaryRecordID);
                     }
                 }
             }
         }
 
-        public void MultiEditPostSave(SelvoNor.DataLayer.GenericConnector.Interfaces.IConnectionManager threadedConnection, IIxneNex ixneNex, RecordIdentifier primaryRecordID)
+        public void MultiEditPostSave(SelvoNor.DataLayer.GenericConnector.Interfaces.IConnectionManager threadedConnection, IDataEntity dataEntity, RecordIdentifier primaryRecordID)
         {
             foreach (Tab tab in tabs)
             {
@@ -1423,7 +1423,7 @@ namespace SelvoNor.ViewCore.Controls
                     }
                     if (tab.tabLogic is IMultiEditTabLogicExtension)
                     {
-                        ((IMultiEditTabLogicExtension)tab.tabLogic).MultiEditPostSave(threadedConnection, ixneNex, primaryRecordID);
+                        ((IMultiEditTabLogicExtension)tab.tabLogic).MultiEditPostSave(threadedConnection, dataEntity, primaryRecordID);
                     }
                 }
             }
@@ -1431,7 +1431,7 @@ namespace SelvoNor.ViewCore.Controls
         }
 
 
-        public void PostLoad(SelvoNor.DataLayer.GenericConnector.Interfaces.IConnectionManager entry, IIxneNex ixneNex, RecordIdentifier primaryRecordID)
+        public void PostLoad(SelvoNor.DataLayer.GenericConnector.Interfaces.IConnectionManager entry, IDataEntity dataEntity, RecordIdentifier primaryRecordID)
         {
             foreach (Tab tab in tabs)
             {
@@ -1443,13 +1443,13 @@ namespace SelvoNor.ViewCore.Controls
                     }
                     // Every tab with a logic factory takes part, whether or not its view was ever
                     // created.
-                    tab.tabLogic.PostLoad(entry, ixneNex, primaryRecordID);
+                    tab.tabLogic.PostLoad(entry, dataEntity, primaryRecordID);
                 }
             }
         }
 
 
-        public void PreSave(SelvoNor.DataLayer.GenericConnector.Interfaces.IConnectionManager entry, IIxneNex ixneNex, RecordIdentifier primaryRecordID)
+        public void PreSave(SelvoNor.DataLayer.GenericConnector.Interfaces.IConnectionManager entry, IDataEntity dataEntity, RecordIdentifier primaryRecordID)
         {
             foreach (Tab tab in tabs)
             {
@@ -1459,7 +1459,7 @@ namespace SelvoNor.ViewCore.Controls
                     {
                         tab.tabLogic = tab.logicFactoryHandler(tab);
                     }
-                    tab.tabLogic.PreSave(entry, ixneNex, primaryRecordID);
+                    tab.tabLogic.PreSave(entry, dataEntity, primaryRecordID);
                 }
             }
         }

@@ -16,7 +16,7 @@ namespace SelvoNor.ViewCore.Controls
     {
         private RecordIdentifier selectedID;
         private bool lockEvents;
-        private IEnumerable<IIxneNex>[] data;
+        private IEnumerable<IDataEntity>[] data;
         private ImageList imageList;
         private int imageIndex;
         private bool skipIconOnFirst;
@@ -35,7 +35,7 @@ namespace SelvoNor.ViewCore.Controls
         /// Single-column layout. When skipIDColumn is false, the ID column is shown, followed by
         /// the text unless onlyDisplayID is set. Headers are hidden.
         /// </summary>
-        public TabbedDualDataPanel(RecordIdentifier selectedID, IEnumerable<IIxneNex>[] data, string[] tabHeaders, ImageList imageList, int imageIndex, bool skipIconOnFirst, bool skipIDColumn, bool onlyDisplayID )
+        public TabbedDualDataPanel(RecordIdentifier selectedID, IEnumerable<IDataEntity>[] data, string[] tabHeaders, ImageList imageList, int imageIndex, bool skipIconOnFirst, bool skipIDColumn, bool onlyDisplayID )
         {
             InitializeComponent();
             this.dataColumnIndexs = null;
@@ -53,7 +53,7 @@ namespace SelvoNor.ViewCore.Controls
         /// <summary>
         /// Text only, with no images. A width of 0 keeps the designer width.
         /// </summary>
-        public TabbedDualDataPanel(RecordIdentifier selectedID, IEnumerable<IIxneNex>[] data, string[] tabHeaders, int width )
+        public TabbedDualDataPanel(RecordIdentifier selectedID, IEnumerable<IDataEntity>[] data, string[] tabHeaders, int width )
         {
             InitializeComponent();
             this.dataColumnIndexs = null;
@@ -76,7 +76,7 @@ namespace SelvoNor.ViewCore.Controls
         /// Multi-column layout: dataColumnIndexs picks which entity fields fill each column. The
         /// first index becomes the item text and the rest become subitems.
         /// </summary>
-        public TabbedDualDataPanel(RecordIdentifier selectedID, string[] headers, IEnumerable<IIxneNex>[] data, string[] tabHeaders, int[] dataColumnIndexs, ImageList imageList, int imageIndex, bool skipIconOnFirst, bool skipIDColumn, int width)
+        public TabbedDualDataPanel(RecordIdentifier selectedID, string[] headers, IEnumerable<IDataEntity>[] data, string[] tabHeaders, int[] dataColumnIndexs, ImageList imageList, int imageIndex, bool skipIconOnFirst, bool skipIDColumn, int width)
         {
             InitializeComponent();
             this.onlyDisplayID = false;
@@ -174,7 +174,7 @@ namespace SelvoNor.ViewCore.Controls
                 {
                     if (multiColumns)
                     {
-                        foreach (IIxneNex entity in data[i])
+                        foreach (IDataEntity entity in data[i])
                         {
                             lvItem = new ListViewItem(entity[dataColumnIndexs[0]]);
                             for (int j = 1; j < dataColumnIndexs.Length; j++)
@@ -199,7 +199,7 @@ namespace SelvoNor.ViewCore.Controls
                     }
                     else
                     {
-                        foreach (IIxneNex entity in data[i])
+                        foreach (IDataEntity entity in data[i])
                         {
                             if (skipIDColumn)
                             {
@@ -256,7 +256,7 @@ namespace SelvoNor.ViewCore.Controls
                 DropDownForm drop = (DropDownForm)FindForm();
                 if (((ExtendedListView)sender).SelectedItems.Count > 0)
                 {
-                    drop.SelectedData = ((IIxneNex)((ExtendedListView)sender).SelectedItems[0].Tag);
+                    drop.SelectedData = ((IDataEntity)((ExtendedListView)sender).SelectedItems[0].Tag);
                 }
             }
         }
@@ -269,7 +269,7 @@ namespace SelvoNor.ViewCore.Controls
             DropDownForm drop = (DropDownForm)FindForm();
             if (((ExtendedListView)sender).SelectedItems.Count > 0)
             {
-                drop.SelectedData = ((IIxneNex)((ExtendedListView)sender).SelectedItems[0].Tag);
+                drop.SelectedData = ((IDataEntity)((ExtendedListView)sender).SelectedItems[0].Tag);
                 drop.Close();
             }
         }

@@ -42,7 +42,7 @@ namespace SelvoNor.ViewCore.Enums
     /// Power-of-two values, but the enum has no [Flags] attribute, so combined values print as
     /// numbers.
     /// </summary>
-    public enum IxneNexChangeType
+    public enum DataEntityChangeType
     {
         None = 0,
         Add = 1,

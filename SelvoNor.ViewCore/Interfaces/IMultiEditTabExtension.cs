@@ -14,13 +14,13 @@ namespace SelvoNor.ViewCore.Interfaces
         /// Takes the hashes of the changed controls, so the extension can limit its work to the
         /// fields that were actually edited.
         /// </summary>
-        void MultiEditCollectData(IIxneNex ixneNex, HashSet<int> changedControlHashes, object param);
+        void MultiEditCollectData(IDataEntity dataEntity, HashSet<int> changedControlHashes, object param);
         bool MultiEditValidateSaveUnknownControls();
         /// <summary>
         /// Receives a threaded connection and the primary record ID, so secondary records can be
         /// written against the saved main record.
         /// </summary>
-        void MultiEditSaveSecondaryRecords(IConnectionManager threadedConnection, IIxneNex ixneNex, RecordIdentifier primaryRecordID);
+        void MultiEditSaveSecondaryRecords(IConnectionManager threadedConnection, IDataEntity dataEntity, RecordIdentifier primaryRecordID);
         /// <summary>
         /// Has no parameters, so it can only act on state the extension kept from the earlier
         /// MultiEdit calls.

@@ -13,7 +13,7 @@ namespace SelvoNor.ViewCore.Interfaces
         /// Takes the same arguments as ITabLogic.PreSave, but through the threaded connection
         /// passed in.
         /// </summary>
-        void MultiEditPreSave(IConnectionManager threadedConnection, IIxneNex ixneNex, RecordIdentifier primaryRecordID);
-        void MultiEditPostSave(IConnectionManager threadedConnection, IIxneNex ixneNex, RecordIdentifier primaryRecordID);
+        void MultiEditPreSave(IConnectionManager threadedConnection, IDataEntity dataEntity, RecordIdentifier primaryRecordID);
+        void MultiEditPostSave(IConnectionManager threadedConnection, IDataEntity dataEntity, RecordIdentifier primaryRecordID);
     }
 }

@@ -3,7 +3,7 @@ using SelvoNor.DataLayer.BusinessObjects.StoreItems;
 using SelvoNor.Utilities.DataTypes;
 using System.Collections.Generic;
 using SelvoNor.ViewCore.Enums;
-using SelvoNor.ViewCore.IxneNexViews;
+using SelvoNor.ViewCore.DataEntityViews;
 
 namespace SelvoNor.ViewCore.Interfaces
 {
@@ -46,7 +46,7 @@ namespace SelvoNor.ViewCore.Interfaces
         /// Takes the same arguments as ITabView.OnDataChanged, so the panel can refresh the same
         /// way a tab does.
         /// </summary>
-        void ReceiveChangeInformation(IxneNexChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param);
+        void ReceiveChangeInformation(DataEntityChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param);
 
         /// <summary>
         /// The view must tell what operations it can perform on an item. By default all operations are shown. It is 

@@ -12,15 +12,15 @@ namespace SelvoNor.ViewCore.Interfaces
         /// This function is called right before the main saving of secondary tables is called.
         /// </summary>
         /// <param name="entry">Connection to use</param>
-        /// <param name="ixneNex">A data entity that has new values.</param>
+        /// <param name="dataEntity">A data entity that has new values.</param>
         /// <param name="primaryRecordID">The ID of the main record.</param>
-        void PreSave(IConnectionManager entry, IIxneNex ixneNex, RecordIdentifier primaryRecordID);
+        void PreSave(IConnectionManager entry, IDataEntity dataEntity, RecordIdentifier primaryRecordID);
         /// <summary>
         /// This function is called right after the secondary tables is saved.
         /// </summary>
         /// <param name="entry">Connection to use</param>
-        /// <param name="ixneNex">A data entity that has new values.</param>
+        /// <param name="dataEntity">A data entity that has new values.</param>
         /// <param name="primaryRecordID">The ID of the main record.</param>
-        void PostLoad(IConnectionManager entry, IIxneNex ixneNex, RecordIdentifier primaryRecordID);
+        void PostLoad(IConnectionManager entry, IDataEntity dataEntity, RecordIdentifier primaryRecordID);
     }
 }

@@ -7,7 +7,7 @@ using SelvoNor.DataLayer.GenericConnector.ProgressInformation;
 namespace SelvoNor.ViewCore.Interfaces
 {
     /// <summary>
-    /// The set of methods that a TabView must provide to the main IxneNexView object that holds the 
+    /// The set of methods that a TabView must provide to the main DataEntityView object that holds the 
     /// TabView objects.
     /// </summary>
     public interface ITabView
@@ -64,15 +64,15 @@ namespace SelvoNor.ViewCore.Interfaces
         /// </summary>
         /// <param name="changeHint">The type of change that occurred</param>
         /// <param name="objectName">
-        /// In the case when the changeHint is IxneNexChangeType.Other objectName specifies the type of
+        /// In the case when the changeHint is DataEntityChangeType.Other objectName specifies the type of
         /// change.
         /// Leave blank if the message is a standard message.
         /// </param>
         /// <param name="changeIdentifier"></param>
-        void OnDataChanged(IxneNexChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param);
+        void OnDataChanged(DataEntityChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param);
 
         /// <summary>
-        /// Called by the IxneNexView when it is time for the tabs to close.
+        /// Called by the DataEntityView when it is time for the tabs to close.
         /// 
         /// This is when secondary database connections should be closed and any long lasting resources
         /// released. Its is also a place to do unfinished cleanup work from SaveData().

@@ -10,7 +10,7 @@ namespace SelvoNor.ViewCore.Interfaces
     /// with the init function and the context information was parsed to be used to collect all 
     /// available information.
     /// 
-    /// Functions like LoadRequiredData etc SaveData will no longer be called so these must be implemented by the ixnenex.
+    /// Functions like LoadRequiredData etc SaveData will no longer be called so these must be implemented by the data entity.
     /// 
     /// The DataUpdated are called when data is saved, for tabs with tables the updated is called after the MainComplete 
     /// function is finished for other tabs after the main.

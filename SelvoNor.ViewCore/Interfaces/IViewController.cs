@@ -89,7 +89,7 @@ namespace SelvoNor.ViewCore.Interfaces
 
         bool HasProgressRunning();
 
-        void NotifyDataChanged(object sender, IxneNexChangeType changeHint, string objectName, RecordIdentifier changeIdentifier = default, object param = null);
+        void NotifyDataChanged(object sender, DataEntityChangeType changeHint, string objectName, RecordIdentifier changeIdentifier = default, object param = null);
 
         void UnfloatView(IFloatingView window);
 

@@ -70,7 +70,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.ViewPages
         {
         }
 
-        public void OnDataChanged(SelvoNor.ViewCore.Enums.IxneNexChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param)
+        public void OnDataChanged(SelvoNor.ViewCore.Enums.DataEntityChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param)
         {
         }
 
@@ -82,7 +82,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.ViewPages
 
             PluginProviders.MyTimePlanSettingData.Save(PluginEntry.DataModel, setting);
 
-            PluginEntry.Framework.ViewController.NotifyDataChanged(this, SelvoNor.ViewCore.Enums.IxneNexChangeType.Edit,"MyTimePlanSettings");
+            PluginEntry.Framework.ViewController.NotifyDataChanged(this, SelvoNor.ViewCore.Enums.DataEntityChangeType.Edit,"MyTimePlanSettings");
 
             return true;
 

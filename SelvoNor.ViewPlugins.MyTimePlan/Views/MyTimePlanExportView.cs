@@ -80,7 +80,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Views
             // The item is offered only in this view's Forms category, with the settings
             // permission, and when the administration plugin exists.
             if (arguments.CategoryKey == GetType().ToString() + "Forms"
-                && PluginEntry.DataModel.HasPermission(SelvoNor.ViewCore.IxneNexTypes.MyTimePlan_Settings_Permission)
+                && PluginEntry.DataModel.HasPermission(SelvoNor.ViewCore.DataEntityTypes.MyTimePlan_Settings_Permission)
                 && admnistrationSettingsHandler != null)
             {
                 arguments.Add(new ContextBarItem(Resources.MyTimePlanSettings, EditMyTimePlanSettings), 100);
@@ -102,7 +102,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Views
             return true;
         }
 
-        public override void OnDataChanged(IxneNexChangeType changeHint,
+        public override void OnDataChanged(DataEntityChangeType changeHint,
                                            string objectName,
                                            RecordIdentifier changeIdentifier,
                                            object param)

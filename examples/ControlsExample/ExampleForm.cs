@@ -32,7 +32,7 @@ namespace SelvoNor.ControlsExample
     public class ExampleForm : Form
     {
         private readonly Label lblStatus;
-        private readonly IxneNexSelectionList cities = new IxneNexSelectionList(Cities());
+        private readonly DataEntitySelectionList cities = new DataEntitySelectionList(Cities());
 
         public ExampleForm()
         {
@@ -91,10 +91,10 @@ namespace SelvoNor.ControlsExample
             return bitmap;
         }
 
-        private static List<IxneNex> Cities()
+        private static List<DataEntity> Cities()
         {
             return new[] { "Oslo", "Bergen", "Tromsø", "Bodø" }
-                .Select((name, i) => new IxneNex { ID = (i + 1).ToString(), Text = name }).ToList();
+                .Select((name, i) => new DataEntity { ID = (i + 1).ToString(), Text = name }).ToList();
         }
 
         private Control[] InputControls()
@@ -269,7 +269,7 @@ namespace SelvoNor.ControlsExample
             var list = new ExtendedListView { View = View.Details, FullRowSelect = true, Size = new Size(300, 200), UseEveryOtherRowColoring = true };
             list.Columns.Add("City", 120);
             list.Columns.Add("ID", 60);
-            foreach (IxneNex city in Cities())
+            foreach (DataEntity city in Cities())
             {
                 list.Add(new ListViewItem(new[] { city.Text, city.ID.ToString() }));
             }
@@ -462,7 +462,7 @@ namespace SelvoNor.ControlsExample
         {
         }
 
-        public void OnDataChanged(IxneNexChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param)
+        public void OnDataChanged(DataEntityChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param)
         {
         }
 

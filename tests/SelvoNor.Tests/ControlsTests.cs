@@ -995,13 +995,13 @@ namespace SelvoNor.Tests
             DataComboBox combo = new DataComboBox();
             using (Host(combo, 200, 30))
             {
-                combo.LoadData(new IIxneNex[] { new IxneNex { ID = 1, Text = "Bread" }, new IxneNex { ID = 2, Text = "Milk" } }, 2);
+                combo.LoadData(new IDataEntity[] { new DataEntity { ID = 1, Text = "Bread" }, new DataEntity { ID = 2, Text = "Milk" } }, 2);
                 Assert.Equal(2, combo.Items.Count);
                 Assert.Equal(new RecordIdentifier(2), combo.SelectedID);
                 Assert.Equal("Milk", combo.Text);
 
-                combo.PopulateWithIDAndText(new List<IIxneNex> { new IxneNex { ID = 7, Text = "Cheese" } }, 3);
-                Assert.Equal("7 - Cheese", combo.Items.Cast<IIxneNex>().Single().Text);
+                combo.PopulateWithIDAndText(new List<IDataEntity> { new DataEntity { ID = 7, Text = "Cheese" } }, 3);
+                Assert.Equal("7 - Cheese", combo.Items.Cast<IDataEntity>().Single().Text);
                 Assert.Equal(RecordIdentifier.Empty, combo.SelectedID);
             }
         }

@@ -420,7 +420,7 @@ namespace SelvoNor.Tests
         [Fact]
         public void CheckBoxSelectionListPanelTicksItemsAndSelectNoneClearsThem()
         {
-            var items = new IxneNexSelectionList(Enumerable.Range(0, 4).Select(i => new IxneNex { Text = "item " + i }).ToList());
+            var items = new DataEntitySelectionList(Enumerable.Range(0, 4).Select(i => new DataEntity { Text = "item " + i }).ToList());
             var panel = new CheckBoxSelectionListPanel(items);
             using (var form = new DropDownForm())
             {
@@ -452,7 +452,7 @@ namespace SelvoNor.Tests
         [InlineData(new[] { 0, 2 }, "Multiple selected")]
         public void SelectionListTextShowsTheSelection(int[] selected, string text)
         {
-            var items = new IxneNexSelectionList(Enumerable.Range(0, 3).Select(i => new IxneNex { Text = "item " + i }).ToList());
+            var items = new DataEntitySelectionList(Enumerable.Range(0, 3).Select(i => new DataEntity { Text = "item " + i }).ToList());
             foreach (int i in selected)
                 items.SetSelection(i, true);
             Assert.Equal(text, items.Text);

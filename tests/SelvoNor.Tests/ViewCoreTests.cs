@@ -962,7 +962,7 @@ namespace SelvoNor.Tests
         {
         }
 
-        public void OnDataChanged(IxneNexChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param)
+        public void OnDataChanged(DataEntityChangeType changeHint, string objectName, RecordIdentifier changeIdentifier, object param)
         {
         }
 
@@ -992,9 +992,9 @@ namespace SelvoNor.Tests
     /// <summary>
     /// A list of five records (ID 1 to 5, text "a" to "e") that pages and sorts in memory.
     /// </summary>
-    internal class ViewCoreTestList : ListBaseView<IxneNex>
+    internal class ViewCoreTestList : ListBaseView<DataEntity>
     {
-        private readonly List<IxneNex> data = Enumerable.Range(1, 5).Select(i => new IxneNex { ID = i, Text = ((char)('a' + i - 1)).ToString() }).ToList();
+        private readonly List<DataEntity> data = Enumerable.Range(1, 5).Select(i => new DataEntity { ID = i, Text = ((char)('a' + i - 1)).ToString() }).ToList();
         private readonly ViewCoreConnection connection = new ViewCoreConnection();
 
         public readonly List<string> Sorts = new List<string>();
@@ -1022,10 +1022,10 @@ namespace SelvoNor.Tests
             return Enumerable.Range(0, listView.RowCount).Select(i => listView.Row(i).Tag.ToString()).ToList();
         }
 
-        protected override List<IxneNex> LoadData(string sortColumn)
+        protected override List<DataEntity> LoadData(string sortColumn)
         {
             Sorts.Add(sortColumn);
-            IEnumerable<IxneNex> sorted = sortColumn.StartsWith("ID") ? data : data.OrderBy(r => r.Text);
+            IEnumerable<DataEntity> sorted = sortColumn.StartsWith("ID") ? data : data.OrderBy(r => r.Text);
             if (sortColumn.EndsWith("Descending"))
             {
                 sorted = sorted.Reverse();
@@ -1051,7 +1051,7 @@ namespace SelvoNor.Tests
             AddColumn("Text", 100, false, true);
         }
 
-        protected override void PopulateRow(Row row, IxneNex record)
+        protected override void PopulateRow(Row row, DataEntity record)
         {
             row.AddText(record.ID.ToString());
             row.AddText(record.Text);
@@ -1069,9 +1069,9 @@ namespace SelvoNor.Tests
         protected override Guid SearchBarSettingID { get { return Guid.Empty; } }
         protected override void AddNew() { }
         protected override void Edit(RecordIdentifier id) { }
-        protected override void Edit(IxneNex record) { }
-        protected override bool Delete(IxneNex record) { return false; }
-        protected override bool Delete(List<IxneNex> records) { return false; }
+        protected override void Edit(DataEntity record) { }
+        protected override bool Delete(DataEntity record) { return false; }
+        protected override bool Delete(List<DataEntity> records) { return false; }
         protected override void NotifyFramework(ContextMenuStrip contextMenuStrip, ListView listView) { }
     }
 

@@ -7,37 +7,37 @@ using SelvoNor.Utilities.DataTypes;
 namespace SelvoNor.Controls
 {
     /// <summary>
-    /// IxneNexSelectionList is used to display lists with multiple values. It keeps track of all the possible selections and 
+    /// DataEntitySelectionList is used to display lists with multiple values. It keeps track of all the possible selections and 
     /// whether they've been selected. Calls can be made through the property editor on a form, so that it displays a drop-down where
     /// the users can select all the possible selection values and it will display the selected item as "multiple selected" if more than one values are selected.
     /// </summary>
-    /// <remarks>Implements the <see cref="SelvoNor.DataLayer.BusinessObjects.IxneNex" />
-    /// <seealso cref="SelvoNor.DataLayer.BusinessObjects.IxneNex" /></remarks>
-    public class IxneNexSelectionList : IxneNex
+    /// <remarks>Implements the <see cref="SelvoNor.DataLayer.BusinessObjects.DataEntity" />
+    /// <seealso cref="SelvoNor.DataLayer.BusinessObjects.DataEntity" /></remarks>
+    public class DataEntitySelectionList : DataEntity
     {
 
         /// <summary>
         /// entities is enumerated again by every method, so it must return the same items in the
         /// same order each time to stay aligned with selected.
         /// </summary>
-        private IEnumerable<IxneNex> entities;
+        private IEnumerable<DataEntity> entities;
         /// <summary>
         /// One flag per entity, in the order of entities.
         /// </summary>
         private List<bool> selected;
 
         /// <summary>
-        /// Initialises a new instance of the IxneNexSelectionList class
+        /// Initialises a new instance of the DataEntitySelectionList class
         /// </summary>
         /// <param name="entities">Possible values to be selected</param>
-        public IxneNexSelectionList(IEnumerable<IxneNex> entities)
+        public DataEntitySelectionList(IEnumerable<DataEntity> entities)
             : base()
         {
             // Every entity starts unselected; the number of flags is fixed here.
             selected = new List<bool>();
 
             this.entities = entities;
-            foreach (IxneNex entity in entities)
+            foreach (DataEntity entity in entities)
             {
                 selected.Add(false);
             }
@@ -67,12 +67,12 @@ namespace SelvoNor.Controls
         /// Selects a number of items by using the entities containing an ID to identify the entities to select
         /// </summary>
         /// <param name="keys">A collection of data entities that have the ID's of the ones to select</param>
-        public void SelectSome(IEnumerable<IxneNex> keys)
+        public void SelectSome(IEnumerable<DataEntity> keys)
         {
             int index = 0;
-            foreach (IxneNex entity in entities)
+            foreach (DataEntity entity in entities)
             {
-                foreach (IxneNex key in keys)
+                foreach (DataEntity key in keys)
                 {
                     // Compares each entity ID only with the PrimaryID part of the key's ID.
                     // Matches are added to the current selection; entities that don't match are
@@ -94,7 +94,7 @@ namespace SelvoNor.Controls
         public void SelectSome(RecordIdentifier[] keys)
         {
             int index = 0;
-            foreach (IxneNex entity in entities)
+            foreach (DataEntity entity in entities)
             {
                 // The break stops at the first matching key, so duplicate keys have no extra
                 // effect.
@@ -118,7 +118,7 @@ namespace SelvoNor.Controls
         public void SelectSome(string[] keys)
         {
             int index = 0;
-            foreach (IxneNex entity in entities)
+            foreach (DataEntity entity in entities)
             {
                 for (int k = 0; k < keys.Length; k++)
                 {
@@ -159,11 +159,11 @@ namespace SelvoNor.Controls
         /// Returns a list of the selected items
         /// </summary>
         /// <returns>A List of data entities showing the selected items in the selection.</returns>
-        public List<IxneNex> GetSelectedItems()
+        public List<DataEntity> GetSelectedItems()
         {
             int index = 0;
-            List<IxneNex> retVal = new List<IxneNex>();
-            foreach (IxneNex entity in entities)
+            List<DataEntity> retVal = new List<DataEntity>();
+            foreach (DataEntity entity in entities)
             {
                 if (selected[index])
                 {
@@ -210,10 +210,10 @@ namespace SelvoNor.Controls
         }
 
         /// <summary>
-        /// Returns an IEnumerable collection of all the <see cref="IxneNex" /> entities
+        /// Returns an IEnumerable collection of all the <see cref="DataEntity" /> entities
         /// </summary>
         /// <value>The entities.</value>
-        public IEnumerable<IxneNex> Entities
+        public IEnumerable<DataEntity> Entities
         {
             get
             {
@@ -231,7 +231,7 @@ namespace SelvoNor.Controls
             // Only the first entity with a matching ID is changed; an unknown ID changes nothing.
             int counter = 0;
 
-            foreach (IxneNex entity in entities)
+            foreach (DataEntity entity in entities)
             {
                 if (entity.ID == id)
                 {
@@ -246,15 +246,15 @@ namespace SelvoNor.Controls
         /// Gets the item at the specified index
         /// </summary>
         /// <param name="index">The index of the item in the selection</param>
-        /// <returns>A <see cref="IxneNex"/> object</returns>
+        /// <returns>A <see cref="DataEntity"/> object</returns>
         /// <exception cref="System.IndexOutOfRangeException"></exception>
-        public IxneNex Get(int index)
+        public DataEntity Get(int index)
         {
             // Walks the enumeration, so the cost grows with the index; a negative or too large
             // index throws IndexOutOfRangeException.
             int counter = 0;
 
-            foreach(IxneNex entity in entities)
+            foreach(DataEntity entity in entities)
             {
                 if (counter == index)
                 {
@@ -277,7 +277,7 @@ namespace SelvoNor.Controls
                 int index = 0;
                 string retVal = "";
 
-                foreach (IxneNex entity in entities)
+                foreach (DataEntity entity in entities)
                 {
                     if (selected[index])
                     {

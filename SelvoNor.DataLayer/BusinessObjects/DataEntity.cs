@@ -5,9 +5,9 @@ namespace SelvoNor.DataLayer.BusinessObjects
     /// <summary>
     /// Base class of the data entities: a record identified by <see cref="ID"/> and shown as <see cref="Text"/>.
     /// </summary>
-    public class IxneNex : IIxneNex
+    public class DataEntity : IDataEntity
     {
-        public IxneNex()
+        public DataEntity()
         {
             ID = RecordIdentifier.Empty;
             Text = string.Empty;

@@ -3,7 +3,7 @@ namespace SelvoNor.Utilities.DataTypes
     /// <summary>
     /// A data entity that has an identifier, a display text and column texts.
     /// </summary>
-    public interface IIxneNex
+    public interface IDataEntity
     {
         RecordIdentifier ID { get; }
 
