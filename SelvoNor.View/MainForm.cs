@@ -99,7 +99,7 @@ namespace SelvoNor.View
         /// <summary>The operation panel at the window's side, filled by the plug-ins.</summary>
         public OperationControl OperationControl { get; private set; }
 
-        /// <summary>The ribbon stand-in: one drop-down a ribbon page.</summary>
+        /// <summary>The ribbon: a tool strip with one drop-down per ribbon page.</summary>
         public ToolStrip RibbonBar { get { return toolStrip; } }
 
         public ToolStripMenuItem OperationsMenu { get { return operationsMenu; } }

@@ -1,6 +1,6 @@
 namespace SelvoNor.Utilities.Outlook
 {
-    // 004 Category.cs and Item.cs import this namespace but use no type from it; this type only
+    // SelvoNor.Controls' Category.cs and Item.cs import this namespace but use no type from it; this type only
     // makes the namespace exist.
     internal static class OutlookNamespace
     {

@@ -1,6 +1,6 @@
 namespace SelvoNor.Utilities.Validation
 {
-    // 007 MyTimePlanExportView.cs imports this namespace but uses no type from it; this type only
+    // MyTimePlanExportView.cs imports this namespace but uses no type from it; this type only
     // makes the namespace exist.
     internal static class ValidationNamespace
     {
