@@ -33,7 +33,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Views
     /// </summary>
     public class MyTimePlanExportView : ViewBase
     {
-        private WeakReference admnistrationSettingsHandler;
+        private WeakReference administrationSettingsHandler;
         private IMyTimePlanManager mtpManager;
 
         public MyTimePlanExportView()
@@ -43,13 +43,13 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Views
 
             HeaderText = Resources.MyTimePlan;
             Attributes = ViewAttributes.FixedSize | DefaultSmallViewAttributes;
-            IPlugin admnistrationSettings = PluginEntry.Framework.FindImplementor(this, 
+            IPlugin administrationSettings = PluginEntry.Framework.FindImplementor(this, 
                                                                                   ViewNames.POSAdministrationSettingsView, 
                                                                                   null);
 
             // Null when no administration settings plugin was found. This hides the settings
             // context item and makes EditMyTimePlanSettings do nothing.
-            admnistrationSettingsHandler = admnistrationSettings != null ? new WeakReference(admnistrationSettings) : null;
+            administrationSettingsHandler = administrationSettings != null ? new WeakReference(administrationSettings) : null;
             // Format is set to Custom in InitializeComponent, so this pattern takes effect and
             // shows the time as well as the date.
             dtExportFrom.CustomFormat = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " " + CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern;
@@ -81,7 +81,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Views
             // permission, and when the administration plugin exists.
             if (arguments.CategoryKey == GetType().ToString() + "Forms"
                 && PluginEntry.DataModel.HasPermission(SelvoNor.ViewCore.DataEntityTypes.MyTimePlan_Settings_Permission)
-                && admnistrationSettingsHandler != null)
+                && administrationSettingsHandler != null)
             {
                 arguments.Add(new ContextBarItem(Resources.MyTimePlanSettings, EditMyTimePlanSettings), 100);
             }
@@ -207,9 +207,9 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Views
 
         private void EditMyTimePlanSettings(object sender, EventArgs e)
         {
-            if (admnistrationSettingsHandler != null)
+            if (administrationSettingsHandler != null)
             {
-                ((IPlugin)admnistrationSettingsHandler.Target).Message(this, ViewNames.MyTimePlanSettingsView, null);
+                ((IPlugin)administrationSettingsHandler.Target).Message(this, ViewNames.MyTimePlanSettingsView, null);
             }
         }
 
@@ -242,7 +242,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Views
             this.btnDisplayPreview = new Button();
             this.lvPreview = new SelvoNor.Controls.ListView();
             this.columnDate = new Column();
-            this.columFrom = new Column();
+            this.columnFrom = new Column();
             this.columnTo = new Column();
             this.columnSales = new Column();
             this.columnItems = new Column();
@@ -332,7 +332,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Views
                                                      | AnchorStyles.Right));
             this.lvPreview.BuddyControl = null;
             this.lvPreview.Columns.Add(this.columnDate);
-            this.lvPreview.Columns.Add(this.columFrom);
+            this.lvPreview.Columns.Add(this.columnFrom);
             this.lvPreview.Columns.Add(this.columnTo);
             this.lvPreview.Columns.Add(this.columnSales);
             this.lvPreview.Columns.Add(this.columnItems);
@@ -362,16 +362,16 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Views
             this.columnDate.Tag = null;
             this.columnDate.Width = ((short)(50));
             // 
-            // columFrom
+            // columnFrom
             // 
-            this.columFrom.AutoSize = true;
-            this.columFrom.DefaultStyle = null;
-            this.columFrom.HeaderText = "From";
-            this.columFrom.MaximumWidth = ((short)(0));
-            this.columFrom.MinimumWidth = ((short)(10));
-            this.columFrom.SecondarySortColumn = ((short)(-1));
-            this.columFrom.Tag = null;
-            this.columFrom.Width = ((short)(50));
+            this.columnFrom.AutoSize = true;
+            this.columnFrom.DefaultStyle = null;
+            this.columnFrom.HeaderText = "From";
+            this.columnFrom.MaximumWidth = ((short)(0));
+            this.columnFrom.MinimumWidth = ((short)(10));
+            this.columnFrom.SecondarySortColumn = ((short)(-1));
+            this.columnFrom.Tag = null;
+            this.columnFrom.Width = ((short)(50));
             // 
             // columnTo
             // 
@@ -436,7 +436,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Views
         private GroupBox grpPreview;
         private SelvoNor.Controls.ListView lvPreview;
         private Column columnDate;
-        private Column columFrom;
+        private Column columnFrom;
         private Column columnTo;
         private Column columnSales;
         private Column columnItems;
