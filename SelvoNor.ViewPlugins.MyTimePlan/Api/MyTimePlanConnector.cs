@@ -163,8 +163,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Api
                 Source= x.UnitId.ToString() 
             }).ToArray();
 
-            var testobj = JsonConvert.SerializeObject(obj);
-            return new StringContent(testobj, Encoding.UTF8, "application/json");
+            return new StringContent(JsonConvert.SerializeObject(obj), Encoding.UTF8, "application/json");
         }
 
         private string CreateBaseUrl(string url)

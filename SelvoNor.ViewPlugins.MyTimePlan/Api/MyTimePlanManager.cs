@@ -172,8 +172,8 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Api
                     // earliest IntervalFrom to latest IntervalTo is removed remotely before
                     // uploading. If any delete fails, nothing is uploaded, so the same data is not
                     // sent twice.
-                    bool deleteResults = Task.WhenAll(from x in records where x.DataAlreadySent group x by x.UnitId into rec select DeleteExported(localEntry, throttler, cts.Token, new MyTimePlanConnector(settings.WebserviceUrl, settings.AuthToken, settings.RetryCounter), rec)).Result.Any(x => !x);
-                    if (deleteResults)
+                    bool anyDeleteFailed = Task.WhenAll(from x in records where x.DataAlreadySent group x by x.UnitId into rec select DeleteExported(localEntry, throttler, cts.Token, new MyTimePlanConnector(settings.WebserviceUrl, settings.AuthToken, settings.RetryCounter), rec)).Result.Any(x => !x);
+                    if (anyDeleteFailed)
                     {
                         return ExportStatus.Failed;
                     }
@@ -234,24 +234,24 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.Api
                 // Runs on success, failure, exception, or an early return inside the try, so the
                 // markers are always persisted. A new setting object is used so that Update writes
                 // only the two progress columns.
-                MyTimePlanSetting ts = new MyTimePlanSetting();
+                MyTimePlanSetting markers = new MyTimePlanSetting();
                 if (result == ExportStatus.Success)
                 {
                     // On full success the last record in list order decides the markers, not the
                     // maximums collected from batches.
                     MyTimePlanTransaction last = records.Last();
-                    ts.LastReplicationCounter = last.LastReplicationCounter;
-                    ts.LastExportTime = last.IntervalTo;
+                    markers.LastReplicationCounter = last.LastReplicationCounter;
+                    markers.LastExportTime = last.IntervalTo;
                 }
                 else
                 {
                     // On partial failure the highest values from the successful batches are kept.
                     // With no successful batch, the stored values are written back unchanged.
-                    ts.LastReplicationCounter = lastReplicationCounter;
-                    ts.LastExportTime = lastExportTime;
+                    markers.LastReplicationCounter = lastReplicationCounter;
+                    markers.LastExportTime = lastExportTime;
                 }
 
-                PluginProviders.MyTimePlanSettingData.Update(localEntry, ts);
+                PluginProviders.MyTimePlanSettingData.Update(localEntry, markers);
             }
         }
 

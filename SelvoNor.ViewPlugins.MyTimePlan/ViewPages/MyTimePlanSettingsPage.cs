@@ -82,7 +82,7 @@ namespace SelvoNor.ViewPlugins.MyTimePlan.ViewPages
 
             PluginProviders.MyTimePlanSettingData.Save(PluginEntry.DataModel, setting);
 
-            PluginEntry.Framework.ViewController.NotifyDataChanged(this, SelvoNor.ViewCore.Enums.DataEntityChangeType.Edit,"MyTimePlanSettings");
+            PluginEntry.Framework.ViewController.NotifyDataChanged(this, SelvoNor.ViewCore.Enums.DataEntityChangeType.Edit,MyTimePlanConstants.CacheTag);
 
             return true;
 
