@@ -267,7 +267,7 @@ namespace SelvoNor.Controls
         /// <summary>
         /// Unlike IncreaseFocus, the last button keeps its focus when no search button follows.
         /// </summary>
-        internal bool IncreaseFocusinternal(System.Windows.Forms.TextBox searchBox)
+        internal bool IncreaseFocusInternal(System.Windows.Forms.TextBox searchBox)
         {
             for (int i = 0; i < buttons.Count; i++)
             {

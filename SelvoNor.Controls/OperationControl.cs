@@ -26,7 +26,7 @@ namespace SelvoNor.Controls
         private List<Category> categories;
         private Category highlightedCategory;
         private Item highlightedItem;
-        private ItemButton highligthedButton;
+        private ItemButton highlightedButton;
         private RectangleF rightSidePanelBounds;
         private bool compactMode;
         public bool DisplayCategoryControl { get; set; }
@@ -167,7 +167,7 @@ namespace SelvoNor.Controls
             highlightedCategory = null;
             highlightedItem = null;
             SelectedItem = null;
-            highligthedButton = null;
+            highlightedButton = null;
             categoryWidth = 250;
             categoryPadding = 1;
             rightSidePanelBounds = RectangleF.Empty;
@@ -201,7 +201,7 @@ namespace SelvoNor.Controls
             btnSearch.Visible = tbSearch.Visible = false;
             highlightedCategory = null;
             highlightedItem = null;
-            highligthedButton = null;
+            highlightedButton = null;
 
             Invalidate();
         }
@@ -422,7 +422,7 @@ namespace SelvoNor.Controls
 
                 }
 
-                if (SelectedItem != null && SelectedItem.IncreaseFocusinternal(tbSearch))
+                if (SelectedItem != null && SelectedItem.IncreaseFocusInternal(tbSearch))
                 {
                     Invalidate();
                     return true;
@@ -640,16 +640,16 @@ namespace SelvoNor.Controls
                 hitButton = SelectedItem.HitTestButtons(mouseLocation);
             }
 
-            if (hitButton != highligthedButton)
+            if (hitButton != highlightedButton)
             {
-                if (highligthedButton != null)
+                if (highlightedButton != null)
                 {
-                    highligthedButton.HasMouseOver = false;
+                    highlightedButton.HasMouseOver = false;
                 }
-                highligthedButton = hitButton;
-                if (highligthedButton != null)
+                highlightedButton = hitButton;
+                if (highlightedButton != null)
                 {
-                    highligthedButton.HasMouseOver = true;
+                    highlightedButton.HasMouseOver = true;
                 }
 
                 Invalidate();
@@ -666,19 +666,19 @@ namespace SelvoNor.Controls
                 {
                     highlightedItem.Highlighted = false;
                 }
-                if (highligthedButton != null)
+                if (highlightedButton != null)
                 {
-                    highligthedButton.HasMouseOver = false;
+                    highlightedButton.HasMouseOver = false;
                 }
 
                 highlightedItem = null;
                 highlightedCategory = null;
                 Invalidate();
             }
-            else if(highligthedButton != null)
+            else if(highlightedButton != null)
             {
-                highligthedButton.HasMouseOver = false;
-                highligthedButton = null;
+                highlightedButton.HasMouseOver = false;
+                highlightedButton = null;
             }
             
             base.OnMouseLeave(e);
