@@ -281,8 +281,8 @@ namespace SelvoNor.Controls
             if(e.Item.HasSearchButton)
             {
                 // Places the search box below the item's buttons. With a header height of 30, a
-                // button height of 40 and 3 buttons: 30 + 10 + 50 × 3 = 190. The box top is then
-                // 220 and the button top 218.
+                // button height of 64 and 3 buttons: 30 + 10 + 74 × 3 = 262. The box top is then
+                // 292 and the button top 290.
                 int nextBoxPos = Category.HeaderHeight + 10 + ( ItemButton.Height + 10) * SelectedItem.ButtonCount;
                 tbSearch.Top = nextBoxPos + 30;
                 btnSearch.Top = tbSearch.Top - 2;
