@@ -10,7 +10,7 @@ using System.Drawing.Text;
 namespace SelvoNor.Controls
 {
     /// <summary>
-    /// A collapsible group of items under a header. HasFocus encodes keyboard focus: -1 means the
+    /// A collapsible group of items under a header. FocusIndex encodes keyboard focus: -1 means the
     /// category has no focus, -2 means the header itself is focused, and 0 or more is the index of
     /// the focused item.
     /// </summary>
@@ -44,19 +44,19 @@ namespace SelvoNor.Controls
         /// Kept in step with Items: any value of 0 or more must be a valid index, since FocusedItem
         /// indexes Items with it directly.
         /// </summary>
-        internal int HasFocus { get; set; }
+        internal int FocusIndex { get; set; }
 
         /// <summary>
         /// Moves focus onto the header rather than onto any item.
         /// </summary>
         internal void SetFocus()
         {
-            HasFocus = -2;
+            FocusIndex = -2;
         }
 
-        internal bool IsFocusedItem(int item)
+        internal bool IsFocusedItem(int index)
         {
-            if (HasFocus == item)
+            if (FocusIndex == index)
             {
                 return true;
             }
@@ -71,9 +71,9 @@ namespace SelvoNor.Controls
         {
             get
             {
-                if (HasFocus >= 0)
+                if (FocusIndex >= 0)
                 {
-                    return Items[HasFocus];
+                    return Items[FocusIndex];
                 }
                 else
                 {
@@ -82,16 +82,16 @@ namespace SelvoNor.Controls
             }
         }
 
-        internal void SetFocusItem(int item)
+        internal void SetFocusItem(int index)
         {
-            HasFocus = item;
+            FocusIndex = index;
         }
 
 
 
         internal void ClearFocus()
         {
-            HasFocus = -1;
+            FocusIndex = -1;
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace SelvoNor.Controls
         {
             if (Items.Count > 0 && expanded)
             {
-                HasFocus = Items.Count - 1;
+                FocusIndex = Items.Count - 1;
             }
             else
             {
@@ -117,11 +117,11 @@ namespace SelvoNor.Controls
         /// </summary>
         internal bool MoveFocusNext()
         {
-            if (HasFocus == -2)
+            if (FocusIndex == -2)
             {
                 if (Items.Count > 0 && expanded)
                 {
-                    HasFocus = 0;
+                    FocusIndex = 0;
                     return true;
                 }
                 else
@@ -131,9 +131,9 @@ namespace SelvoNor.Controls
             }
             else
             {
-                if (Items.Count > HasFocus + 1 && expanded)
+                if (Items.Count > FocusIndex + 1 && expanded)
                 {
-                    HasFocus++;
+                    FocusIndex++;
                     return true;
                 }
 
@@ -147,14 +147,14 @@ namespace SelvoNor.Controls
         /// </summary>
         internal bool MoveFocusBack()
         {
-            if (HasFocus == 0)
+            if (FocusIndex == 0)
             {
                 SetFocus();
                 return true;
             }
-            else if (HasFocus > 0)
+            else if (FocusIndex > 0)
             {
-                HasFocus--;
+                FocusIndex--;
                 return true;
             }
 
@@ -167,7 +167,7 @@ namespace SelvoNor.Controls
             Items = new List<Item>();
             bounds = Rectangle.Empty;
             expanded = true;
-            this.HasFocus = -1;
+            this.FocusIndex = -1;
             this.image = image;
             this.Key = key;
             this.Collapsable = true;
@@ -190,9 +190,9 @@ namespace SelvoNor.Controls
                     {
                         item.Highlighted = false;
                     }
-                    if (HasFocus != -1)
+                    if (FocusIndex != -1)
                     {
-                        HasFocus = -2;
+                        FocusIndex = -2;
                     }
                 }
                 expanded = value;
@@ -416,7 +416,7 @@ namespace SelvoNor.Controls
 
                 foreach (Item i1 in Items)
                 {
-                    i1.Draw(owner, g, bounds, nextY, baseFont, HasFocus == i);
+                    i1.Draw(owner, g, bounds, nextY, baseFont, FocusIndex == i);
                     nextY += Item.Height;
                     i++;
                 }

@@ -291,7 +291,7 @@ namespace SelvoNor.Controls
         }
 
         /// <summary>
-        /// A category's HasFocus is -1 when it has no focus and -2 on its header button. Values 0
+        /// A category's FocusIndex is -1 when it has no focus and -2 on its header button. Values 0
         /// and up are used for positions among its items.
         /// </summary>
         protected override bool ProcessDialogKey(Keys keyData)
@@ -302,7 +302,7 @@ namespace SelvoNor.Controls
             {
                 for (int i = 0; i < categories.Count; i++)
                 {
-                    if (categories[i].HasFocus != -1)
+                    if (categories[i].FocusIndex != -1)
                     {
                         if (categories[i].MoveFocusNext())
                         {
@@ -340,7 +340,7 @@ namespace SelvoNor.Controls
             {
                 for (int i = 0; i < categories.Count; i++)
                 {
-                    if (categories[i].HasFocus != -1)
+                    if (categories[i].FocusIndex != -1)
                     {
                         if (categories[i].MoveFocusBack())
                         {
@@ -385,9 +385,9 @@ namespace SelvoNor.Controls
             {
                 for (int i = 0; i < categories.Count; i++)
                 {
-                    if (categories[i].HasFocus != -1)
+                    if (categories[i].FocusIndex != -1)
                     {
-                        if (categories[i].HasFocus == -2) // The category button
+                        if (categories[i].FocusIndex == -2) // The category button
                         {
                             if (categories[i].Expanded)
                             {
@@ -414,7 +414,7 @@ namespace SelvoNor.Controls
                 for (int i = 0; i < categories.Count; i++)
                 {
                     // Moving through items with the arrows displays each item as it is reached.
-                    if (categories[i].HasFocus >= 0 && categories[i].MoveFocusNext())
+                    if (categories[i].FocusIndex >= 0 && categories[i].MoveFocusNext())
                     {
                         OnDisplayItem(new ItemEventArgs(categories[i].FocusedItem, categories[i].Key));
                         return true;
@@ -436,7 +436,7 @@ namespace SelvoNor.Controls
                 for (int i = 0; i < categories.Count; i++)
                 {
                     // Requires at least 1, so Up never moves back from position 0.
-                    if (categories[i].HasFocus >= 1 && categories[i].MoveFocusBack())
+                    if (categories[i].FocusIndex >= 1 && categories[i].MoveFocusBack())
                     {
                         OnDisplayItem(new ItemEventArgs(categories[i].FocusedItem, categories[i].Key));
                         return true;
@@ -472,7 +472,7 @@ namespace SelvoNor.Controls
         {
             foreach (Category cat in categories)
             {                
-                if (cat.HasFocus != -1)
+                if (cat.FocusIndex != -1)
                 {
                     cat.ClearFocus();
                     return true;
@@ -707,7 +707,7 @@ namespace SelvoNor.Controls
             {
                 foreach (Category cat in categories)
                 {
-                    if (cat.HasFocus == -1 && cat.Expanded)
+                    if (cat.FocusIndex == -1 && cat.Expanded)
                     {
                         if (cat != lastClickedCategory)
                         {
