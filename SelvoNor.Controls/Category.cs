@@ -184,7 +184,7 @@ namespace SelvoNor.Controls
             get { return expanded; }
             set
             {
-                if (!value == true)
+                if (!value)
                 {
                     foreach (Item item in Items)
                     {
@@ -303,7 +303,7 @@ namespace SelvoNor.Controls
                 {
                     p.AddRectangle(bounds);
                 }
-                using (Pen p2 = new Pen(posTheme ? ColorPalette.SteelLight : Color.FromArgb(164,164,164)))
+                using (Pen borderPen = new Pen(posTheme ? ColorPalette.SteelLight : Color.FromArgb(164,164,164)))
                 {
                     GraphicsPath pHeader;
                     if (expanded)
@@ -342,14 +342,14 @@ namespace SelvoNor.Controls
 
                     if (posTheme)
                     {
-                        g.DrawPath(p2, pHeader);
+                        g.DrawPath(borderPen, pHeader);
                     }
 
                     if (this.Collapsable)
                     {
-                        using (GraphicsPath gt = new GraphicsPath())
+                        using (GraphicsPath arrowPath = new GraphicsPath())
                         {
-                            using (Pen pt = new Pen(Color.White, 3))
+                            using (Pen arrowPen = new Pen(Color.White, 3))
                             {
 
 
@@ -365,8 +365,8 @@ namespace SelvoNor.Controls
                                                                topLeft.Y - arrowHeight);
                                     PointF topRight = new PointF(topLeft.X + arrowWidth, topLeft.Y);
 
-                                    gt.AddLine(topLeft, bottom);
-                                    gt.AddLine(bottom, topRight);
+                                    arrowPath.AddLine(topLeft, bottom);
+                                    arrowPath.AddLine(bottom, topRight);
                                 }
                                 else
                                 {
@@ -377,13 +377,13 @@ namespace SelvoNor.Controls
                                                                topLeft.Y + arrowHeight);
                                     PointF topRight = new PointF(topLeft.X + arrowWidth, topLeft.Y);
 
-                                    gt.AddLine(topLeft, bottom);
-                                    gt.AddLine(bottom, topRight);
+                                    arrowPath.AddLine(topLeft, bottom);
+                                    arrowPath.AddLine(bottom, topRight);
                                 }
 
                                 SmoothingMode oldSmoothingMode = g.SmoothingMode;
                                 g.SmoothingMode = SmoothingMode.HighQuality;
-                                g.DrawPath(pt, gt);
+                                g.DrawPath(arrowPen, arrowPath);
                                 g.SmoothingMode = oldSmoothingMode;
                             }
                         }
@@ -414,9 +414,9 @@ namespace SelvoNor.Controls
                 int nextY = HeaderHeight + 8;
                 int i = 0;
 
-                foreach (Item i1 in Items)
+                foreach (Item item in Items)
                 {
-                    i1.Draw(owner, g, bounds, nextY, baseFont, FocusIndex == i);
+                    item.Draw(owner, g, bounds, nextY, baseFont, FocusIndex == i);
                     nextY += Item.Height;
                     i++;
                 }
