@@ -314,24 +314,24 @@ namespace SelvoNor.Controls
 
             using (GraphicsPath p = new System.Drawing.Drawing2D.GraphicsPath())
             {
-                using (Pen p1 = new Pen(ColorTranslator.FromHtml("#CCCEDB")))
+                using (Pen headerPen = new Pen(ColorTranslator.FromHtml("#CCCEDB")))
                 {
                     p.AddRectangle(bounds);
                     g.FillPath(Brushes.White, p);
 
-                    using (GraphicsPath p2 = new System.Drawing.Drawing2D.GraphicsPath())
+                    using (GraphicsPath headerPath = new System.Drawing.Drawing2D.GraphicsPath())
                     {
-                        p2.AddRectangle(new RectangleF(bounds.Left, bounds.Top, bounds.Width, HeaderHeight));
+                        headerPath.AddRectangle(new RectangleF(bounds.Left, bounds.Top, bounds.Width, HeaderHeight));
                         using (SolidBrush b = new SolidBrush(ColorTranslator.FromHtml("#CCCEDB")))
                         {
-                            g.FillPath(b, p2);
+                            g.FillPath(b, headerPath);
                         }
 
-                        g.DrawPath(p1, p2);
+                        g.DrawPath(headerPen, headerPath);
                     }
-                    using (Pen p3 = new Pen(ColorTranslator.FromHtml("#CCCEDB"), 2))
+                    using (Pen borderPen = new Pen(ColorTranslator.FromHtml("#CCCEDB"), 2))
                     {
-                        g.DrawPath(p3, p);
+                        g.DrawPath(borderPen, p);
                     }
                 }
             }
@@ -356,28 +356,28 @@ namespace SelvoNor.Controls
                 }
                 g.FillPath(System.Drawing.Brushes.White, p);
 
-                using (Pen p1 = new Pen(posTheme ? Utilities.ColorPalette.ColorPalette.GrayLight : ColorTranslator.FromHtml("#CCCEDB")))
+                using (Pen headerPen = new Pen(posTheme ? Utilities.ColorPalette.ColorPalette.GrayLight : ColorTranslator.FromHtml("#CCCEDB")))
                 {
-                    using (GraphicsPath p2 = new System.Drawing.Drawing2D.GraphicsPath())
+                    using (GraphicsPath headerPath = new System.Drawing.Drawing2D.GraphicsPath())
                     {
                         if (posTheme)
                         {
-                            p2.AddRectangle(new RectangleF(bounds.Left, bounds.Top, bounds.Width, POSHeaderHeight));
+                            headerPath.AddRectangle(new RectangleF(bounds.Left, bounds.Top, bounds.Width, POSHeaderHeight));
                         }
                         else
                         {
-                            p2.AddRectangle(new RectangleF(bounds.Left, bounds.Top, bounds.Width, HeaderHeight));
+                            headerPath.AddRectangle(new RectangleF(bounds.Left, bounds.Top, bounds.Width, HeaderHeight));
                         }
 
                         using (Brush b = posTheme ? new SolidBrush(Utilities.ColorPalette.ColorPalette.GrayLight) : new SolidBrush(ColorTranslator.FromHtml("#CCCEDB")))
                         {
                             SmoothingMode oldMode = g.SmoothingMode;
                             g.SmoothingMode = SmoothingMode.None;
-                            g.FillPath(b, p2);
+                            g.FillPath(b, headerPath);
                             g.SmoothingMode = oldMode;
                         }
 
-                        g.DrawPath(p1, p2);
+                        g.DrawPath(headerPen, headerPath);
                     }
                 }
 
@@ -410,9 +410,9 @@ namespace SelvoNor.Controls
                     }
                 }
 
-                using (Pen p3 = new Pen(posTheme ? Utilities.ColorPalette.ColorPalette.GrayLight : ColorTranslator.FromHtml("#CCCEDB"), 2))
+                using (Pen borderPen = new Pen(posTheme ? Utilities.ColorPalette.ColorPalette.GrayLight : ColorTranslator.FromHtml("#CCCEDB"), 2))
                 {
-                    g.DrawPath(p3, p);
+                    g.DrawPath(borderPen, p);
                 }
             }
 
