@@ -195,16 +195,16 @@ namespace SelvoNor.Controls
             {
                 // Redraws the picture at full size into a new Bitmap(width, height), which GDI+
                 // creates as 32bpp ARGB.
-                Bitmap t = new Bitmap(originalPicture.Width, originalPicture.Height);
+                Bitmap fullSizePicture = new Bitmap(originalPicture.Width, originalPicture.Height);
                 Bitmap temp = scaledPicture;
 
-                Graphics gr = Graphics.FromImage(t);
+                Graphics gr = Graphics.FromImage(fullSizePicture);
                 gr.InterpolationMode = InterpolationMode.HighQualityBicubic;
                 gr.DrawImage(originalPicture, 0, 0, originalPicture.Width, originalPicture.Height);
                 gr.Dispose();
 
 
-                scaledPicture = t;
+                scaledPicture = fullSizePicture;
                 if (temp != null && temp != originalPicture)
                 {
                     temp.Dispose();
