@@ -147,11 +147,11 @@ namespace SelvoNor.Controls
             // A negative or too large index throws IndexOutOfRangeException.
             int counter = 0;
 
-            foreach (DataEntity entity in entities)
+            foreach (SearchFlagEntity entity in entities)
             {
                 if (counter == index)
                 {
-                    return (SearchFlagEntity)entity;
+                    return entity;
                 }
                 counter++;
             }
