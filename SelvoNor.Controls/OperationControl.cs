@@ -26,7 +26,7 @@ namespace SelvoNor.Controls
         private List<Category> categories;
         private Category highlightedCategory;
         private Item highlightedItem;
-        private ItemButton highligthedButton;
+        private ItemButton highlightedButton;
         private RectangleF rightSidePanelBounds;
         private bool compactMode;
         public bool DisplayCategoryControl { get; set; }
@@ -167,7 +167,7 @@ namespace SelvoNor.Controls
             highlightedCategory = null;
             highlightedItem = null;
             SelectedItem = null;
-            highligthedButton = null;
+            highlightedButton = null;
             categoryWidth = 250;
             categoryPadding = 1;
             rightSidePanelBounds = RectangleF.Empty;
@@ -201,7 +201,7 @@ namespace SelvoNor.Controls
             btnSearch.Visible = tbSearch.Visible = false;
             highlightedCategory = null;
             highlightedItem = null;
-            highligthedButton = null;
+            highlightedButton = null;
 
             Invalidate();
         }
@@ -281,8 +281,8 @@ namespace SelvoNor.Controls
             if(e.Item.HasSearchButton)
             {
                 // Places the search box below the item's buttons. With a header height of 30, a
-                // button height of 40 and 3 buttons: 30 + 10 + 50 × 3 = 190. The box top is then
-                // 220 and the button top 218.
+                // button height of 64 and 3 buttons: 30 + 10 + 74 × 3 = 262. The box top is then
+                // 292 and the button top 290.
                 int nextBoxPos = Category.HeaderHeight + 10 + ( ItemButton.Height + 10) * SelectedItem.ButtonCount;
                 tbSearch.Top = nextBoxPos + 30;
                 btnSearch.Top = tbSearch.Top - 2;
@@ -291,7 +291,7 @@ namespace SelvoNor.Controls
         }
 
         /// <summary>
-        /// A category's HasFocus is -1 when it has no focus and -2 on its header button. Values 0
+        /// A category's FocusIndex is -1 when it has no focus and -2 on its header button. Values 0
         /// and up are used for positions among its items.
         /// </summary>
         protected override bool ProcessDialogKey(Keys keyData)
@@ -302,7 +302,7 @@ namespace SelvoNor.Controls
             {
                 for (int i = 0; i < categories.Count; i++)
                 {
-                    if (categories[i].HasFocus != -1)
+                    if (categories[i].FocusIndex != -1)
                     {
                         if (categories[i].MoveFocusNext())
                         {
@@ -340,7 +340,7 @@ namespace SelvoNor.Controls
             {
                 for (int i = 0; i < categories.Count; i++)
                 {
-                    if (categories[i].HasFocus != -1)
+                    if (categories[i].FocusIndex != -1)
                     {
                         if (categories[i].MoveFocusBack())
                         {
@@ -385,9 +385,9 @@ namespace SelvoNor.Controls
             {
                 for (int i = 0; i < categories.Count; i++)
                 {
-                    if (categories[i].HasFocus != -1)
+                    if (categories[i].FocusIndex != -1)
                     {
-                        if (categories[i].HasFocus == -2) // The category button
+                        if (categories[i].FocusIndex == -2) // The category button
                         {
                             if (categories[i].Expanded)
                             {
@@ -414,7 +414,7 @@ namespace SelvoNor.Controls
                 for (int i = 0; i < categories.Count; i++)
                 {
                     // Moving through items with the arrows displays each item as it is reached.
-                    if (categories[i].HasFocus >= 0 && categories[i].MoveFocusNext())
+                    if (categories[i].FocusIndex >= 0 && categories[i].MoveFocusNext())
                     {
                         OnDisplayItem(new ItemEventArgs(categories[i].FocusedItem, categories[i].Key));
                         return true;
@@ -422,7 +422,7 @@ namespace SelvoNor.Controls
 
                 }
 
-                if (SelectedItem != null && SelectedItem.IncreaseFocusinternal(tbSearch))
+                if (SelectedItem != null && SelectedItem.IncreaseFocusInternal(tbSearch))
                 {
                     Invalidate();
                     return true;
@@ -436,7 +436,7 @@ namespace SelvoNor.Controls
                 for (int i = 0; i < categories.Count; i++)
                 {
                     // Requires at least 1, so Up never moves back from position 0.
-                    if (categories[i].HasFocus >= 1 && categories[i].MoveFocusBack())
+                    if (categories[i].FocusIndex >= 1 && categories[i].MoveFocusBack())
                     {
                         OnDisplayItem(new ItemEventArgs(categories[i].FocusedItem, categories[i].Key));
                         return true;
@@ -472,7 +472,7 @@ namespace SelvoNor.Controls
         {
             foreach (Category cat in categories)
             {                
-                if (cat.HasFocus != -1)
+                if (cat.FocusIndex != -1)
                 {
                     cat.ClearFocus();
                     return true;
@@ -640,16 +640,16 @@ namespace SelvoNor.Controls
                 hitButton = SelectedItem.HitTestButtons(mouseLocation);
             }
 
-            if (hitButton != highligthedButton)
+            if (hitButton != highlightedButton)
             {
-                if (highligthedButton != null)
+                if (highlightedButton != null)
                 {
-                    highligthedButton.HasMouseOver = false;
+                    highlightedButton.HasMouseOver = false;
                 }
-                highligthedButton = hitButton;
-                if (highligthedButton != null)
+                highlightedButton = hitButton;
+                if (highlightedButton != null)
                 {
-                    highligthedButton.HasMouseOver = true;
+                    highlightedButton.HasMouseOver = true;
                 }
 
                 Invalidate();
@@ -666,19 +666,19 @@ namespace SelvoNor.Controls
                 {
                     highlightedItem.Highlighted = false;
                 }
-                if (highligthedButton != null)
+                if (highlightedButton != null)
                 {
-                    highligthedButton.HasMouseOver = false;
+                    highlightedButton.HasMouseOver = false;
                 }
 
                 highlightedItem = null;
                 highlightedCategory = null;
                 Invalidate();
             }
-            else if(highligthedButton != null)
+            else if(highlightedButton != null)
             {
-                highligthedButton.HasMouseOver = false;
-                highligthedButton = null;
+                highlightedButton.HasMouseOver = false;
+                highlightedButton = null;
             }
             
             base.OnMouseLeave(e);
@@ -707,7 +707,7 @@ namespace SelvoNor.Controls
             {
                 foreach (Category cat in categories)
                 {
-                    if (cat.HasFocus == -1 && cat.Expanded)
+                    if (cat.FocusIndex == -1 && cat.Expanded)
                     {
                         if (cat != lastClickedCategory)
                         {
