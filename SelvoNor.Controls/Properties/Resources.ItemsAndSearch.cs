@@ -1,6 +1,7 @@
 namespace SelvoNor.Controls.Properties {
-    // Members of the resources used by 004, 005 and the search bar that no generated part of
-    // this class declares; their keys are in Resources.resx.
+    // Members for the item buttons, the dashboard button of OperationControl, the selection
+    // lists, the search bar and the error message of SharedControls; their keys are in
+    // Resources.resx.
     internal partial class Resources {
         
         /// <summary>
