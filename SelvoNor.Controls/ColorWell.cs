@@ -126,9 +126,7 @@ namespace SelvoNor.Controls
         /// </summary>
         protected override bool ProcessDialogKey(Keys keyData)
         {
-            Keys key = Keys.Return;
-
-            if ((keyData & Keys.KeyCode) == key)
+            if ((keyData & Keys.KeyCode) == Keys.Return)
             {
                 this.SelectColor();
                 return true;

@@ -329,7 +329,6 @@ namespace SelvoNor.Controls
                     // The designer must be initialized before its SnapLines are read. It is
                     // temporary and is disposed in finally.
                     componentDesigner.Initialize(multiDateControl.CheckBox);
-                    IDesigner componentDesigner2 = componentDesigner;
                     try
                     {
                         ControlDesigner controlDesigner = componentDesigner as ControlDesigner;
@@ -349,9 +348,9 @@ namespace SelvoNor.Controls
                     }
                     finally
                     {
-                        if (componentDesigner2 != null)
+                        if (componentDesigner != null)
                         {
-                            componentDesigner2.Dispose();
+                            componentDesigner.Dispose();
                         }
                     }
                     return snapLines;

@@ -100,17 +100,11 @@ namespace SelvoNor.Controls
 
         private bool IsNumeric(object Expression, ref double retNum)
         {
-            bool isNum;
-            double retNum1;
             string tempString = Convert.ToString(Expression);
 
             // NumberStyles.Any also accepts group separators, currency symbols, parentheses,
             // exponents and surrounding white space. On failure TryParse sets the out value to 0.
-            isNum = (double.TryParse(tempString, System.Globalization.NumberStyles.Any, this.cultureInfo == null ? (IFormatProvider)System.Globalization.NumberFormatInfo.CurrentInfo : cultureInfo, out retNum1));
-
-            retNum = retNum1;
-
-            return isNum;
+            return double.TryParse(tempString, System.Globalization.NumberStyles.Any, this.cultureInfo == null ? (IFormatProvider)System.Globalization.NumberFormatInfo.CurrentInfo : cultureInfo, out retNum);
         }
 
 
@@ -348,9 +342,7 @@ namespace SelvoNor.Controls
                     this.toolTip.Popup += new PopupEventHandler(toolTip_Popup);
                 }
 
-                IWin32Window window = this;
-
-                toolTip.Show(FormattedValue, window, new Point(Width, 0), 10000);
+                toolTip.Show(FormattedValue, this, new Point(Width, 0), 10000);
             }
             else
             {
@@ -528,7 +520,7 @@ namespace SelvoNor.Controls
                 if (this.allowDecimal)
                 {
                     this.assignedValue = value;
-                    this.Text = value.ToString("#,##0.".ToString() + new string('0', decimalLetters), this.cultureInfo);
+                    this.Text = value.ToString("#,##0." + new string('0', decimalLetters), this.cultureInfo);
                 }
                 else
                 {
@@ -590,7 +582,7 @@ namespace SelvoNor.Controls
                 // then runs once against the new count.
                 if (decimalLetters > value)
                 {
-                    base.Text = this.Value.ToString("#,##0.".ToString() + new string('0', value), this.cultureInfo);
+                    base.Text = this.Value.ToString("#,##0." + new string('0', value), this.cultureInfo);
                 }
 
                 this.decimalLetters = value;

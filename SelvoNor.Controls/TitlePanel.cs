@@ -336,10 +336,9 @@ namespace SelvoNor.Controls
 				g.DrawImage(Image, TextLeft, 6);
 			}
 
-			Font titleFont = TitleFont;
 			// Text is kept to one line with an ellipsis when cut off, and NoPrefix shows '&'
 			// literally instead of as a mnemonic.
-			TextRenderer.DrawText(g, Text, titleFont, new Rectangle(textRight, 6, (int) bounds.Width - textRight, fontHeight), Color.Black, TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine);
+			TextRenderer.DrawText(g, Text, TitleFont, new Rectangle(textRight, 6, (int) bounds.Width - textRight, fontHeight), Color.Black, TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine);
 		}	
 
 		private void CreateCollapseButtons()
@@ -384,7 +383,7 @@ namespace SelvoNor.Controls
 
 		private Button CreateButton()
 		{
-			Button result = new Button()
+			return new Button()
 			{
 				Anchor = AnchorStyles.Left | AnchorStyles.Top,
 				Location = new Point(this.ClientRectangle.Width - 28, 2),
@@ -395,7 +394,6 @@ namespace SelvoNor.Controls
 				BackColor = Color.Transparent,
 				Visible = false
 			};
-			return result;
 		}
 
 		private void InternalSetCollapsed(bool value)

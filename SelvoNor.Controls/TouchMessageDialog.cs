@@ -184,9 +184,7 @@ namespace SelvoNor.Controls
             // centre of (512, 384) and a 400 by 200 dialog, the Location is (312, 284).
             StartPosition = FormStartPosition.Manual;
 
-            Point parentcenter = new Point(parentCenter.X, parentCenter.Y);
-
-            Location = new Point(parentcenter.X - Width / 2, parentcenter.Y - Height / 2);
+            Location = new Point(parentCenter.X - Width / 2, parentCenter.Y - Height / 2);
         }
 
         private void CenterToPOSScreen(Form parent)
