@@ -133,8 +133,7 @@ namespace SelvoNor.Controls
         /// <returns></returns>
         private bool ListView_SetItem(IntPtr hwnd, ref LVITEM lvi)
         {
-            int ret = SendMessage(hwnd, LVM_SETITEM, IntPtr.Zero, ref lvi);
-            return (ret != 0);
+            return SendMessage(hwnd, LVM_SETITEM, IntPtr.Zero, ref lvi) != 0;
         }
 
         /// <summary>
@@ -145,9 +144,7 @@ namespace SelvoNor.Controls
         /// <returns></returns>
         private bool ListView_GetItem(IntPtr hwnd, ref LVITEM lvi)
         {
-            int ret = SendMessage(hwnd, LVM_GETITEM, IntPtr.Zero, ref lvi);
-
-            return (ret != 0);
+            return SendMessage(hwnd, LVM_GETITEM, IntPtr.Zero, ref lvi) != 0;
         }
 
         private void ListView_SetExtendedListViewStyleEx(IntPtr hwnd, int mask, int style)
@@ -335,7 +332,7 @@ namespace SelvoNor.Controls
         /// Only items added through this method get the stripe. Items.Count before the add is the
         /// new row's index: the fourth row has index 3, which is odd, so it is grey.
         /// </summary>
-        public new void Add(ListViewItem item)
+        public void Add(ListViewItem item)
         {
             if (useEveryOtherRowColoring)
             {
@@ -572,7 +569,7 @@ namespace SelvoNor.Controls
         {
             // Return also raises DoubleClick, so double-click handlers run on Enter, and the key
             // still goes on to base.
-            if (keyData == Keys.Return || keyData == Keys.Return)
+            if (keyData == Keys.Return)
                 OnDoubleClick(EventArgs.Empty);
 
             return base.ProcessDialogKey(keyData);

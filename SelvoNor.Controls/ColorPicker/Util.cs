@@ -30,10 +30,10 @@ namespace SelvoNor.Controls.ColorPicker
         public static RectangleF Rect(Rectangle r)
         {
             RectangleF rf = new RectangleF();
-            rf.X = (float)r.X;
-            rf.Y = (float)r.Y;
-            rf.Width = (float)r.Width;
-            rf.Height = (float)r.Height;
+            rf.X = r.X;
+            rf.Y = r.Y;
+            rf.Width = r.Width;
+            rf.Height = r.Height;
             return rf;
         }
 

@@ -60,7 +60,7 @@ namespace SelvoNor.Controls.Progress
         /// </summary>
         internal static GraphicsPath GetRoundRect(Rectangle r, int offset)
         {
-            int Left = Math.Min(r.Left, r.Right); ;
+            int Left = Math.Min(r.Left, r.Right);
             int Right = Math.Max(r.Left, r.Right);
             int Top = Math.Min(r.Top, r.Bottom);
             int Bottom = Math.Max(r.Top, r.Bottom);

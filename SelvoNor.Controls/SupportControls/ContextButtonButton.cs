@@ -102,7 +102,7 @@ namespace SelvoNor.Controls.SupportControls
                 {
                     // The image is centred, and the (int) casts truncate. A 15x15 image in a 22x22
                     // bitmap gives 11 - 7.5 = 3.5, drawn at (3,3).
-                    RectangleF imageBounds = new RectangleF(((bitmap.Width / 2.0f) - ((float)centerImage.Width / 2.0f)), ((bitmap.Height / 2.0f) - ((float)centerImage.Height / 2.0f)), centerImage.Width, centerImage.Height);
+                    RectangleF imageBounds = new RectangleF(((bitmap.Width / 2.0f) - (centerImage.Width / 2.0f)), ((bitmap.Height / 2.0f) - (centerImage.Height / 2.0f)), centerImage.Width, centerImage.Height);
                     graphics.DrawImageUnscaled(centerImage, (int)imageBounds.X, (int)imageBounds.Y);
                 }
             }
@@ -128,7 +128,7 @@ namespace SelvoNor.Controls.SupportControls
 
             if (Image != null)
             {
-                RectangleF imageBounds = new RectangleF(((Width / 2.0f) - ((float)image.Width / 2.0f)), ((Height / 2.0f) - ((float)image.Height / 2.0f)), image.Width, image.Height);
+                RectangleF imageBounds = new RectangleF(((Width / 2.0f) - (image.Width / 2.0f)), ((Height / 2.0f) - (image.Height / 2.0f)), image.Width, image.Height);
                 graphics.DrawImageUnscaled(image, (int)imageBounds.X, (int)imageBounds.Y);
             }
             else
