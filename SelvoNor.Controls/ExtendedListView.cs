@@ -61,9 +61,9 @@ namespace SelvoNor.Controls
         #region Win32Api
 
         /// <summary>
-        /// Possible flags for the second parameter 'msg' for SendMessage()
+        /// Column format flag (LVCOLUMN.fmt) that puts the column image right of the text
         /// </summary>
-        private const int LVM_FIRST  = 0x1000;
+        private const int LVCFMT_BITMAP_ON_RIGHT  = 0x1000;
         // Methods for Items
         private static readonly int LVM_GETITEM     = (Marshal.SystemDefaultCharSize == 1 ? 0x1005 : 0x104B); // ansi : unicode
 
@@ -602,7 +602,7 @@ namespace SelvoNor.Controls
             Marshal.StructureToPtr(column, ptrColumn, false);
             SendMessageW(Handle, LVM_GETCOLUMNW, (IntPtr)index, ptrColumn);
             column = (LVCOLUMN)Marshal.PtrToStructure(ptrColumn, typeof(LVCOLUMN));
-            column.fmt = toRight ? column.fmt | LVM_FIRST : column.fmt & ~LVM_FIRST;
+            column.fmt = toRight ? column.fmt | LVCFMT_BITMAP_ON_RIGHT : column.fmt & ~LVCFMT_BITMAP_ON_RIGHT;
             // The text is supplied from a new Unicode buffer. That buffer and the structure block
             // are freed after the set message.
             column.pszText = Marshal.StringToHGlobalUni(Columns[index].Text);
