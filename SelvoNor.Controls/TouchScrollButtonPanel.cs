@@ -777,12 +777,12 @@ namespace SelvoNor.Controls
 
         private void RecalculateHorizontalLayout(Graphics g)
         {
-            int tmpInt;
+            int dockedRight;
             int screenX;
             int screenWidth;
             int tmpWidth;
             int rightX;
-            List<TouchKey> vList = new List<TouchKey>();
+            List<TouchKey> undockedKeys = new List<TouchKey>();
             Stack<TouchKey> rightDocked = new Stack<TouchKey>();
             TouchKey touchKey;
             // First pass: screenX sums the undocked widths plus spacing, and screenWidth shrinks
@@ -799,7 +799,7 @@ namespace SelvoNor.Controls
             {
                 if (key.dock == DockEnum.DockNone)
                 {
-                    vList.Add(key);
+                    undockedKeys.Add(key);
                     key.CalculateOptimalWidth(g, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter, key.style == null ? style : key.style);
                     // Width is the measured text plus 4, no less than the minimum and no more than
                     // the maximum. With min 100 and max 150, text of 120 gives 124 and text of 200
@@ -823,7 +823,7 @@ namespace SelvoNor.Controls
                 screenWidth -= keySpacing;
 
             // Drops the trailing spacing after the last button and adds the closing border.
-            if (vList.Count > 0)
+            if (undockedKeys.Count > 0)
             {
                 screenX -= keySpacing;
                 screenX += borderSpacing;
@@ -850,9 +850,9 @@ namespace SelvoNor.Controls
             }
 
             bool spaceFull = false;
-            for (int index = 0; index < vList.Count; index++)
+            for (int index = 0; index < undockedKeys.Count; index++)
             {
-                touchKey = vList[index];
+                touchKey = undockedKeys[index];
                 if (index >= firstButtonOnScreen)
                 {
                     tmpWidth = touchKey.calculatedOptimalWidth + 4 > horizontalMinButtonWidth ? touchKey.calculatedOptimalWidth + 4 : horizontalMinButtonWidth;
@@ -866,7 +866,7 @@ namespace SelvoNor.Controls
                         screenX += (tmpWidth + keySpacing);
                         // The last undocked button is on screen, so there is nothing further to
                         // scroll to.
-                        if (index == vList.Count - 1)
+                        if (index == undockedKeys.Count - 1)
                             endArrow.enabled = false;
                     }
                     else
@@ -888,15 +888,15 @@ namespace SelvoNor.Controls
 
             // Docked buttons are placed from the right edge inward. Popping the stack takes the
             // last added first, so they appear left to right in the order added.
-            tmpInt = Width - borderSpacing;
+            dockedRight = Width - borderSpacing;
             while (rightDocked.Count > 0)
             {
                 touchKey = rightDocked.Pop();
 
                 tmpWidth = touchKey.calculatedOptimalWidth + 4 > horizontalMinButtonWidth ? touchKey.calculatedOptimalWidth + 4 : horizontalMinButtonWidth;
                 tmpWidth = Math.Min(horizontalMaxButtonWidth, tmpWidth);
-                touchKey.bounds = new Rectangle(tmpInt - tmpWidth - keySpacing, borderSpacing, tmpWidth, buttonHeight);
-                tmpInt -= (tmpWidth + keySpacing);
+                touchKey.bounds = new Rectangle(dockedRight - tmpWidth - keySpacing, borderSpacing, tmpWidth, buttonHeight);
+                dockedRight -= (tmpWidth + keySpacing);
             }
         }
 
@@ -907,11 +907,11 @@ namespace SelvoNor.Controls
             int verticalPosition;
             int screenHeight;
             Stack<TouchKey> bottomDocked = new Stack<TouchKey>();
-            List<TouchKey> vList = new List<TouchKey>();
+            List<TouchKey> undockedKeys = new List<TouchKey>();
             screenHeight = Height;
             verticalPosition = 0;
             int bottomSpace = borderSpacing;
-            int acc;
+            int endArrowSpace;
             int scrollArrowSpacerPos = borderSpacing;
 
             bool showArrows = false;
@@ -932,13 +932,13 @@ namespace SelvoNor.Controls
                 }
                 else
                 {
-                    vList.Add(key);
+                    undockedKeys.Add(key);
                 }
             }
 
             // When everything fits, the offset is reset and both arrows are hidden. Undocked and
             // docked buttons fill rows of their own, each row followed by one key spacing.
-            int rows = (vList.Count + ColumnCount - 1) / ColumnCount + (bottomDocked.Count + ColumnCount - 1) / ColumnCount;
+            int rows = (undockedKeys.Count + ColumnCount - 1) / ColumnCount + (bottomDocked.Count + ColumnCount - 1) / ColumnCount;
             if (rows * buttonHeight + (keySpacing * rows - 1) + borderSpacing * 2 < Height)
             {
                 firstButtonOnScreen = 0;
@@ -949,7 +949,7 @@ namespace SelvoNor.Controls
             {
                 // Arrows only appear when there are undocked buttons to scroll. The 33-high start
                 // arrow pushes the first row down.
-                if (vList.Count > 0)
+                if (undockedKeys.Count > 0)
                 {
                     startArrow.bounds = new Rectangle(borderSpacing, borderSpacing, this.Width - borderSpacing * 2, 33);
                     showArrows = true;
@@ -988,28 +988,28 @@ namespace SelvoNor.Controls
             // Enabled again below only when some undocked button does not fit.
             endArrow.enabled = false;
             
-            acc = 0;
+            endArrowSpace = 0;
             if (showArrows)
             {
                 // Keeps space free for the end arrow under the last row.
-                acc = 33 + keySpacing;
+                endArrowSpace = 33 + keySpacing;
             }
             xId = 0;
 
-            for (counter = 0; counter < vList.Count; counter++)
+            for (counter = 0; counter < undockedKeys.Count; counter++)
             {
-                TouchKey touchKey = vList[counter];
+                TouchKey touchKey = undockedKeys[counter];
 
                 // Skips whole rows: with 3 columns and an offset of 2, the first button shown is
                 // index 6.
                 if (counter >= firstButtonOnScreen * columnCount)
                 {
-                    if (screenHeight - verticalPosition - keySpacing * 2 - acc >= buttonHeight)
+                    if (screenHeight - verticalPosition - keySpacing * 2 - endArrowSpace >= buttonHeight)
                     {
                         touchKey.bounds = new Rectangle(borderSpacing + xId * (columnWidth + keySpacing), verticalPosition + scrollArrowSpacerPos, columnWidth, buttonHeight);
                         // The row advances after its last column or after the last button, so a
                         // partial final row still takes up its height.
-                        if(xId == ColumnCount - 1 || counter == vList.Count - 1)
+                        if(xId == ColumnCount - 1 || counter == undockedKeys.Count - 1)
                         {
                             verticalPosition += (scrollArrowSpacerPos + buttonHeight);
                             scrollArrowSpacerPos = keySpacing;
