@@ -47,10 +47,10 @@ namespace SelvoNor.Controls
         /// LastTrack and ManualEntryOfTrack untouched. Any other separation value returns the input
         /// unchanged.
         /// </summary>
-        public string GetTrack(string track, TrackSeperation seperation)
+        public string GetTrack(string track, TrackSeperation separation)
         {
             string result = track;
-            switch (seperation)
+            switch (separation)
             {
                 case TrackSeperation.None:
                     result = result.RemoveStartEndTrack(StartCharacter, EndCharacter);

@@ -150,16 +150,16 @@ namespace SelvoNor.Controls
             // tags.
             CalculatePositions(g, tags.Count);
 
-            Color noWeekendColor = Utilities.ColorPalette.ColorPalette.ListViewGrayLight;
-            Color todayColor = Utilities.ColorPalette.ColorPalette.GrayDark;
+            Color tagBackColor = Utilities.ColorPalette.ColorPalette.ListViewGrayLight;
+            Color tagFrameColor = Utilities.ColorPalette.ColorPalette.GrayDark;
 
             StringFormat sf = new StringFormat();
             sf.LineAlignment = StringAlignment.Center;
             sf.Trimming = StringTrimming.None;
 
-            using (var pen = new Pen(todayColor))
+            using (var pen = new Pen(tagFrameColor))
             {
-                using (var brush = new SolidBrush(noWeekendColor))
+                using (var brush = new SolidBrush(tagBackColor))
                 {
                     foreach (TagItem item in tags)
                     {

@@ -308,7 +308,7 @@ namespace SelvoNor.Controls
 
 		private void PaintHeader(Graphics g, RectangleF bounds)
 		{
-			int textRight; //where text and icon should end
+			int textStart; // where the text starts, after the image if there is one
 
 			// draw title bar text
 			int headerHeight = fontHeight + FixedTextPadding;
@@ -326,19 +326,19 @@ namespace SelvoNor.Controls
 			}
 			headerPath.Dispose();
 
-			textRight = TextLeft;
+			textStart = TextLeft;
 			// draw the image if there is any
 			if (Image != null)
 			{
 				// The text is pushed right past the image plus a 6 px gap. For example, a 16 px
 				// image makes the text start at 10 + 16 + 6 = 32.
-				textRight += Image.Width + 6;
+				textStart += Image.Width + 6;
 				g.DrawImage(Image, TextLeft, 6);
 			}
 
 			// Text is kept to one line with an ellipsis when cut off, and NoPrefix shows '&'
 			// literally instead of as a mnemonic.
-			TextRenderer.DrawText(g, Text, TitleFont, new Rectangle(textRight, 6, (int) bounds.Width - textRight, fontHeight), Color.Black, TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine);
+			TextRenderer.DrawText(g, Text, TitleFont, new Rectangle(textStart, 6, (int) bounds.Width - textStart, fontHeight), Color.Black, TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine);
 		}	
 
 		private void CreateCollapseButtons()

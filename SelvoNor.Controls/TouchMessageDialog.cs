@@ -256,10 +256,10 @@ namespace SelvoNor.Controls
                     // The buttons rotate: Retry takes Cancel's slot, Ignore takes Retry's, and
                     // Abort takes Ignore's. The tab indexes put Retry before Ignore.
                     position = btnOkYesRetry.Location;
-                    Point posnoignore = btnNoIgnore.Location;
+                    Point posNoIgnore = btnNoIgnore.Location;
                     btnOkYesRetry.Location = btnCancelAbort.Location;
                     btnNoIgnore.Location = position;
-                    btnCancelAbort.Location = posnoignore;
+                    btnCancelAbort.Location = posNoIgnore;
                     btnCancelAbort.Visible = true;
                     btnNoIgnore.Visible = true;
                     btnOkYesRetry.Text = Properties.Resources.Retry;

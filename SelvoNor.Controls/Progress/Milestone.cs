@@ -68,11 +68,11 @@ namespace SelvoNor.Controls.Progress
             }
         }
 
-        public int Add(Milestone column)
+        public int Add(Milestone item)
         {
-            EnsureItemNotNull(column);
+            EnsureItemNotNull(item);
 
-            int index = this.List.Add(column);
+            int index = this.List.Add(item);
 
             if (progressBar.IsAlive)
             {
@@ -334,7 +334,7 @@ namespace SelvoNor.Controls.Progress
                 // Half the spacing less the ball radius and 10 px: 34 for spacing 125, giving
                 // inner labels a box 104 px wide centred under the ball. The first and last labels
                 // widen by margin instead.
-                int testOffset = spacing / 2 - 10 - ballSize / 2;
+                int innerLabelOffset = spacing / 2 - 10 - ballSize / 2;
                 foreach (Milestone stone in Milestones)
                 {
                     RectangleF rect;
@@ -350,7 +350,7 @@ namespace SelvoNor.Controls.Progress
                     g.Clip = r;
                     r.Dispose();
                     
-                    offset = (i == 0 || i == Milestones.Count - 1) ? margin : testOffset;
+                    offset = (i == 0 || i == Milestones.Count - 1) ? margin : innerLabelOffset;
                     // Labels start at y 46, below the balls, which end at y 38.
                     var textRect = new RectangleF(rect.X - offset, 46, rect.Width + offset * 2, 50);
                     

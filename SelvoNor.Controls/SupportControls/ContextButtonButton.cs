@@ -118,7 +118,7 @@ namespace SelvoNor.Controls.SupportControls
             Graphics graphics = pevent.Graphics;
             // The selection border is inset 2 pixels and the focus rectangle 3 pixels. For 24x24
             // these are (2,2,20,20) and (3,3,18,18).
-            Rectangle rectangleWithShape = new Rectangle(2, 2, Width - 4, Height - 4);
+            Rectangle selectionBounds = new Rectangle(2, 2, Width - 4, Height - 4);
             Rectangle focusBounds = new Rectangle(3, 3, Width - 6, Height - 6);
 
             using (var brush = new SolidBrush(Enabled ? contextColor : Color.LightGray))
@@ -158,7 +158,7 @@ namespace SelvoNor.Controls.SupportControls
             {
                 using (var pen = new Pen(hoverBorderColor, 2.0f))
                 {
-                    graphics.DrawRectangle(pen, rectangleWithShape);
+                    graphics.DrawRectangle(pen, selectionBounds);
                 }
             }
             // The focus rectangle appears only after Tab has been released on this control, so
