@@ -35,11 +35,11 @@ namespace SelvoNor.Controls
 
         public SpinningProgress()
         {
-            this.spikeCount = 16;    
-            this.fadeColorCount = 6; 
-            this.colorStep = 20;     
+            this.spikeCount = SpinningProgressRenderer.DefaultSpikeCount;
+            this.fadeColorCount = SpinningProgressRenderer.DefaultFadeColorCount;
+            this.colorStep = SpinningProgressRenderer.DefaultColorStep;
             this.speed = defaultSpeed;        
-            this.spikePenWidth = 2;  
+            this.spikePenWidth = SpinningProgressRenderer.DefaultSpikePenWidth;
 
             this.timer = new Timer();
             SetTimerInterval();
