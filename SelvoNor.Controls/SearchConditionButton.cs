@@ -46,7 +46,7 @@ namespace SelvoNor.Controls
         /// Before the menu opens, only the item whose Tag ("0" or "1") equals the current
         /// condition's integer value is checked.
         /// </summary>
-        private void btnSearchConditions_Click(object sender, EventArgs e)
+        private void btnSearchCondition_Click(object sender, EventArgs e)
         {
             foreach (ToolStripItem toolStripItem in searchConditions.Items)
             {
@@ -114,7 +114,7 @@ namespace SelvoNor.Controls
             resources.ApplyResources(this.btnSearchCondition, "btnSearchCondition");
             this.btnSearchCondition.Name = "btnSearchCondition";
             this.btnSearchCondition.UseVisualStyleBackColor = true;
-            this.btnSearchCondition.Click += new EventHandler(this.btnSearchConditions_Click);
+            this.btnSearchCondition.Click += new EventHandler(this.btnSearchCondition_Click);
             // 
             // searchConditions
             // 
