@@ -428,22 +428,22 @@ namespace SelvoNor.Controls.Progress
         {
             Graphics g = e.Graphics;
 
-            Color gradientLight = Color.FromArgb(203, 203, 203);
-            Color gradientDark =  Color.FromArgb(234, 234, 234);
+            Color gradientTop = Color.FromArgb(203, 203, 203);
+            Color gradientBottom =  Color.FromArgb(234, 234, 234);
             Color innerLine1 = Color.FromArgb(226, 226, 226);
             Color innerLine2 = Color.FromArgb(236, 236, 236);
             Color background = ColorPalette.BackgroundColor;
 
             // The gradient spans y 0 to 38, the full height of the balls drawn at y 2.
-            Brush linearGradientBrush = new LinearGradientBrush(new Point(0, 0), new Point(0, ballSize + 2), gradientLight, gradientDark);
+            Brush linearGradientBrush = new LinearGradientBrush(new Point(0, 0), new Point(0, ballSize + 2), gradientTop, gradientBottom);
             Font largeFont = new Font(this.Font.FontFamily, 12, FontStyle.Bold);
             g.SmoothingMode = SmoothingMode.HighQuality;
 
             Rectangle centerBarRect;
             using (Brush progressColorBrush = new SolidBrush(progressColor))
             using (Brush milestoneBackground = new SolidBrush(background))
-            using (Pen gradientPen = new Pen(gradientLight))
-            using (Pen gradientPenDark = new Pen(gradientDark))
+            using (Pen gradientPen = new Pen(gradientTop))
+            using (Pen gradientPenBottom = new Pen(gradientBottom))
             {
                 // The bar starts 10 px past the first ball's centre and is 100 px narrower than
                 // the control: at Width 600 it runs from x 68, 500 px wide.
@@ -459,7 +459,7 @@ namespace SelvoNor.Controls.Progress
                     g.DrawLine(innerLine, centerBarRect.X, centerBarRect.Top + 2, centerBarRect.Right - 1, centerBarRect.Top + 2);
                 }
 
-                g.DrawLine(gradientPenDark, centerBarRect.X, centerBarRect.Bottom - 1, centerBarRect.Right - 1, centerBarRect.Bottom - 1);
+                g.DrawLine(gradientPenBottom, centerBarRect.X, centerBarRect.Bottom - 1, centerBarRect.Right - 1, centerBarRect.Bottom - 1);
                 StringFormat textFormat = new StringFormat();
                 textFormat.Alignment = StringAlignment.Center;
                 using (Pen gradientBrushPen = new Pen(linearGradientBrush))
