@@ -417,7 +417,7 @@ namespace SelvoNor.Controls
         /// </summary>
         public void BestFitColumnsDataNoWiderThanView()
         {
-            int excess = 0;
+            int otherColumnsWidth = 0;
             bool setLockDrawing = false;
 
             if (!lockDrawing)
@@ -437,9 +437,9 @@ namespace SelvoNor.Controls
             // Widths are read after unlocking. The last column takes what remains, less 30 pixels:
             // Width 500 with other columns of 120 and 150 gives 200. The result is not clamped.
             for (int i = 0; i < Columns.Count - 1; i++)
-                excess += Columns[i].Width;
+                otherColumnsWidth += Columns[i].Width;
 
-            Columns[Columns.Count - 1].Width = Width - 30 - excess;
+            Columns[Columns.Count - 1].Width = Width - 30 - otherColumnsWidth;
         }
 
         /// <summary>

@@ -98,9 +98,9 @@ namespace SelvoNor.Controls
             suppressNextSelectAll = true;
         }
 
-        private bool IsNumeric(object Expression, ref double retNum)
+        private bool IsNumeric(object expression, ref double retNum)
         {
-            string tempString = Convert.ToString(Expression);
+            string tempString = Convert.ToString(expression);
 
             // NumberStyles.Any also accepts group separators, currency symbols, parentheses,
             // exponents and surrounding white space. On failure TryParse sets the out value to 0.
