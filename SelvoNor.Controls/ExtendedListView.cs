@@ -61,9 +61,9 @@ namespace SelvoNor.Controls
         #region Win32Api
 
         /// <summary>
-        /// Possible flags for the second parameter 'msg' for SendMessage()
+        /// Column format flag (LVCOLUMN.fmt) that puts the column image right of the text
         /// </summary>
-        private const int LVM_FIRST  = 0x1000;
+        private const int LVCFMT_BITMAP_ON_RIGHT  = 0x1000;
         // Methods for Items
         private static readonly int LVM_GETITEM     = (Marshal.SystemDefaultCharSize == 1 ? 0x1005 : 0x104B); // ansi : unicode
 
@@ -133,8 +133,7 @@ namespace SelvoNor.Controls
         /// <returns></returns>
         private bool ListView_SetItem(IntPtr hwnd, ref LVITEM lvi)
         {
-            int ret = SendMessage(hwnd, LVM_SETITEM, IntPtr.Zero, ref lvi);
-            return (ret != 0);
+            return SendMessage(hwnd, LVM_SETITEM, IntPtr.Zero, ref lvi) != 0;
         }
 
         /// <summary>
@@ -145,9 +144,7 @@ namespace SelvoNor.Controls
         /// <returns></returns>
         private bool ListView_GetItem(IntPtr hwnd, ref LVITEM lvi)
         {
-            int ret = SendMessage(hwnd, LVM_GETITEM, IntPtr.Zero, ref lvi);
-
-            return (ret != 0);
+            return SendMessage(hwnd, LVM_GETITEM, IntPtr.Zero, ref lvi) != 0;
         }
 
         private void ListView_SetExtendedListViewStyleEx(IntPtr hwnd, int mask, int style)
@@ -335,7 +332,7 @@ namespace SelvoNor.Controls
         /// Only items added through this method get the stripe. Items.Count before the add is the
         /// new row's index: the fourth row has index 3, which is odd, so it is grey.
         /// </summary>
-        public new void Add(ListViewItem item)
+        public void Add(ListViewItem item)
         {
             if (useEveryOtherRowColoring)
             {
@@ -420,7 +417,7 @@ namespace SelvoNor.Controls
         /// </summary>
         public void BestFitColumnsDataNoWiderThanView()
         {
-            int excess = 0;
+            int otherColumnsWidth = 0;
             bool setLockDrawing = false;
 
             if (!lockDrawing)
@@ -440,9 +437,9 @@ namespace SelvoNor.Controls
             // Widths are read after unlocking. The last column takes what remains, less 30 pixels:
             // Width 500 with other columns of 120 and 150 gives 200. The result is not clamped.
             for (int i = 0; i < Columns.Count - 1; i++)
-                excess += Columns[i].Width;
+                otherColumnsWidth += Columns[i].Width;
 
-            Columns[Columns.Count - 1].Width = Width - 30 - excess;
+            Columns[Columns.Count - 1].Width = Width - 30 - otherColumnsWidth;
         }
 
         /// <summary>
@@ -572,7 +569,7 @@ namespace SelvoNor.Controls
         {
             // Return also raises DoubleClick, so double-click handlers run on Enter, and the key
             // still goes on to base.
-            if (keyData == Keys.Return || keyData == Keys.Return)
+            if (keyData == Keys.Return)
                 OnDoubleClick(EventArgs.Empty);
 
             return base.ProcessDialogKey(keyData);
@@ -605,7 +602,7 @@ namespace SelvoNor.Controls
             Marshal.StructureToPtr(column, ptrColumn, false);
             SendMessageW(Handle, LVM_GETCOLUMNW, (IntPtr)index, ptrColumn);
             column = (LVCOLUMN)Marshal.PtrToStructure(ptrColumn, typeof(LVCOLUMN));
-            column.fmt = toRight ? column.fmt | LVM_FIRST : column.fmt & ~LVM_FIRST;
+            column.fmt = toRight ? column.fmt | LVCFMT_BITMAP_ON_RIGHT : column.fmt & ~LVCFMT_BITMAP_ON_RIGHT;
             // The text is supplied from a new Unicode buffer. That buffer and the structure block
             // are freed after the set message.
             column.pszText = Marshal.StringToHGlobalUni(Columns[index].Text);

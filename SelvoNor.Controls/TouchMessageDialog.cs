@@ -184,9 +184,7 @@ namespace SelvoNor.Controls
             // centre of (512, 384) and a 400 by 200 dialog, the Location is (312, 284).
             StartPosition = FormStartPosition.Manual;
 
-            Point parentcenter = new Point(parentCenter.X, parentCenter.Y);
-
-            Location = new Point(parentcenter.X - Width / 2, parentcenter.Y - Height / 2);
+            Location = new Point(parentCenter.X - Width / 2, parentCenter.Y - Height / 2);
         }
 
         private void CenterToPOSScreen(Form parent)
@@ -258,10 +256,10 @@ namespace SelvoNor.Controls
                     // The buttons rotate: Retry takes Cancel's slot, Ignore takes Retry's, and
                     // Abort takes Ignore's. The tab indexes put Retry before Ignore.
                     position = btnOkYesRetry.Location;
-                    Point posnoignore = btnNoIgnore.Location;
+                    Point posNoIgnore = btnNoIgnore.Location;
                     btnOkYesRetry.Location = btnCancelAbort.Location;
                     btnNoIgnore.Location = position;
-                    btnCancelAbort.Location = posnoignore;
+                    btnCancelAbort.Location = posNoIgnore;
                     btnCancelAbort.Visible = true;
                     btnNoIgnore.Visible = true;
                     btnOkYesRetry.Text = Properties.Resources.Retry;

@@ -102,7 +102,7 @@ namespace SelvoNor.Controls.SupportControls
                 {
                     // The image is centred, and the (int) casts truncate. A 15x15 image in a 22x22
                     // bitmap gives 11 - 7.5 = 3.5, drawn at (3,3).
-                    RectangleF imageBounds = new RectangleF(((bitmap.Width / 2.0f) - ((float)centerImage.Width / 2.0f)), ((bitmap.Height / 2.0f) - ((float)centerImage.Height / 2.0f)), centerImage.Width, centerImage.Height);
+                    RectangleF imageBounds = new RectangleF(((bitmap.Width / 2.0f) - (centerImage.Width / 2.0f)), ((bitmap.Height / 2.0f) - (centerImage.Height / 2.0f)), centerImage.Width, centerImage.Height);
                     graphics.DrawImageUnscaled(centerImage, (int)imageBounds.X, (int)imageBounds.Y);
                 }
             }
@@ -118,7 +118,7 @@ namespace SelvoNor.Controls.SupportControls
             Graphics graphics = pevent.Graphics;
             // The selection border is inset 2 pixels and the focus rectangle 3 pixels. For 24x24
             // these are (2,2,20,20) and (3,3,18,18).
-            Rectangle rectangleWithShape = new Rectangle(2, 2, Width - 4, Height - 4);
+            Rectangle selectionBounds = new Rectangle(2, 2, Width - 4, Height - 4);
             Rectangle focusBounds = new Rectangle(3, 3, Width - 6, Height - 6);
 
             using (var brush = new SolidBrush(Enabled ? contextColor : Color.LightGray))
@@ -128,7 +128,7 @@ namespace SelvoNor.Controls.SupportControls
 
             if (Image != null)
             {
-                RectangleF imageBounds = new RectangleF(((Width / 2.0f) - ((float)image.Width / 2.0f)), ((Height / 2.0f) - ((float)image.Height / 2.0f)), image.Width, image.Height);
+                RectangleF imageBounds = new RectangleF(((Width / 2.0f) - (image.Width / 2.0f)), ((Height / 2.0f) - (image.Height / 2.0f)), image.Width, image.Height);
                 graphics.DrawImageUnscaled(image, (int)imageBounds.X, (int)imageBounds.Y);
             }
             else
@@ -158,7 +158,7 @@ namespace SelvoNor.Controls.SupportControls
             {
                 using (var pen = new Pen(hoverBorderColor, 2.0f))
                 {
-                    graphics.DrawRectangle(pen, rectangleWithShape);
+                    graphics.DrawRectangle(pen, selectionBounds);
                 }
             }
             // The focus rectangle appears only after Tab has been released on this control, so
