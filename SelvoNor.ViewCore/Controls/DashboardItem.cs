@@ -343,10 +343,10 @@ namespace SelvoNor.ViewCore.Controls
 
 		internal bool MouseMove(Point location, int width, int height)
 		{
-			HoverPartEnum lastPart = HoverPartEnum.None;
+			HoverPartEnum hitPart = HoverPartEnum.None;
 			if (CloseButtonContains(location, width, height))
 			{
-				lastPart = HoverPartEnum.CloseButton;
+				hitPart = HoverPartEnum.CloseButton;
 			}
 			else
 			{
@@ -359,7 +359,7 @@ namespace SelvoNor.ViewCore.Controls
 					Rectangle b1 = new Rectangle(x1 - 3, height - 29, buttonWidth1, 28);
 					if (b1.Contains(location))
 					{
-						lastPart = HoverPartEnum.Button1;
+						hitPart = HoverPartEnum.Button1;
 					}
 					else if (buttonEventHandler[1] != null)
 					{
@@ -367,7 +367,7 @@ namespace SelvoNor.ViewCore.Controls
 						b1 = new Rectangle(x1 - 4, height - 29, buttonWidth2, 28);
 						if(b1.Contains(location))
 						{
-							lastPart = HoverPartEnum.Button2;
+							hitPart = HoverPartEnum.Button2;
 						}
 						else
 						{
@@ -375,7 +375,7 @@ namespace SelvoNor.ViewCore.Controls
 							b1 = new Rectangle(x1 - 4, height - 29, buttonWidth3, 28);
 							if(b1.Contains(location))
 							{
-								lastPart = HoverPartEnum.Button3;
+								hitPart = HoverPartEnum.Button3;
 							}
 						}
 					}
@@ -384,9 +384,9 @@ namespace SelvoNor.ViewCore.Controls
 
 			// Returns true only when the hovered part changes, so the owner repaints on
 			// transitions rather than on every move.
-			if (lastPart != hoverPart)
+			if (hitPart != hoverPart)
 			{
-				hoverPart = lastPart;
+				hoverPart = hitPart;
 				return true;
 			}
 
@@ -491,9 +491,9 @@ namespace SelvoNor.ViewCore.Controls
 					g.DrawString(HeaderText, headerTextFont, Brushes.Black, 80, 15);
 					if (string.IsNullOrEmpty(InformationText) == false)
 					{
-						using (Brush yellow = new SolidBrush(Color.FromArgb(70, 70, 70)))
+						using (Brush infoTextBrush = new SolidBrush(Color.FromArgb(70, 70, 70)))
 						{
-							g.DrawString(InformationText, normalTextFont, yellow, new RectangleF(80, 40, width - 80, height - 65), format);
+							g.DrawString(InformationText, normalTextFont, infoTextBrush, new RectangleF(80, 40, width - 80, height - 65), format);
 						}
 					}
 				}
@@ -645,35 +645,35 @@ namespace SelvoNor.ViewCore.Controls
 		/// <returns>The drawn width</returns>
 		private int DrawButton(Graphics g, string buttonText, Font font, StringFormat format, int offset, int buttonHeight, HoverPartEnum partCode, bool focused, short allowedSize)
 		{
-			using (Brush onSchedule = new SolidBrush(Color.FromArgb(0, 0, 0)))
+			using (Brush textBrush = new SolidBrush(Color.FromArgb(0, 0, 0)))
 			{
-				SizeF invoiceTextSize = g.MeasureString(buttonText, font);
-				invoiceTextSize.Width += 10;
+				SizeF textSize = g.MeasureString(buttonText, font);
+				textSize.Width += 10;
 				// Text wider than the allowed size is clamped to it, and the string format's
 				// ellipsis trims the text.
-				if (invoiceTextSize.Width > allowedSize)
+				if (textSize.Width > allowedSize)
 				{
-					invoiceTextSize.Width = allowedSize;
+					textSize.Width = allowedSize;
 				}
 
 				if (partCode == hoverPart)
 				{
-					using (SolidBrush bkgColordJobBtn = new SolidBrush(Color.FromArgb(230, 242, 250)))
+					using (SolidBrush hoverBrush = new SolidBrush(Color.FromArgb(230, 242, 250)))
 					{
 						// The hover fill starts 6 pixels left of the text, while the focus
 						// rectangle starts 3 pixels left.
-						g.FillRectangle(bkgColordJobBtn, new Rectangle(offset - 6, buttonHeight - 27, (int) invoiceTextSize.Width, 24));
+						g.FillRectangle(hoverBrush, new Rectangle(offset - 6, buttonHeight - 27, (int) textSize.Width, 24));
 					}
 
 				}
 				else if (focused)
 				{
-					ControlPaint.DrawFocusRectangle(g, new Rectangle(offset - 3, buttonHeight - 27, (int)invoiceTextSize.Width, 24));
+					ControlPaint.DrawFocusRectangle(g, new Rectangle(offset - 3, buttonHeight - 27, (int)textSize.Width, 24));
 				}
 
-				g.DrawString(buttonText, font, onSchedule, new RectangleF(offset, buttonHeight - 29, invoiceTextSize.Width, 28), format);
+				g.DrawString(buttonText, font, textBrush, new RectangleF(offset, buttonHeight - 29, textSize.Width, 28), format);
 
-				return (int)invoiceTextSize.Width;
+				return (int)textSize.Width;
 			}
 		}
 	}
