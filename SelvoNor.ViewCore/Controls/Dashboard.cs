@@ -49,7 +49,7 @@ namespace SelvoNor.ViewCore.Controls
         /// Inclusive index range of the items on the current page. Both layout passes update it.
         /// </summary>
         int firstItemDrawn;
-        int lastItemDraw;
+        int lastItemDrawn;
 
         /// <summary>
         /// Zero-based page index into items.
@@ -122,7 +122,7 @@ namespace SelvoNor.ViewCore.Controls
             loading = false;
             page = 0;
             firstItemDrawn = 0;
-            lastItemDraw = 0;
+            lastItemDrawn = 0;
             focusItemPart = 0;
 
             InitializeComponent();
@@ -349,9 +349,9 @@ namespace SelvoNor.ViewCore.Controls
                     Point itemLocation = new Point(e.Location.X - dashBoardManagementItem.TopLeft.X, e.Location.Y - dashBoardManagementItem.TopLeft.Y);
                     // Coordinates are made card-relative. A true result means the item's hover
                     // state changed and needs a repaint.
-                    bool passedQueryUpstream = dashBoardManagementItem.MouseMove(itemLocation, DashboardItemWidth, DashboardItemHeight);
+                    bool hoverChanged = dashBoardManagementItem.MouseMove(itemLocation, DashboardItemWidth, DashboardItemHeight);
                     foundItem = dashBoardManagementItem;
-                    if (passedQueryUpstream)
+                    if (hoverChanged)
                     {
                         Invalidate();
                     }
@@ -360,7 +360,7 @@ namespace SelvoNor.ViewCore.Controls
             else if (items.Count != 0)
             {
                 // Determin if this mouse move is over a DashboardItem
-                for (int itemCounter = firstItemDrawn; itemCounter <= lastItemDraw; itemCounter++)
+                for (int itemCounter = firstItemDrawn; itemCounter <= lastItemDrawn; itemCounter++)
                 {
                     // Only items on the current page are hit-tested.
                     dashBoardItem = items[itemCounter];
@@ -372,11 +372,11 @@ namespace SelvoNor.ViewCore.Controls
                     if (dashboardBounds.Contains(e.Location))
                     {
                         Point itemLocation = new Point(e.Location.X - dashBoardItem.TopLeft.X, e.Location.Y -dashBoardItem.TopLeft.Y);
-                        bool passedQueryUpstream = dashBoardItem.MouseMove(itemLocation, DashboardItemWidth, DashboardItemHeight);
+                        bool hoverChanged = dashBoardItem.MouseMove(itemLocation, DashboardItemWidth, DashboardItemHeight);
                         foundItem = dashBoardItem;
 
-                        // if this mouse move passed query upstream - this is because we don't want to keep recalculating the hover part
-                        if (!passedQueryUpstream)
+                        // Repaint only when the hover part changed, so moves within one part cost no repaint
+                        if (!hoverChanged)
                         {
                             break;
                         }
@@ -432,7 +432,7 @@ namespace SelvoNor.ViewCore.Controls
             int itemCounter;
             int rows;
             int cols;
-            int dashbordItemsOnPage;
+            int itemsOnPage;
             cols = Columns;
             rows = Rows;
             rowCounter = 0;
@@ -443,11 +443,11 @@ namespace SelvoNor.ViewCore.Controls
 
             bool pageChanged = false;
 
-            dashbordItemsOnPage = cols * rows;
+            itemsOnPage = cols * rows;
             // Steps back until the current page's first index exists. For example, with 7 items
             // and 6 per page, page 2 starts at index 12, so page drops to 1, which starts at 6.
             // With no items, page always ends at 0.
-            while (items.Count < this.page * dashbordItemsOnPage + 1 && this.page > 0)
+            while (items.Count < this.page * itemsOnPage + 1 && this.page > 0)
             {
                 this.page--;
                 pageChanged = true;
@@ -458,7 +458,7 @@ namespace SelvoNor.ViewCore.Controls
             {
                 OnPageChanged();
             }
-            firstItemDrawn = this.page * dashbordItemsOnPage;
+            firstItemDrawn = this.page * itemsOnPage;
 
             for (itemCounter = firstItemDrawn; itemCounter < items.Count; itemCounter++)
             {
@@ -476,7 +476,7 @@ namespace SelvoNor.ViewCore.Controls
 
                 item.TopLeft = new Point(left, top);
 
-                lastItemDraw = itemCounter;
+                lastItemDrawn = itemCounter;
 
                 // Keep track of the number of drawn items
                 rowCounter++;
@@ -562,9 +562,9 @@ namespace SelvoNor.ViewCore.Controls
                     focusedItemIndex = -1;
                 }
 
-                if (focusedItemIndex > lastItemDraw)
+                if (focusedItemIndex > lastItemDrawn)
                 {
-                    focusedItemIndex = lastItemDraw;
+                    focusedItemIndex = lastItemDrawn;
                 }
             }
 
@@ -610,7 +610,7 @@ namespace SelvoNor.ViewCore.Controls
             else
             {
                 // Find the next item from start of current focused item to end of all items
-                for (int i = focusedItemIndex + 1; i <= lastItemDraw; i++)
+                for (int i = focusedItemIndex + 1; i <= lastItemDrawn; i++)
                 {
                     // A newly reached item starts from part 0 so its first focusable part is
                     // chosen.
@@ -625,10 +625,10 @@ namespace SelvoNor.ViewCore.Controls
                 }
 
                 // Page to next page
-                if (items.Count - 1 > lastItemDraw) // if i have 1,2,3,4 displayed and my last item is 4, then it's out of the page
+                if (items.Count - 1 > lastItemDrawn) // if i have 1,2,3,4 displayed and my last item is 4, then it's out of the page
                 {
                     // Find the next item from start of current focused item to end of all items
-                    for (int i = lastItemDraw + 1; i < items.Count; i++)
+                    for (int i = lastItemDrawn + 1; i < items.Count; i++)
                     {
                         // Tab only pages right when some later item has a focusable part, so a
                         // trailing page with nothing to focus is never opened.
@@ -636,7 +636,7 @@ namespace SelvoNor.ViewCore.Controls
                         {
                             PageRight();
                             // PageRight leaves layout to the next paint. firstItemDrawn and
-                            // lastItemDraw must be updated now so the recursive search looks at
+                            // lastItemDrawn must be updated now so the recursive search looks at
                             // the new page. This also clears focus, so the search starts at that
                             // page's first item.
                             RecalculateLayout();
@@ -704,7 +704,7 @@ namespace SelvoNor.ViewCore.Controls
         {
             get
             {
-                // A zero-sized control has no page capacity. The check on dashbordItemsOnPage
+                // A zero-sized control has no page capacity. The check on itemsOnPage
                 // below also avoids dividing by zero.
                 if (Width == 0 || Height == 0)
                 {
@@ -713,17 +713,17 @@ namespace SelvoNor.ViewCore.Controls
 
                 int cols = Columns;
                 int rows = Rows;
-                int dashbordItemsOnPage = cols*rows;
+                int itemsOnPage = cols*rows;
 
-                if (dashbordItemsOnPage == 0)
+                if (itemsOnPage == 0)
                 {
                     return false;
                 }
 
                 // Ceiling division. For example, 7 items at 6 per page give 2 pages, so only page
                 // 0 can page right.
-                int numPages = items.Count/dashbordItemsOnPage;
-                if (numPages*dashbordItemsOnPage < items.Count)
+                int numPages = items.Count/itemsOnPage;
+                if (numPages*itemsOnPage < items.Count)
                 {
                     numPages++;
                 }
@@ -744,7 +744,7 @@ namespace SelvoNor.ViewCore.Controls
                 focusedItemIndex = items.IndexOf(focusedItem);
                 if (focusedItemIndex < 0)
                 {
-                    focusedItemIndex = lastItemDraw;
+                    focusedItemIndex = lastItemDrawn;
                 }
 
                 if (focusedItemIndex < firstItemDrawn)
@@ -752,9 +752,9 @@ namespace SelvoNor.ViewCore.Controls
                     focusedItemIndex = firstItemDrawn;
                 }
 
-                if (focusedItemIndex > lastItemDraw)
+                if (focusedItemIndex > lastItemDrawn)
                 {
-                    focusedItemIndex = lastItemDraw;
+                    focusedItemIndex = lastItemDrawn;
                 }
             }
 
@@ -918,10 +918,10 @@ namespace SelvoNor.ViewCore.Controls
             Graphics g = e.Graphics;
             Region clipRect = g.Clip;
 
-            int dashbordItemsOnPage = cols * rows;
+            int itemsOnPage = cols * rows;
             // RemoveItem and resizing do not re-clamp the page, so it is clamped again here before
             // anything is drawn.
-            while (items.Count < this.page * dashbordItemsOnPage + 1 && this.page > 0)
+            while (items.Count < this.page * itemsOnPage + 1 && this.page > 0)
             {
                 // Start trying with page - 1
                 this.page--;
@@ -943,7 +943,7 @@ namespace SelvoNor.ViewCore.Controls
 
             using (Pen bodyOutlinePen = new Pen(Color.FromArgb(164, 164, 164)))
             {
-                firstItemDrawn = this.page * dashbordItemsOnPage;
+                firstItemDrawn = this.page * itemsOnPage;
                 
                 if (items.Count == 0)
                 {
@@ -1011,7 +1011,7 @@ namespace SelvoNor.ViewCore.Controls
 
                         // Stays at the last item actually placed on this page, which bounds hit
                         // testing and Tab order.
-                        lastItemDraw = itemCounter;
+                        lastItemDrawn = itemCounter;
 
                         g.Restore(oldState);
                         g.Clip = clipRect;
