@@ -1240,7 +1240,7 @@ namespace SelvoNor.ViewCore.Controls
                     g.DrawPath(Pens.LightGray, path);
                     // The caption sits 6 pixels right of and 4 pixels below the tab's top-left
                     // corner, and is drawn in gray text when the tab is disabled.
-                    TextRenderer.DrawText((IDeviceContext)g, tab.Text, this.Font, new Point(6 + rect.Left, rect.Top + 4),
+                    TextRenderer.DrawText(g, tab.Text, this.Font, new Point(6 + rect.Left, rect.Top + 4),
                                           tab.enabled ? Color.Black : SystemColors.GrayText);
                     path.Dispose();
                     xx += tab.Width + 2;
@@ -1291,7 +1291,7 @@ namespace SelvoNor.ViewCore.Controls
         /// <param name="r">Bounding rectange for the final shape</param>
         /// <param name="roundOffset">The corner radii, circles with this radii sits inside the final shape</param>
         /// <returns>Returns the final graphics path</returns>
-        internal static GraphicsPath GetRoundRect(Rectangle r, int roundOffset, bool sqareTopLeftCorner)
+        internal static GraphicsPath GetRoundRect(Rectangle r, int roundOffset, bool squareTopLeftCorner)
         {
             int l = roundOffset;
 
@@ -1309,7 +1309,7 @@ namespace SelvoNor.ViewCore.Controls
             gp.AddArc(x, by - l, l, l, 90, 90);
 
             // create a square topleft corner
-            if (!sqareTopLeftCorner)
+            if (!squareTopLeftCorner)
             {
                 gp.AddArc(x, y, l, l, 180, 90);
             }

@@ -105,12 +105,12 @@ namespace SelvoNor.ViewCore.Controls
                             // Smoothing is off so the fill edges stay sharp; the previous mode is
                             // restored before leaving.
                             g.SmoothingMode = SmoothingMode.None;
-                            var fillStartr = new Rectangle(r2.X, r2.Y - 1, r2.Width - 1, r2.Height + 4);
-                            g.FillRectangle(b1, fillStartr);
+                            var fillRect = new Rectangle(r2.X, r2.Y - 1, r2.Width - 1, r2.Height + 4);
+                            g.FillRectangle(b1, fillRect);
                             // This strip starts at the column's right edge and reaches 21 px past
                             // it, so the selection runs across the divider line drawn in OnPaint.
-                            var tabArrowRect = new Rectangle(r2.X + fillStartr.Width + 1, r2.Y - 1, 21,
-                                fillStartr.Height);
+                            var tabArrowRect = new Rectangle(r2.X + fillRect.Width + 1, r2.Y - 1, 21,
+                                fillRect.Height);
 
                             using (var p = new Pen(ColorTranslator.FromHtml(Resources.TabSelectedColor)))
                             {
