@@ -11,7 +11,7 @@ namespace SelvoNor.ViewCore.Dialogs
     /// </summary>
     public class ProgressSpinnerDialog : DialogBase
     {
-        private delegate void SetMessageDelagate(string message);
+        private delegate void SetMessageDelegate(string message);
 
         private EventHandler cancelHandler;
 
@@ -49,7 +49,7 @@ namespace SelvoNor.ViewCore.Dialogs
             {
                 // When called from another thread, the change is posted to the UI thread and this
                 // call returns before it applies.
-                BeginInvoke(new SetMessageDelagate(SetTitle), new object[]{title});
+                BeginInvoke(new SetMessageDelegate(SetTitle), new object[]{title});
                 return;
             }
 
@@ -60,7 +60,7 @@ namespace SelvoNor.ViewCore.Dialogs
         {
             if(InvokeRequired)
             {
-                BeginInvoke(new SetMessageDelagate(SetCaption), new object[] {caption});
+                BeginInvoke(new SetMessageDelegate(SetCaption), new object[] {caption});
                 return;
             }
 
@@ -71,7 +71,7 @@ namespace SelvoNor.ViewCore.Dialogs
         {
             if(InvokeRequired)
             {
-                BeginInvoke(new SetMessageDelagate(SetMessage), new object[]{message});
+                BeginInvoke(new SetMessageDelegate(SetMessage), new object[]{message});
                 return;
             }
 
