@@ -428,11 +428,11 @@ namespace SelvoNor.ViewCore.Dialogs
             {
                 // Also stores the size on the button value. The second loop reads ButtonSize back
                 // when sizes are not equalised, so this loop must run first.
-                Size tmp = CalculateButtonSize(button);
+                Size buttonSize = CalculateButtonSize(button);
 
-                if (tmp.Width > largestSize.Width)
+                if (buttonSize.Width > largestSize.Width)
                 {
-                    largestSize = tmp;
+                    largestSize = buttonSize;
                 }
             }
 
@@ -444,9 +444,7 @@ namespace SelvoNor.ViewCore.Dialogs
 
             foreach (MessageButtonValue button in setup.Buttons)
             {
-                Size size = button.ButtonSize;
-
-                Button buttonC = CreateButton(button, setup.EqualButtonSizes ? largestSize : size);
+                Button buttonC = CreateButton(button, setup.EqualButtonSizes ? largestSize : button.ButtonSize);
                 
                 buttonFlowLayout.Controls.Add(buttonC);
 
@@ -474,10 +472,9 @@ namespace SelvoNor.ViewCore.Dialogs
             if (setup.Buttons.Count == 1)
             {
                 Button ok = buttonFlowLayout.Controls[0] as Button;
-                IButtonControl cancel = ok;
 
                 AcceptButton = ok;
-                CancelButton = cancel;
+                CancelButton = ok;
             }
 
             // Gives the default button the initial focus. The cast holds because AcceptButton is
