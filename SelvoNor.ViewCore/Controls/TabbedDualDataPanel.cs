@@ -23,7 +23,7 @@ namespace SelvoNor.ViewCore.Controls
         private bool multiColumns;
         private bool onlyDisplayID;
         private bool skipIDColumn;
-        private int[] dataColumnIndexs;
+        private int[] dataColumnIndexes;
         private ExtendedListView[] listViews;
         private ExtendedListView currentListView;
         
@@ -38,7 +38,7 @@ namespace SelvoNor.ViewCore.Controls
         public TabbedDualDataPanel(RecordIdentifier selectedID, IEnumerable<IDataEntity>[] data, string[] tabHeaders, ImageList imageList, int imageIndex, bool skipIconOnFirst, bool skipIDColumn, bool onlyDisplayID )
         {
             InitializeComponent();
-            this.dataColumnIndexs = null;
+            this.dataColumnIndexes = null;
             this.onlyDisplayID = onlyDisplayID;
             this.multiColumns = false;
             this.selectedID = selectedID;
@@ -56,7 +56,7 @@ namespace SelvoNor.ViewCore.Controls
         public TabbedDualDataPanel(RecordIdentifier selectedID, IEnumerable<IDataEntity>[] data, string[] tabHeaders, int width )
         {
             InitializeComponent();
-            this.dataColumnIndexs = null;
+            this.dataColumnIndexes = null;
             this.onlyDisplayID = false;
             this.multiColumns = false;
             this.selectedID = selectedID;
@@ -73,14 +73,14 @@ namespace SelvoNor.ViewCore.Controls
         }
 
         /// <summary>
-        /// Multi-column layout: dataColumnIndexs picks which entity fields fill each column. The
+        /// Multi-column layout: dataColumnIndexes picks which entity fields fill each column. The
         /// first index becomes the item text and the rest become subitems.
         /// </summary>
-        public TabbedDualDataPanel(RecordIdentifier selectedID, string[] headers, IEnumerable<IDataEntity>[] data, string[] tabHeaders, int[] dataColumnIndexs, ImageList imageList, int imageIndex, bool skipIconOnFirst, bool skipIDColumn, int width)
+        public TabbedDualDataPanel(RecordIdentifier selectedID, string[] headers, IEnumerable<IDataEntity>[] data, string[] tabHeaders, int[] dataColumnIndexes, ImageList imageList, int imageIndex, bool skipIconOnFirst, bool skipIDColumn, int width)
         {
             InitializeComponent();
             this.onlyDisplayID = false;
-            this.dataColumnIndexs = dataColumnIndexs;
+            this.dataColumnIndexes = dataColumnIndexes;
             this.multiColumns = true;
             this.selectedID = selectedID;
             this.data = data;
@@ -176,10 +176,10 @@ namespace SelvoNor.ViewCore.Controls
                     {
                         foreach (IDataEntity entity in data[i])
                         {
-                            lvItem = new ListViewItem(entity[dataColumnIndexs[0]]);
-                            for (int j = 1; j < dataColumnIndexs.Length; j++)
+                            lvItem = new ListViewItem(entity[dataColumnIndexes[0]]);
+                            for (int j = 1; j < dataColumnIndexes.Length; j++)
                             {
-                                lvItem.SubItems.Add(entity[dataColumnIndexs[j]]);
+                                lvItem.SubItems.Add(entity[dataColumnIndexes[j]]);
                             }
                             lvItem.Tag = entity;
                             // With skipIconOnFirst set, only the first item of each list is left
