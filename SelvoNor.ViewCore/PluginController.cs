@@ -44,14 +44,14 @@ namespace SelvoNor.ViewCore
                 }
 
                 string[] partsOriginal = OriginalName.Split('.');
-                string Guid = partsOriginal[partsOriginal.Length - 1];
+                string lastPart = partsOriginal[partsOriginal.Length - 1];
 
                 // Returns the override name from the position where the last dot-separated part of
                 // the original name starts, so the override name is expected to begin with the
                 // original name up to that point. For example, with original "Pos.Reports" (11
                 // characters, last part "Reports" of 7), it cuts at index 4, and "Pos.ReportsV2"
                 // gives "ReportsV2".
-                return OverrideName.Substring(OriginalName.Length - Guid.Length);
+                return OverrideName.Substring(OriginalName.Length - lastPart.Length);
             }
         }
 
@@ -355,9 +355,9 @@ namespace SelvoNor.ViewCore
                     infoElem = doc.CreateElement("Override");
                     overrideRoot.AppendChild(infoElem);
 
-                    XmlElement versionName = doc.CreateElement("Original");
-                    infoElem.AppendChild(versionName);
-                    versionName.AppendChild(doc.CreateTextNode(record.OriginalName));
+                    XmlElement originalElem = doc.CreateElement("Original");
+                    infoElem.AppendChild(originalElem);
+                    originalElem.AppendChild(doc.CreateTextNode(record.OriginalName));
 
                     XmlElement fileName = doc.CreateElement("OverrideFile");
                     infoElem.AppendChild(fileName);
@@ -370,37 +370,37 @@ namespace SelvoNor.ViewCore
             root.AppendChild(infoElem);
             // The folders are created if absent, and the XML file is then written over any earlier
             // version.
-            FolderItem databasePath = FolderItem.GetSpecialFolder(Environment.SpecialFolder.CommonApplicationData).Child("Lightspeed POS");
-            if(!databasePath.Exists)
+            FolderItem overridesFolder = FolderItem.GetSpecialFolder(Environment.SpecialFolder.CommonApplicationData).Child("Lightspeed POS");
+            if(!overridesFolder.Exists)
             {
-                databasePath.CreateAsFolder();
+                overridesFolder.CreateAsFolder();
             }
 
-            databasePath = databasePath.Child("Framework");
-            if(!databasePath.Exists)
+            overridesFolder = overridesFolder.Child("Framework");
+            if(!overridesFolder.Exists)
             {
-                databasePath.CreateAsFolder();
+                overridesFolder.CreateAsFolder();
             }
 
-            FolderItem xmlFile = databasePath.Child("PluginOverrides.xml");
+            FolderItem xmlFile = overridesFolder.Child("PluginOverrides.xml");
             doc.Save(xmlFile.AbsolutePath);
         }
 
         public static Dictionary<string, string> LoadPluginOverrides()
         {
-            FolderItem databasePath = FolderItem.GetSpecialFolder(Environment.SpecialFolder.CommonApplicationData).Child("Lightspeed POS");
-            if(!databasePath.Exists)
+            FolderItem overridesFolder = FolderItem.GetSpecialFolder(Environment.SpecialFolder.CommonApplicationData).Child("Lightspeed POS");
+            if(!overridesFolder.Exists)
             {
-                databasePath.CreateAsFolder();
+                overridesFolder.CreateAsFolder();
             }
 
-            databasePath = databasePath.Child("Framework");
-            if(!databasePath.Exists)
+            overridesFolder = overridesFolder.Child("Framework");
+            if(!overridesFolder.Exists)
             {
-                databasePath.CreateAsFolder();
+                overridesFolder.CreateAsFolder();
             }
 
-            FolderItem xmlFile = databasePath.Child("PluginOverrides.xml");
+            FolderItem xmlFile = overridesFolder.Child("PluginOverrides.xml");
             Dictionary<string, string> overrides = new Dictionary<string, string>();
 
             if(!xmlFile.Exists)
