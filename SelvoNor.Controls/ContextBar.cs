@@ -111,7 +111,7 @@ namespace SelvoNor.Controls
                 Controls.Clear();
             }
 
-            int x;
+            int itemTop;
 
             foreach (ContextBarHeader header in headers)
             {
@@ -121,13 +121,13 @@ namespace SelvoNor.Controls
                 // next header starts at 28 + ContentHeight + 25.
                 y += header.TopPoint;
 
-                x = y;
+                itemTop = y;
 
                 foreach (ContextBarItem item in header.Items)
                 {
                     // Items sit at x 38, leaving room for the 16 px item icons drawn at x 20 in
                     // OnPaint.
-                    item.Location = new Point(38, x + 3);
+                    item.Location = new Point(38, itemTop + 3);
 
                     if (hasNewContext)
                     {
@@ -136,7 +136,7 @@ namespace SelvoNor.Controls
                         Controls.Add(item);
                     }
 
-                    x += item.Height + 7;
+                    itemTop += item.Height + 7;
                 }
 
                 y += header.ContentHeight + 25;
@@ -151,12 +151,9 @@ namespace SelvoNor.Controls
         {
             base.OnPaint(e);
 
-            Pen p = new Pen(Color.FromArgb(43, 79, 169));
-            SolidBrush blackBrush = new SolidBrush(Color.Black);
-           
             Font font = new Font(Font.FontFamily, 9.25f, FontStyle.Regular);
 
-            Color onePint5 = ColorTranslator.FromHtml("#2B4FA9");
+            Color headerColor = ColorTranslator.FromHtml("#2B4FA9");
             try
             {
                 Graphics graphics = e.Graphics;
@@ -189,7 +186,7 @@ namespace SelvoNor.Controls
                         // Only expanded groups get the white fill and outline; a collapsed group
                         // shows just its title row.
                         using (SolidBrush opaqueBrush = new SolidBrush(Color.White)) //make the inside of the category opaque
-                        using (Pen color = new Pen(onePint5)) //draw the outline of the rectangle
+                        using (Pen color = new Pen(headerColor)) //draw the outline of the rectangle
                         {
                             graphics.FillRectangle(opaqueBrush, categoryRectangle);
                             graphics.DrawRectangle(color, new Rectangle((int)categoryRectangle.X, (int)categoryRectangle.Y, (int)categoryRectangle.Width, (int)categoryRectangle.Height));
@@ -197,7 +194,7 @@ namespace SelvoNor.Controls
                     }
                    
                     //draw header row
-                    using (Pen headerPen = new Pen(onePint5))
+                    using (Pen headerPen = new Pen(headerColor))
                     {
                         RectangleF headerRectangle = new RectangleF(categoryRectangle.Left, categoryRectangle.Top, categoryRectangle.Right - categoryRectangle.Left, 25);
                         // Mouse hit-testing reads these bounds, so a title row can only be clicked
@@ -205,7 +202,7 @@ namespace SelvoNor.Controls
                         // clip keep the rectangle from their last paint.
                         headerBounds[header] = new HeaderInfo(header.Text, headerRectangle); //add this rectangle to the list of header rectangles so we know what area each belongs to. we need this when we want to collapse the corresponding category
 
-                        using (SolidBrush blueHeaderBrush = new SolidBrush(onePint5))
+                        using (SolidBrush blueHeaderBrush = new SolidBrush(headerColor))
                         using (GraphicsPath path = new GraphicsPath())
                         {
                             path.AddRectangle(new RectangleF(categoryRectangle.Left, categoryRectangle.Top, categoryRectangle.Width, 25));
@@ -225,7 +222,7 @@ namespace SelvoNor.Controls
                                 graphics.FillPath(brush, path);
                             }
 
-                            using(SolidBrush texBrush = new SolidBrush(Color.White))
+                            using(SolidBrush textBrush = new SolidBrush(Color.White))
                             {
                                 graphics.DrawImage(Resources.security_16, 20, (categoryRectangle.Bottom) - 22 + 4, 16, 16);
                                 StringFormat noWrap = new StringFormat(StringFormatFlags.NoWrap);
@@ -233,7 +230,7 @@ namespace SelvoNor.Controls
                                 noWrap.Alignment = StringAlignment.Near;
                                 // A null ReadOnlyReason falls back to the default resource text.
                                 // Long text is cut with an ellipsis instead of wrapping.
-                                graphics.DrawString(header.ReadOnlyReason ?? Resources.ViewReadOnly, font, texBrush, new RectangleF(40 + imageOffset, (int)(categoryRectangle.Bottom) - 23 + font.SizeInPoints / 2, (int)categoryRectangle.Width-40, 22), noWrap);
+                                graphics.DrawString(header.ReadOnlyReason ?? Resources.ViewReadOnly, font, textBrush, new RectangleF(40 + imageOffset, (int)(categoryRectangle.Bottom) - 23 + font.SizeInPoints / 2, (int)categoryRectangle.Width-40, 22), noWrap);
                             }
                         }
                     }
@@ -410,10 +407,8 @@ namespace SelvoNor.Controls
             }
             finally
             {
-                p.Dispose();
                 // Disposed in finally so a paint that throws does not leak GDI handles.
                 font.Dispose();
-                blackBrush.Dispose();
             }
         }
 
@@ -535,8 +530,8 @@ namespace SelvoNor.Controls
 
             foreach (ContextBarHeader header in headerBounds.Keys)
             {
-                RectangleF headerBounds = this.headerBounds[header].Bounds;
-                if (headerBounds.Contains(e.Location.X, e.Location.Y))
+                RectangleF bounds = headerBounds[header].Bounds;
+                if (bounds.Contains(e.Location.X, e.Location.Y))
                 {
                     // Only one header toggles per click. Complete(null) re-stacks the existing
                     // item controls for the new heights without re-adding them or changing their
