@@ -23,7 +23,7 @@ namespace SelvoNor.Controls
 		/// </summary>
 		private int clickX;
 		private bool resizing;
-		private Column hooveringHeader;
+		private Column hoveringHeader;
 		private Column mouseDownHeader;
 		private Column resizeHeader;
 	    /// <summary>
@@ -124,8 +124,7 @@ namespace SelvoNor.Controls
 			#region make sure last column stretches to fill empty grid area
             // When the columns end before the header does, the rest is painted as a normal header
             // so no blank gap shows.
-            var edgeX = x;
-            if (edgeX < Bounds.Width)
+            if (x < Bounds.Width)
 			{
 				if (hasVisualStyles)
 				{
@@ -187,15 +186,15 @@ namespace SelvoNor.Controls
 		/// <param name="leftOffset">The ledt offset.</param>
 		private void DrawHeader(Graphics g, bool hasVisualStyles, Column column, int leftOffset)
 		{
-			var r = new Rectangle(leftOffset, 1, (int)column.Width, Height);
+			var r = new Rectangle(leftOffset, 1, column.Width, Height);
 
 			if (hasVisualStyles)
 			{
 				// Pressed shows only while the pointer is still over the header it went down on.
 				// Dragging off shows hot or normal instead.
-				var columnRenderer = new VisualStyleRenderer(mouseDownHeader == column && hooveringHeader == mouseDownHeader
+				var columnRenderer = new VisualStyleRenderer(mouseDownHeader == column && hoveringHeader == mouseDownHeader
 													 ? VisualStyleElement.Header.Item.Pressed
-					: hooveringHeader == column
+					: hoveringHeader == column
                      ? VisualStyleElement.Header.Item.Hot
 					     : VisualStyleElement.Header.Item.Normal);
 
@@ -204,7 +203,7 @@ namespace SelvoNor.Controls
             else
 			{
 				SolidBrush backBrush;
-                if (mouseDownHeader == column && hooveringHeader == mouseDownHeader)
+                if (mouseDownHeader == column && hoveringHeader == mouseDownHeader)
                 {
                     backBrush = new SolidBrush(ColorTranslator.FromHtml(DataLayer.BusinessObjects.CustomerOrders.SettingProperty.HTMLColor_ListView_DownState));
                     g.FillRectangle(backBrush, r);
@@ -212,7 +211,7 @@ namespace SelvoNor.Controls
                                             ButtonBorderStyle.None, Color.Gray, 1, ButtonBorderStyle.Solid,
                                             Color.Gray, 2, ButtonBorderStyle.Solid);
                 }
-                else if (hooveringHeader == column)
+                else if (hoveringHeader == column)
                 {
                     backBrush = new SolidBrush(ColorTranslator.FromHtml(DataLayer.BusinessObjects.CustomerOrders.SettingProperty.HTMLColor_ListView_EnterState));
                     g.FillRectangle(backBrush, r);
@@ -255,10 +254,10 @@ namespace SelvoNor.Controls
 				clickX = e.X;
 				return false;
 			}
-			if (hooveringHeader != null)
+			if (hoveringHeader != null)
 			{
 				// Mouse capture makes the release arrive even when it happens outside the control.
-				mouseDownHeader = hooveringHeader;
+				mouseDownHeader = hoveringHeader;
                 ((ListView)owner.Target).Capture = true;
                 return true;
 			}
@@ -292,7 +291,7 @@ namespace SelvoNor.Controls
 				((ListView)owner.Target).Capture = false;
 				// A click is raised only when the release happens over the same header that was
 				// pressed.
-				if (mouseDownHeader == hooveringHeader)
+				if (mouseDownHeader == hoveringHeader)
 					((ListView)owner.Target).OnHeaderClicked(mouseDownHeader);
 				mouseDownHeader = null;
                 return true;
@@ -314,9 +313,9 @@ namespace SelvoNor.Controls
 				resizeHeader = null;
 			}
 
-			if (hooveringHeader != null)
+			if (hoveringHeader != null)
 			{
-				hooveringHeader = null;
+				hoveringHeader = null;
 				return true;
 			}
 		    return false;
@@ -333,7 +332,7 @@ namespace SelvoNor.Controls
 		{
 			// Returns 0 when nothing changed, 1 when the hovered header changed, and 2 when a
 			// column width changed.
-			int x;
+			int i;
 			Column column;
 
 			int leftX = 0;
@@ -358,13 +357,13 @@ namespace SelvoNor.Controls
 
 		    int returnValue = 0;
 
-			#region column hoovering
+			#region column hovering
 			// Hover and edge detection apply only between Y 1 and Height + 1.
 			if (e.Y >= 1 && e.Y <= Height + 1)
 			{
-				for (x = firstColumn; x < columns.Count; x++)
+				for (i = firstColumn; i < columns.Count; i++)
 				{
-					column = (Column)columns[x];
+					column = columns[i];
 
 					#region resize header checking
 					// The resize edge spans 3 pixels each side of a sizable column's right edge.
@@ -386,20 +385,20 @@ namespace SelvoNor.Controls
 					{
 						// we found the current column
                         onColumnFlag = true;
-						if (column != hooveringHeader && column.Clickable)
+						if (column != hoveringHeader && column.Clickable)
 						{
-						    hooveringHeader = column;
+						    hoveringHeader = column;
 						    returnValue = 1;
 						    break;
 						}
 
-					    if (column == hooveringHeader || column.Clickable == true)
+					    if (column == hoveringHeader || column.Clickable == true)
 						{
 						    break;
 						}
 
 					    // column is not clickable, color main header white
-					    hooveringHeader = null;
+					    hoveringHeader = null;
 						    returnValue = 1;
 						    break;
 					}
@@ -417,9 +416,9 @@ namespace SelvoNor.Controls
 			}
 
 			// A pointer past the last column or outside the header rows clears the hover.
-			if (!onColumnFlag && hooveringHeader != null)
+			if (!onColumnFlag && hoveringHeader != null)
 			{
-				hooveringHeader = null;
+				hoveringHeader = null;
 				return 1;
 			}
             return returnValue;
