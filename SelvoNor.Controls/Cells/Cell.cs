@@ -169,8 +169,8 @@ namespace SelvoNor.Controls.Cells
       {
          // Draw text.         
          TextFormatFlags textFormat = (TextFormatFlags)
-            ((int)(verticalAlignment == VerticalAlignmentEnum.InheritFromColumn ? (VerticalAlignmentEnum)column.DefaultVerticalAlignment : verticalAlignment) | 
-            (int)(horizontalAlignment == HorizontalAlignmentEnum.InheritFromColumn ? (HorizontalAlignmentEnum)column.DefaultHorizontalAlignment : horizontalAlignment));
+            ((int)(verticalAlignment == VerticalAlignmentEnum.InheritFromColumn ? column.DefaultVerticalAlignment : verticalAlignment) | 
+            (int)(horizontalAlignment == HorizontalAlignmentEnum.InheritFromColumn ? column.DefaultHorizontalAlignment : horizontalAlignment));
          // The wrap check uses the cell's own alignment, so a cell inheriting LeftWrap from the
          // column gets EndEllipsis and not WordBreak. PreserveGraphicsClipping keeps any clip set
          // by the caller.
@@ -183,7 +183,7 @@ namespace SelvoNor.Controls.Cells
          // Draw border lines for cell
          if (usedStyle.Borders != Style.BorderEnum.None)
          {
-            using (Pen p = new Pen(usedStyle.BorderColor, usedStyle.BorderWith))
+            using (Pen p = new Pen(usedStyle.BorderColor, usedStyle.BorderWidth))
             {
 
                if ((usedStyle.Borders & Style.BorderEnum.Right) == Style.BorderEnum.Right)

@@ -323,7 +323,7 @@ namespace SelvoNor.Controls.Cells
                         // The header width sets the starting width, which is never below
                         // MinimumWidth; a MaximumWidth of zero or less means the width is
                         // uncapped.
-                        col.Width = (short)Math.Max((short)col.Header.MeasureWidth(gr, col, ownerListView.DefaultStyle), col.MinimumWidth);
+                        col.Width = Math.Max((short)col.Header.MeasureWidth(gr, col, ownerListView.DefaultStyle), col.MinimumWidth);
                         if (col.MaximumWidth > 0 && col.Width > col.MaximumWidth)
                         {
                             col.Width = col.MaximumWidth;

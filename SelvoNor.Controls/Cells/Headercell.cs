@@ -119,8 +119,8 @@ namespace SelvoNor.Controls.Cells
             {
                 // Alignment enum values are cast straight to TextFormatFlags, so their numeric
                 // values must stay equal to the matching flag bits.
-                TextFormatFlags formatFlags = (TextFormatFlags)(VerticalAlignment == VerticalAlignmentEnum.InheritFromColumn ? (VerticalAlignmentEnum)column.DefaultVerticalAlignment : VerticalAlignment)
-                    | (TextFormatFlags)((HorizontalAlignment == HorizontalAlignmentEnum.InheritFromColumn) ? (HorizontalAlignmentEnum)column.HeaderHorizontalAlignment : HorizontalAlignment);
+                TextFormatFlags formatFlags = (TextFormatFlags)(VerticalAlignment == VerticalAlignmentEnum.InheritFromColumn ? column.DefaultVerticalAlignment : VerticalAlignment)
+                    | (TextFormatFlags)((HorizontalAlignment == HorizontalAlignmentEnum.InheritFromColumn) ? column.HeaderHorizontalAlignment : HorizontalAlignment);
 
                 formatFlags |= TextFormatFlags.EndEllipsis | TextFormatFlags.PreserveGraphicsClipping;
 

@@ -29,7 +29,7 @@ namespace SelvoNor.Controls.Cells
             TextColor = SystemColors.ControlText;
             Font = System.Windows.Forms.Control.DefaultFont;
             BorderColor = Color.Gray;
-            BorderWith = 1.0f;
+            BorderWidth = 1.0f;
             Borders = BorderEnum.None;
         }
 
@@ -39,7 +39,7 @@ namespace SelvoNor.Controls.Cells
             TextColor = copyFrom.TextColor;
             Font = copyFrom.Font;
             BorderColor = copyFrom.BorderColor;
-            BorderWith = copyFrom.BorderWith;
+            BorderWidth = copyFrom.BorderWidth;
             Borders = copyFrom.Borders;
         }
 
@@ -54,7 +54,7 @@ namespace SelvoNor.Controls.Cells
         /// <summary>
         /// Width of the border pen.
         /// </summary>
-        public float BorderWith { get; set; }
+        public float BorderWidth { get; set; }
 
         public BorderEnum Borders { get; set; }
 
