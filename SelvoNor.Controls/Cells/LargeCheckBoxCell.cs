@@ -54,12 +54,12 @@ namespace SelvoNor.Controls.Cells
         public override void Draw(Graphics g, Column column, Style defaultStyle, Rectangle cellBounds, Color overrideTextColor, bool hasVisualStyles, bool rowIsSelected)
         {
             // First, draw a background for the cell
-            Style defaultStyleToUse = style ?? column.DefaultStyle ?? defaultStyle;
+            Style usedStyle = style ?? column.DefaultStyle ?? defaultStyle;
             // The fill is skipped on a selected row so the row's selection highlight is left
             // showing behind the checkbox.
-            if (defaultStyleToUse.BackColor != Color.Empty && !rowIsSelected)
+            if (usedStyle.BackColor != Color.Empty && !rowIsSelected)
             {
-                using (var brush = new SolidBrush(defaultStyleToUse.BackColor))
+                using (var brush = new SolidBrush(usedStyle.BackColor))
                     g.FillRectangle(brush, cellBounds);
             }
 
@@ -67,18 +67,18 @@ namespace SelvoNor.Controls.Cells
             // offset below depends on it.
             partSize = new Size(20, 20);
 
-            Point center;
+            Point boxLocation;
             if (checkBoxAlignment == CheckBoxAlignmentEnum.Left)
             {
                 // With left alignment the box sits checkboxLeftIndent from the cell edge, centred
                 // vertically; e.g. a 40 px tall cell at Top 0 gives Y = 20 - 10 = 10.
-                center = new Point(cellBounds.Left + checkboxLeftIndent,
+                boxLocation = new Point(cellBounds.Left + checkboxLeftIndent,
                                    cellBounds.Top + (cellBounds.Bottom - cellBounds.Top) / 2 - partSize.Height / 2);
             }
             else
             {
                 // Centred alignment: in a 100 px wide cell at Left 0, X = 50 - 10 = 40.
-                center = new Point(cellBounds.Left + (cellBounds.Width / 2) - partSize.Width / 2,
+                boxLocation = new Point(cellBounds.Left + (cellBounds.Width / 2) - partSize.Width / 2,
                                    cellBounds.Top + (cellBounds.Bottom - cellBounds.Top) / 2 - partSize.Height / 2);
             }
 
@@ -94,17 +94,17 @@ namespace SelvoNor.Controls.Cells
 
                 // Draw outer border
                 using (var pen = new Pen(border))
-                    g.DrawRectangle(pen, center.X, center.Y, 20, 20);
+                    g.DrawRectangle(pen, boxLocation.X, boxLocation.Y, 20, 20);
 
                 // Draw gradient inside border
                 using (LinearGradientBrush checkBoxBrush = new LinearGradientBrush(
-                    new Point(center.X, center.Y),
-                    new Point(center.X + 20, center.Y + 20),
+                    new Point(boxLocation.X, boxLocation.Y),
+                    new Point(boxLocation.X + 20, boxLocation.Y + 20),
                     startColor,
                     endColor))
                 {
                     // The fill starts one pixel inside so the border drawn above stays visible.
-                    g.FillRectangle(checkBoxBrush, new Rectangle(center.X + 1, center.Y + 1, 19, 19));
+                    g.FillRectangle(checkBoxBrush, new Rectangle(boxLocation.X + 1, boxLocation.Y + 1, 19, 19));
                 }
             }
             else
@@ -142,30 +142,30 @@ namespace SelvoNor.Controls.Cells
                 }
 
                 using (var pen = new Pen(outerBorder))
-                    g.DrawRectangle(pen, center.X, center.Y, 20, 20);
+                    g.DrawRectangle(pen, boxLocation.X, boxLocation.Y, 20, 20);
 
                 using (
                     LinearGradientBrush checkBoxBrush = new LinearGradientBrush(
-                        new Point(center.X, center.Y),
-                        new Point(center.X + 20, center.Y + 20),
+                        new Point(boxLocation.X, boxLocation.Y),
+                        new Point(boxLocation.X + 20, boxLocation.Y + 20),
                         gradientStart,
                         gradientEnd))
                 {
                     // The outer gradient leaves a one-pixel gap inside the border, and the inner
                     // gradient below then covers all of it except a one-pixel ring.
-                    g.FillRectangle(checkBoxBrush, new Rectangle(center.X + 2, center.Y + 2, 17, 17));
+                    g.FillRectangle(checkBoxBrush, new Rectangle(boxLocation.X + 2, boxLocation.Y + 2, 17, 17));
                 }
 
                 using (
                     LinearGradientBrush checkBoxBrush = new LinearGradientBrush(
-                        new Point(center.X + 2, center.Y + 2),
-                        new Point(center.X + 18, center.Y + 18),
+                        new Point(boxLocation.X + 2, boxLocation.Y + 2),
+                        new Point(boxLocation.X + 18, boxLocation.Y + 18),
                         innerBorderGradientStart,
                         innerBorderGradientEnd))
                 {
                     // Drawn last so it paints over the middle of the outer gradient, giving the
                     // inner border effect.
-                    g.FillRectangle(checkBoxBrush, new Rectangle(center.X + 3, center.Y + 3, 15, 15));
+                    g.FillRectangle(checkBoxBrush, new Rectangle(boxLocation.X + 3, boxLocation.Y + 3, 15, 15));
                 } 
             }
 
@@ -177,10 +177,10 @@ namespace SelvoNor.Controls.Cells
                 using (Bitmap tickmark = Resources.Tickmark16)
                 {
                     if(Enabled)
-                        g.DrawImage(tickmark, center.X + 2, center.Y + 2, 16, 16);
+                        g.DrawImage(tickmark, boxLocation.X + 2, boxLocation.Y + 2, 16, 16);
                     else
                         using (Bitmap dimmed = ListViewBitmapHelper.AdjustBrightnessContrast(tickmark, 1.0f, 1.0f, 0.3f))
-                            g.DrawImage(dimmed, center.X + 2, center.Y + 2, 16, 16);
+                            g.DrawImage(dimmed, boxLocation.X + 2, boxLocation.Y + 2, 16, 16);
                 }
             }
 
@@ -189,7 +189,7 @@ namespace SelvoNor.Controls.Cells
             cellBounds.X += partSize.Width + checkboxLeftIndent + 1;
             cellBounds.Width -= partSize.Width + checkboxLeftIndent + 1;
 
-            DrawTextPart(g, defaultStyleToUse, column, cellBounds, overrideTextColor, hasVisualStyles);
+            DrawTextPart(g, usedStyle, column, cellBounds, overrideTextColor, hasVisualStyles);
         }
     }
 }

@@ -182,12 +182,12 @@ namespace SelvoNor.Controls.Cells
         [Browsable(false)]
         public override void Draw(Graphics g, Column column, Style defaultStyle, Rectangle cellBounds, Color overrideTextColor, bool hasVisualStyles, bool rowIsSelected)
         {
-            var defaultStyleToUse = style ?? column.DefaultStyle ?? defaultStyle;
+            var usedStyle = style ?? column.DefaultStyle ?? defaultStyle;
 
             // Draws the background of the cell
-            if (defaultStyleToUse.BackColor != Color.Empty)
+            if (usedStyle.BackColor != Color.Empty)
             {
-                using (SolidBrush bb = new SolidBrush(defaultStyleToUse.BackColor))
+                using (SolidBrush bb = new SolidBrush(usedStyle.BackColor))
                     g.FillRectangle(bb, cellBounds);
             }
 
@@ -239,18 +239,18 @@ namespace SelvoNor.Controls.Cells
             // after it.
             DrawImage(g, ref cellBounds);
 
-            DrawTextPart(g, defaultStyleToUse, column, cellBounds, overrideTextColor, hasVisualStyles);
+            DrawTextPart(g, usedStyle, column, cellBounds, overrideTextColor, hasVisualStyles);
         }
 
         protected internal override int MeasureWidth(Graphics g, Column column, Style defaultStyle)
         {
-            var defaultStyleToUse = style ?? column.DefaultStyle ?? defaultStyle;
+            var usedStyle = style ?? column.DefaultStyle ?? defaultStyle;
 
             // 24 px is reserved for the glyph and padding; an image adds its width plus 4 more.
             if (image == null)
-                return TextRenderer.MeasureText(text, defaultStyleToUse.Font).Width + 24;
+                return TextRenderer.MeasureText(text, usedStyle.Font).Width + 24;
             
-            return TextRenderer.MeasureText(text, defaultStyleToUse.Font).Width + 28 + image.Width;
+            return TextRenderer.MeasureText(text, usedStyle.Font).Width + 28 + image.Width;
         }
         #endregion
     }
