@@ -198,7 +198,7 @@ namespace SelvoNor.Controls.Cells
             {
                 // CheckBoxState numbers run Unchecked 1-4, Checked 5-8, Mixed 9-12, each as
                 // Normal, Hot, Pressed, Disabled.
-                int state = checkValue == CheckState.Checked ? 5 : checkValue == CheckState.Indeterminate ? 9 : 1;
+                int state = checkValue == CheckState.Checked ? (int)CheckBoxState.CheckedNormal : checkValue == CheckState.Indeterminate ? (int)CheckBoxState.MixedNormal : (int)CheckBoxState.UncheckedNormal;
                 state += !Enabled ? 3 : mouseDown && hover ? 2 : hover ? 1 : 0;
                 partSize = CheckBoxRenderer.GetGlyphSize(g, (CheckBoxState)state);
                 CheckBoxRenderer.DrawCheckBox(g, BoxLocation(cellBounds), (CheckBoxState)state);
