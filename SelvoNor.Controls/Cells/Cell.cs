@@ -183,7 +183,7 @@ namespace SelvoNor.Controls.Cells
          // Draw border lines for cell
          if (usedStyle.Borders != Style.BorderEnum.None)
          {
-            using (Pen p = new Pen(usedStyle.BorderColor, usedStyle.BorderWidth))
+            using (Pen p = new Pen(usedStyle.BorderColor, usedStyle.BorderWith))
             {
 
                if ((usedStyle.Borders & Style.BorderEnum.Right) == Style.BorderEnum.Right)

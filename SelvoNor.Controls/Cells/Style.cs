@@ -29,7 +29,7 @@ namespace SelvoNor.Controls.Cells
             TextColor = SystemColors.ControlText;
             Font = System.Windows.Forms.Control.DefaultFont;
             BorderColor = Color.Gray;
-            BorderWidth = 1.0f;
+            BorderWith = 1.0f;
             Borders = BorderEnum.None;
         }
 
@@ -39,7 +39,7 @@ namespace SelvoNor.Controls.Cells
             TextColor = copyFrom.TextColor;
             Font = copyFrom.Font;
             BorderColor = copyFrom.BorderColor;
-            BorderWidth = copyFrom.BorderWidth;
+            BorderWith = copyFrom.BorderWith;
             Borders = copyFrom.Borders;
         }
 
@@ -54,7 +54,7 @@ namespace SelvoNor.Controls.Cells
         /// <summary>
         /// Width of the border pen.
         /// </summary>
-        public float BorderWidth { get; set; }
+        public float BorderWith { get; set; }
 
         public BorderEnum Borders { get; set; }
 
